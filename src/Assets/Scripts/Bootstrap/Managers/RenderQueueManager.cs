@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RenderQueueManager : Manager
+{
+    public RenderQueueSettings[] settings;
+
+    public RenderQueueManager() { }
+
+    public override void Awake()
+    {
+        this.Refresh();
+    }
+
+    public override void Refresh()
+    {
+        for (int i = 0; i < settings.Length; i++)
+        {
+            settings[i].material.renderQueue = settings[i].queue;
+        }
+    }
+}
+
+[System.Serializable]
+public class RenderQueueSettings
+{
+    public Material material;
+    public int queue;
+
+    public RenderQueueSettings() { }
+}

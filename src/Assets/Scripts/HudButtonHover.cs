@@ -1,0 +1,6 @@
+using System;
+using UnityEngine;
+[System.Serializable()]
+public partial class HudButtonHover : HudButton, IColorizable
+{
+}

@@ -1,0 +1,569 @@
+using System;using System.Collections;using System.Collections.Generic;using Boo.Lang.Runtime;using UnityScript.Lang;using UnityEngine;
+
+[System.Serializable]
+public class SlideManager : Manager
+{
+	[System.NonSerialized]
+	public static int END_POSITION = -1;
+	public List<SlideType> slideTypes = new List<SlideType>();
+	public CursorController cursor;
+	public DynamicCamera mainCamera;
+	public SimulationSlide simulationSlide;
+	public List<Slide> slides;
+	public GameObject slideParent;
+	public List<Slide> epilogueSlides;
+	public Hashtable slidesHash;
+	[SerializeField]
+	private Slide _currentSlide;
+	private int _currentId;
+	private PauseSlide _pauseSlide;
+	private bool _slidesShown;
+	private bool _allowExit = true;
+	public float helixWidth;
+	public float helixHeight;
+	public float slideDistance;
+	public bool doIntro;
+	public bool editorMode;
+	public bool showEpilogue;
+	public bool showEditor;
+	public float ambientTime = 2f;
+	public override void Start()
+	{
+		if (slideParent)
+		{
+			slideParent.transform.parent = transform;
+		}
+		else
+		{
+			slideParent = gameObject;
+		}
+	}
+	
+	public override void ShowLogoSlide(bool value)
+	{
+		List<Slide> gameObjects = GetSlidesOfType(typeof(LogoSlide));
+		foreach (LogoSlide gameObject in gameObjects)
+		{
+			gameObject.gameObject.SetActiveRecursively(value);
+			gameObject.OnSlideActivate();
+		}
+	}
+	
+	public override IEnumerator LoadSlides()
+	{
+		if (slides.Count != 0)
+		{
+			_currentSlide = slides[0];
+			FocusSlide(_currentSlide);
+			mainCamera.MoveToSlide(_currentSlide);
+			for (int i = 1; i < slides.Count; i++)
+			{
+				slides[i].gameObject.SetActiveRecursively(true);
+			}
+			for (int i = 0; i < epilogueSlides.Count; i++)
+			{
+				epilogueSlides[i].gameObject.SetActiveRecursively(true);
+			}
+			epilogueSlides[0].gameObject.SetActiveRecursively(false);
+		}
+		if (!editorMode)
+		{
+			if (Splice.Levels)
+			{
+				foreach (Sequence sequence in Splice.Levels.sequences)
+				{
+					LevelSelectSlide levelSlide = NewSlide("LevelSelect", slides.Count-1) as LevelSelectSlide;
+					levelSlide.Init(sequence, true, false);
+				}
+			}
+			PositionSlides();
+			ViewSlide(0, false);
+			yield return null;
+		}
+		else
+		{
+			PositionSlides();
+		}
+	}
+	
+	public override void FocusSlide(Slide focus)
+	{
+		foreach (Slide slide in slides)
+		{
+			if (slide != focus)
+			{
+				slide.SetActive(false);
+			}
+		}
+		foreach (Slide slide in epilogueSlides)
+		{
+			if (slide != focus)
+			{
+				slide.SetActive(false);
+			}
+		}
+		focus.SetActive(true);
+	}
+	
+	public override void HideSlide(Slide focus)
+	{
+		_slidesShown = !_slidesShown;
+		foreach (Slide slide in slides)
+		{
+			if (slide != focus)
+			{
+				slide.gameObject.SetActiveRecursively(_slidesShown);
+			}
+		}
+		foreach (Slide slide in epilogueSlides)
+		{
+			if (slide != focus)
+			{
+				slide.gameObject.SetActiveRecursively(_slidesShown);
+			}
+		}
+		focus.SetActive(true);
+	}
+	
+	public override void UpdateSlideIds()
+	{
+		for (int i = 0; i < slides.Count; i++)
+		{
+			Slide slide = slides[i];
+			slide.id = i;
+		}
+	}
+	
+	public override void PositionSlides()
+	{
+		PositionSlides(Splice.slidesList);
+	}
+	
+	public override void PositionSlides (List<Slide> slides)
+	{
+		for (int i=0; i<slides.Count; i++)
+		{
+			Slide slide = slides[i];
+			SetSlidePosition(slide, i);
+			slide.id = i;
+			slide.helixPosition = i;
+		}
+	}
+	
+	public override Slide ViewSlide(int slide, bool playSound)
+	{
+		return ViewSlide(slide, playSound, Splice.slidesList);
+	}
+	
+	public override Slide ViewSlide(Slide slide, bool playSound)
+	{
+		return ViewSlide(slide.id, playSound, Splice.slidesList);
+	}
+	
+	public override Slide ViewSlide(Slide slide, bool playSound, List<Slide> slides)
+	{
+		return ViewSlide(slide.id, playSound, Splice.slidesList);
+	}
+	
+	public override Slide ViewSlide(int id, bool playSound, List<Slide> slides)
+	{
+		if (id < slides.Count)
+		{
+			_currentSlide = slides[id];
+			FocusSlide(_currentSlide);
+			mainCamera.MoveToSlide(_currentSlide);
+			if (id != _currentId)
+			{
+				if (playSound)
+				{
+					Splice.Sfx.PlaySound("WhooshIn", mainCamera.transform.position).ApplyEffect(new RandomPitchEffect(0.8f, 1.0f));
+				}
+			}
+			_currentId = id;
+			return _currentSlide;
+		}
+		else
+		{
+			return null;
+		}
+	}
+	
+	public override Slide InsertSlide(Slide slide, int position)
+	{
+		return InsertSlide(slide, position, Splice.slidesList);
+	}
+	
+	public override Slide InsertSlide(Slide slide, int position, List<Slide> slides)
+	{
+		if (slides.Contains(slide))
+		{
+			slides.Remove(slide);
+		}
+		if (position >= 0 && position < slides.Count)
+		{
+			slides.Insert(position, slide);
+		}
+		else
+		{
+			slides.Add(slide);
+		}
+		return slide;
+	}
+	
+	public override List<Slide> GetSlidesOfType(Type type)
+	{
+		List<Slide> typedSlides = new List<Slide>();
+		foreach (Slide slide in Splice.slidesList)
+		{
+			if (UnityRuntimeServices.GetTypeOf(slide).Equals(type))
+			{
+				typedSlides.Add(slide);
+			}
+		}
+		return typedSlides;
+	}
+	
+	public override Slide NewSlide(string type)
+	{
+		return NewSlide(type, -1, Splice.slidesList);
+	}
+	
+	public override Slide NewSlide(string type, List<Slide> slides)
+	{
+		return NewSlide(type, -1, Splice.slidesList);
+	}
+	
+	public override Slide NewSlide(string type, int position)
+	{
+		return NewSlide(type, position, Splice.slidesList);
+	}
+	
+	public override Slide NewSlide(string type, int position, List<Slide> parentSlide)
+	{
+		GameObject prefab = GetSlidePrefab(type);
+		if (prefab)
+		{
+			GameObject newSlide = (GameObject)GameObject.Instantiate(prefab);
+			newSlide.transform.parent = slideParent.transform;
+			Slide slideRef = newSlide.GetComponent<Slide>();
+			InsertSlide(slideRef, position, parentSlide);
+			PositionSlides();
+			return slideRef;
+		}
+		else
+		{
+			return null;
+		}
+	}
+	
+	public override LevelSelectSlide NewLevelSelectSlide(Sequence sequence)
+	{
+		LevelSelectSlide levelSlide = NewSlide("LevelSelect") as LevelSelectSlide;
+		levelSlide.Init(sequence, true, !Splice.isNormal);
+		return levelSlide;
+	}
+	
+	public override TutorialSlide NewTutorialSlide(Level level)
+	{
+		TutorialSlide tutSlide = NewSlide("Tutorial") as TutorialSlide;
+		tutSlide.Init(level);
+		return tutSlide;
+	}
+	
+	public override PauseSlide CreatePauseSlide()
+	{
+		if (!_pauseSlide)
+		{
+			_pauseSlide = NewSlide("Pause") as PauseSlide;
+			_pauseSlide.helixPosition -= 0.5f;
+			SetSlidePosition(_pauseSlide, _pauseSlide.helixPosition);
+		}
+		else
+		{
+			StopCoroutine("DeletingPauseSlide");
+		}
+		return _pauseSlide;
+	}
+	
+	public override void DestroyPauseSlide()
+	{
+		StartCoroutine("DeletingPauseSlide");
+	}
+	
+	public override IEnumerator DeletingPauseSlide()
+	{
+		yield return new WaitForSeconds(1);
+		if (_pauseSlide)
+		{
+			slides.Remove(_pauseSlide);
+			Destroy(_pauseSlide.gameObject);
+		}
+	}
+	
+	public override void CreateHelpSlide(Hud hud)
+	{
+		ClearSlidesAbove(simulationSlide.id);
+		HelpSlide helpSlide = (HelpSlide)NewSlide("Help");
+		helpSlide.Init(hud);
+		InsertSlide(helpSlide, Splice.slidesList.Count);
+		PositionSlides();
+		ViewSlide(helpSlide, true);
+		hud.Deactivate();
+	}
+	
+	public override ExitSlide CreateExitSlide(Hud hud)
+	{
+		ClearSlidesAbove(_currentSlide.id);
+		ExitSlide exitSlide = (ExitSlide)NewSlide("Exit");
+		exitSlide.Init(hud, _currentSlide.id);
+		InsertSlide(exitSlide, Splice.slidesList.Count-2);
+		PositionSlides();
+		ViewSlide(exitSlide, true);
+		return exitSlide;
+	}
+	
+	public override Slide GetSlide(int id)
+	{
+		return slides[id];
+	}
+	
+	public override void ClearSlidesAbove(int id)
+	{
+		ClearSlidesAbove(id, Splice.slidesList);
+	}
+	
+	public override void ClearSlidesAbove(int id, List<Slide> slides)
+	{
+		int k = slides.Count;
+		while (--k > id)
+		{
+			Slide slide = slides[k];
+			if (slide.destroyable)
+			{
+				slides.RemoveAt(k);
+				Destroy(slide.gameObject);
+			}
+			else
+			{
+				slide.Clear();
+			}
+		}
+		PositionSlides();
+	}
+	
+	public override void ClearSlidesBelow(int id)
+	{
+		ClearSlidesBelow(id, Splice.slidesList);
+	}
+	
+	public override void ClearSlidesBelow(int id, List<Slide> slides)
+	{
+		while (--id > 1)
+		{
+			Slide slide = slides[id];
+			if (slide.destroyable)
+			{
+				slides.RemoveAt(id);
+				Destroy(slide.gameObject);
+			}
+			else
+			{
+				slide.Clear();
+			}
+		}
+		PositionSlides();
+	}
+	
+	public override IEnumerator DupeSlide()
+	{
+		Simulation simulation = simulationSlide.workingSimulation;
+		simulation.winnableHack = false;
+		Vector3 oldOffset = simulationSlide.centerOffset;
+		simulationSlide.centerOffset = new Vector3(-6, -0.5f, 0);
+		GameObject copy = (GameObject)Instantiate(simulation.gameObject, simulationSlide.transform.position, simulationSlide.transform.rotation);
+		Slide newSlide = Splice.Slides.NewSlide("Slide", simulationSlide.id);
+		copy.transform.parent = newSlide.transform;
+		Node mNode = (Node)copy.transform.Find("Nodes/M").GetComponent(typeof(Node));
+		((Simulation)copy.GetComponent(typeof(Simulation))).mainNode = mNode;
+		((Simulation)copy.GetComponent(typeof(Simulation))).slide = newSlide;
+		((NodeMap)mNode.GetComponent(typeof(NodeMap))).SetSimulation((Simulation)copy.GetComponent(typeof(Simulation)));
+		Destroy(GameObject.Find("Nodes/Node(Clone)"));
+		Destroy(GameObject.Find("Nodes/MutateEffect(Clone)"));
+		Destroy(GameObject.Find("Nodes/MutateEffect(Clone)"));
+		((NodeMap)mNode.GetComponent(typeof(NodeMap))).radius = 1.2f;
+		((NodeMap)mNode.GetComponent(typeof(NodeMap))).UpdatePositions();
+		newSlide.SetActive(true);
+		simulationSlide.SetActive(false);
+		simulationSlide.centerOffset = oldOffset;
+		simulation.Reset();
+		simulation.mainNode.Activate(true);
+		InsertSlide(simulationSlide, END_POSITION);
+		yield return null;
+	}
+	
+	public override void DeleteSlide(Slide slide)
+	{
+		slides.Remove(slide);
+		epilogueSlides.Remove(slide);
+		if (slide) Destroy(slide.gameObject);
+		PositionSlides();
+	}
+	
+	public override IEnumerator AnimateSlide(Slide slide, float from, float to, float time)
+	{
+		float t = 0;
+		while (t < time)
+		{
+			float pos = Mathf.Lerp(from, to, t / time);
+			SetSlidePosition(slide, pos);
+			t += Time.deltaTime;
+			yield return null;
+		}
+		SetSlidePosition(slide, to);
+	}
+	
+	public override void SetSlidePosition(Slide slide, float position)
+	{
+		slide.transform.position = GetSlidePosition(position);
+		slide.normal = GetSlideNormal(position);
+		slide.transform.LookAt(slide.transform.position + slide.normal);
+	}
+	
+	public override Vector3 GetSlidePosition(float position)
+	{
+		return GetPositionAlongSpiral(GetSlideDistanceAlongSpiral(position));
+	}
+	
+	public override float GetSlideDistanceAlongSpiral(float position)
+	{
+		return position * slideDistance;
+	}
+	
+	public override Vector3 GetPositionAlongSpiral(float distance)
+	{
+		if (Splice.slidesList != epilogueSlides)
+		{
+			return new Vector3(Mathf.Sin(distance) * helixWidth, helixHeight * distance, Mathf.Cos(distance) * helixWidth - helixWidth);
+		}
+		else
+		{
+			return new Vector3(Mathf.Cos(distance) * helixWidth, helixHeight * distance, Mathf.Sin(distance) * helixWidth - helixWidth);
+		}
+	}
+	
+	public override Vector3 GetSlideNormal(float position)
+	{
+		Vector3 normal = GetSlidePosition(position - 0.1f) - GetSlidePosition(position);
+		normal.Normalize();
+		return normal;
+	}
+	
+	public override GameObject GetSlidePrefab(string type)
+	{
+		foreach (SlideType slideType in slideTypes)
+		{
+			if (slideType.type == type)
+			{
+				return slideType.prefab;
+			}
+		}
+		return null;
+	}
+	
+	public override LevelSelectSlide GetLevelSlideBySequenceId(int id)
+	{
+		return GetLevelSlideBySequenceId(id, slides);
+	}
+	
+	public override LevelSelectSlide GetLevelSlideBySequenceId(int id, List<Slide> slides)
+	{
+		foreach (Slide slide in slides)
+		{
+			if (UnityRuntimeServices.GetTypeOf(slide).Equals(typeof(LevelSelectSlide)))
+			{
+				LevelSelectSlide levelSlide = slide as LevelSelectSlide;
+				if (levelSlide != null && levelSlide.sequence.id == id)
+				{
+					return levelSlide;
+				}
+			}
+		}
+		return null;
+	}
+	
+	public override FileBrowserSlide GetLevelSlideByFileBrowserSlide(List<Slide> slides)
+	{
+		foreach (Slide slide in slides)
+		{
+			if (UnityRuntimeServices.GetTypeOf(slide).Equals(typeof(FileBrowserSlide)))
+			{
+				FileBrowserSlide levelSlide = slide as FileBrowserSlide;
+				if (levelSlide != null)
+				{
+					return levelSlide;
+				}
+			}
+		}
+		return null;
+	}
+	
+	public override void OnDrawGizmos()
+	{
+		Vector3 origin = transform.position;
+		Vector3 lastPos = transform.position;
+		Vector3 nextPos = transform.position;
+		for (float i=0; i<10; i+=0.1f)
+		{
+			nextPos = origin + new Vector3(Mathf.Sin(i) * helixWidth, helixHeight * i, Mathf.Cos(i) * helixWidth - helixWidth);
+			Gizmos.DrawLine(lastPos, nextPos);
+			lastPos = nextPos;
+		}
+		lastPos = transform.position;
+		for (float i=0; i<10; i+=0.1f)
+		{
+			nextPos = origin + new Vector3(Mathf.Cos(i) * helixWidth, helixHeight * i, Mathf.Sin(i) * helixWidth - helixWidth);
+			Gizmos.color = Color.yellow;
+			Gizmos.DrawLine(lastPos, nextPos);
+			lastPos = nextPos;
+		}
+		for (int i=0; i<10; i++)
+		{
+			Gizmos.color = Color.white;
+			Gizmos.DrawWireSphere(GetSlidePosition(i), 1.0f);
+			Gizmos.color = Color.red;
+			Gizmos.DrawRay(GetSlidePosition(i), GetSlideNormal(i) * 10);
+		}
+	}
+	
+	public override Slide currentSlide
+	{
+		get { return _currentSlide; }
+	}
+	
+	public override int currentId
+	{
+		get { return _currentId; }
+	}
+	
+	public override int simulationSlideId
+	{
+		get { return simulationSlide.id; }
+	}
+	
+	public override void PrintCurrentSlide()
+	{
+		print(currentSlide);
+		print(currentId);
+		print(slides[currentId]);
+	}
+	
+	public override void AllowExit(bool b)
+	{
+		_allowExit = b;
+	}
+	
+	public override bool allowExit
+	{
+		get { return _allowExit; }
+	}
+}

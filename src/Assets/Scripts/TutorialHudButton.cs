@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class  TutorialHudButton: HudButtonHover
+{
+	public Level level;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public enum CursorHoverType {
+	HudButton,
+	SpliceNode,
+	None
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum NodeType {
+	NORMAL,
+	GROW,
+	SPLIT,
+	KILL,
+	SPLICE
+}

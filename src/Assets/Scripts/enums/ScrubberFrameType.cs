@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum ScrubberFrameType {
+	MUTATE,
+	SPLICE,
+	OVERSPLICE,
+	INITIAL
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class ColorizableProperty {
+  public string property  = @"_Color";
+  public PaletteColorType type ;
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+[System.Serializable]
+public class IOSNoiseEffectHelper : INoiseEffect
+{
+	IOSNoise _noiseEffect;
+
+	public IOSNoiseEffectHelper(IOSNoise noiseEffect)
+	{
+		_noiseEffect = noiseEffect;
+	}
+
+	virtual public object grainIntensityMax 
+	{ 
+		set { _noiseEffect.grainIntensityMax = System.Convert.ToSingle(value); } 
+		get { return _noiseEffect.grainIntensityMax; }
+	}
+
+	virtual public object grainIntensityMin 
+	{ 
+		set { _noiseEffect.grainIntensityMin = System.Convert.ToSingle(value); } 
+		get { return _noiseEffect.grainIntensityMin; }
+	}
+}

@@ -1,0 +1,10 @@
+public interface INoiseEffect {
+	object grainIntensityMax {
+		get;
+		set;
+	}
+	object grainIntensityMin {
+		get;
+		set;
+	}
+}

@@ -1,0 +1,3 @@
+public interface ISfxEffect {
+	Sfx ApplyEffect(Sfx sfx);
+}
