@@ -55,7 +55,7 @@ public class Splice : Managers {
 	[NonSerialized]
 	public static List<Sequence> sequenceList;
 	
-	public override IEnumerator Start() {
+	public virtual IEnumerator Start() {
 		
 		Platform.Initialize();
 		
@@ -101,7 +101,7 @@ public class Splice : Managers {
 		
 	}
 	
-	public override void ButtonClicked(HudButton button) {
+	public virtual void ButtonClicked(HudButton button) {
 
 		LevelSelectSlide levelSelectSlide = null;
 		
@@ -260,7 +260,7 @@ public class Splice : Managers {
 		
 	}
 	
-	public override void BackToLogo() {
+	public virtual void BackToLogo() {
 		Slides.ViewSlide(0, true, slidesList);
 		Slides.simulationSlide.Clear();
 		Slides.simulationSlide.EnableHud(false);
@@ -268,7 +268,7 @@ public class Splice : Managers {
 		Mode.editorLevelLoaded = false;
 	}
 	
-	public override IEnumerator RollCredits() {
+	public virtual IEnumerator RollCredits() {
 		int i;
 		Level level = null;
 		CreditRoll creditRoll = GameObject.Find("Hud Camera/CreditRoll").GetComponent(typeof(CreditRoll)) as CreditRoll;
@@ -342,7 +342,7 @@ public class Splice : Managers {
 		
 	}
 	
-	 public override void SwitchHelix() {
+	 public virtual void SwitchHelix() {
 	 	Slides.ClearSlidesAbove(0);
 		ToggleSlides();
 
@@ -353,7 +353,7 @@ public class Splice : Managers {
 
 	}
 
-	public override void ToggleSlides() {
+	public virtual void ToggleSlides() {
 		isNormal =! isNormal;
 		Slides.ShowLogoSlide(false);
 		if (isNormal) {
@@ -366,7 +366,7 @@ public class Splice : Managers {
 		Slides.ShowLogoSlide(true);
 	}
 	
-	public override void PreOrder() {
+	public virtual void PreOrder() {
 
 		if (Platform.distribution == Distribution.STEAM) {
 			Platform.OpenURL("http://store.steampowered.com/app/YOUR_STEAM_APP_ID");
@@ -384,7 +384,7 @@ public class Splice : Managers {
 		Slides.ViewSlide(tutorialSlide, true);
 	}
 	
-	public override void LoadLevelSlide(Level level) {
+	public virtual void LoadLevelSlide(Level level) {
 		Slides.ClearSlidesAbove(Slides.currentSlide.id, slidesList);
 		Slides.ViewSlide(Slides.simulationSlide.id, true, slidesList);
 		Slides.simulationSlide.LoadLevel(level);
@@ -394,7 +394,7 @@ public class Splice : Managers {
 		isPaused = false;
 	}
 	
-	public override IEnumerator SlideThroughTitleSlide(TitleSlide titleSlide, Slide lvlSelectSlide) {
+	public virtual IEnumerator SlideThroughTitleSlide(TitleSlide titleSlide, Slide lvlSelectSlide) {
 		Slides.ViewSlide(lvlSelectSlide, true);
 		titleSlide.SetActive(true);
 		yield return new WaitForSeconds(0.3f);
@@ -411,7 +411,7 @@ public class Splice : Managers {
 		yield return null;
 	}
 	
-	public override void PauseGame(bool value) {
+	public virtual void PauseGame(bool value) {
 		if (value) {
 			Slide pauseSlide = Slides.CreatePauseSlide();
 			Slides.ViewSlide(pauseSlide, true);
@@ -424,7 +424,7 @@ public class Splice : Managers {
 		isPaused = value;
 	}
 	
-	public override void FileBrowser(GameObject listener) {
+	public virtual void FileBrowser(GameObject listener) {
 		Slides.ClearSlidesAbove(0);
 		
 		FileBrowserSlide slide = Slides.NewSlide("FileBrowser", 1) as FileBrowserSlide;
@@ -450,7 +450,7 @@ public class Splice : Managers {
 		Slides.simulationSlide.ShowHud(false);
 	}
 	
-	public override IEnumerator DoFadePrimitives(GameObject go, float alpha, float time) {
+	public virtual IEnumerator DoFadePrimitives(GameObject go, float alpha, float time) {
 		GeometricPrimitive[] primitives = go.GetComponentsInChildren<GeometricPrimitive>();
 		float a;
 		for (float t = 0; t <= time; t += Time.deltaTime) {
@@ -538,7 +538,7 @@ public class Splice : Managers {
 		return Managers.GetInstance() as Splice;
 	}
 	
-	public override IEnumerator DevShortcuts() {
+	public virtual IEnumerator DevShortcuts() {
 		
 		int timeMod = 0;
 

@@ -57,7 +57,7 @@ public class HudEditor : Hud {
             StartCoroutine(GenerateSequence());
     } 
     
-    public override void OnGUI()
+    public virtual void OnGUI()
     {
         if (_showSave && waitingForFilename) {
             if (currentFilename == null)
@@ -158,7 +158,7 @@ public class HudEditor : Hud {
         
         base.Activate();   
     }
-    public override IEnumerator SaveSequence() {
+    public virtual IEnumerator SaveSequence() {
         
         if (!simulation) yield break;
 
@@ -221,7 +221,7 @@ public class HudEditor : Hud {
         UGC.SendMessage("TestToCloud", "published/" + tempCurrentFilename);
     }
     
-    public override void Reload(string filename) {
+    public virtual void Reload(string filename) {
         Level level = new Level();
         
         level.OverrideName(filename); 
@@ -234,16 +234,16 @@ public class HudEditor : Hud {
         Splice.Slides.simulationSlide.LoadLevel(level, true);
     }
     
-    public override void SetFilename(string filename) {
+    public virtual void SetFilename(string filename) {
         currentFilename = filename;
     }
 
-    public override void DoneEditing() {
+    public virtual void DoneEditing() {
         currentFilename = null;
     }
     
     
-    public override void NewLevel() {
+    public virtual void NewLevel() {
         Splice.Slides.simulationSlide.NewSequence();
         currentFilename = null;
         _noCommandSetFlag = false;
@@ -354,7 +354,7 @@ public class HudEditor : Hud {
             node.OnMouseDown();
         }
     }
-    public override IEnumerator GenerateSequence()
+    public virtual IEnumerator GenerateSequence()
     {
         Node newNode = simulation.GetNewNode(NodeType.NORMAL);
         newNode.OnMouseDown();

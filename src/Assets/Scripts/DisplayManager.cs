@@ -42,7 +42,7 @@ public class DisplayManager : Manager {
 	
 	public float frameRate = 30;
 	
-	public override void Start () {
+	public virtual void Start () {
 		_vignette = mainCamera.GetComponent(typeof(Vignetting)) as Vignetting;
 		_cameraMovement = mainCamera.GetComponent(typeof(DynamicCamera)) as DynamicCamera;
 		_hudVignette = hudCamera.GetComponent(typeof(Vignetting)) as Vignetting;
@@ -69,14 +69,14 @@ public class DisplayManager : Manager {
 		UpdateFrameRate();
 	}
 	
-	public override void InitIpad1Vignette()
+	public virtual void InitIpad1Vignette()
     {
         var go = Instantiate(iPad1Vignette) as GameObject;
         go.transform.parent = hudCamera.transform;
         go.transform.localPosition = new Vector3(0f, 0f, 1f);
     }
 	
-	public override void InitIOSNoise() {
+	public virtual void InitIOSNoise() {
 		NoiseEffect ned = mainCamera.GetComponent(typeof(NoiseEffect)) as NoiseEffect;
         ned.enabled = false;
 		
@@ -86,12 +86,12 @@ public class DisplayManager : Manager {
 		_noiseEffect = new IOSNoiseEffectHelper(iOSNoise);
     }
     
-    public override void InitAndroidDof() {
+    public virtual void InitAndroidDof() {
         mainCamera.clearFlags = CameraClearFlags.Depth;
         Destroy(_dofEffect);
     }
 	
-    public override void InitIOSDof()
+    public virtual void InitIOSDof()
     {
         mainCamera.clearFlags = CameraClearFlags.Depth;
         
@@ -113,17 +113,17 @@ public class DisplayManager : Manager {
         Destroy(_dofEffect);
     }
 	
-	public override void InitIOSVignette()
+	public virtual void InitIOSVignette()
 	{
 		iOSVignette.gameObject.active = true;
     }
 	
-	public override void DisableIOSVignette()
+	public virtual void DisableIOSVignette()
 	{
 		Destroy(iOSVignette);
     }
 	
-	public override void DisableIOSDof()
+	public virtual void DisableIOSDof()
 	{
 		mainCamera.clearFlags = CameraClearFlags.Skybox;
 		
@@ -131,20 +131,20 @@ public class DisplayManager : Manager {
         depthCamera.camera.enabled = false;
     }
 	
-	public override void InitDesktopVignette ()
+	public virtual void InitDesktopVignette ()
 	{
 		_vignette.enabled = true;
 		Destroy(iOSVignette);
 	}
 	
-	public override void InitDesktopDof ()
+	public virtual void InitDesktopDof ()
 	{
 		mainCamera.clearFlags = CameraClearFlags.Depth;
 		_dofEffect.enabled = true;
 		_dofEffect.divider = 4;
 	}
 	
-	public override void InitDesktopNoise ()
+	public virtual void InitDesktopNoise ()
 	{
 		NoiseEffect ned = mainCamera.GetComponent(typeof(NoiseEffect)) as NoiseEffect;
 		ned.enabled = true;
@@ -154,12 +154,12 @@ public class DisplayManager : Manager {
 		_noiseEffect = new NoiseEffectHelper(ned);
 	}
 	
-	public override void DisableDesktopVignette ()
+	public virtual void DisableDesktopVignette ()
 	{
 		_vignette.enabled = false;
 	}
 	
-	public override void Update ()
+	public virtual void Update ()
 	{
 		if (!_isShowingGlitch)
 		{
@@ -192,7 +192,7 @@ public class DisplayManager : Manager {
 		}
 	}
 	
-	public override IEnumerator GlitchScreen (float glitchTime)
+	public virtual IEnumerator GlitchScreen (float glitchTime)
 	{
 		var t = 0.0f;
 		
@@ -212,24 +212,24 @@ public class DisplayManager : Manager {
 		_isShowingGlitch = false;
 	}
 	
-	public override void HitHud()
+	public virtual void HitHud()
 	{
 		this.StopCoroutine("HitHudAnimation");
 		this.StartCoroutine("HitHudAnimation");
 	}
 	
-	public override void Seek (bool forward)
+	public virtual void Seek (bool forward)
 	{
 		_seekTime = seekTime;
 		_seekForward = forward;
 	}
 	
-	public override void UpdateFrameRate ()
+	public virtual void UpdateFrameRate ()
 	{
 		Application.targetFrameRate = (int)frameRate;
 	}
 	
-	public override IEnumerator HitHudAnimation()
+	public virtual IEnumerator HitHudAnimation()
 	{
 		if (Splice.Platform.distribution == Distribution.MobileAppStore)
 			yield break;
@@ -251,7 +251,7 @@ public class DisplayManager : Manager {
 		_hudVignette.enabled = false;
 	}
 	
-	public override IEnumerator Aberrate(float aberrationTime)
+	public virtual IEnumerator Aberrate(float aberrationTime)
 	{
 		if (Splice.Platform.distribution == Distribution.MobileAppStore)
 			yield break;
@@ -275,7 +275,7 @@ public class DisplayManager : Manager {
 		_isShowingGlitch = false;
 	}
 	
-	public override IEnumerator SetCameraSpeed (float speed, float duration)
+	public virtual IEnumerator SetCameraSpeed (float speed, float duration)
 	{
 		yield return null;
 		
@@ -284,19 +284,19 @@ public class DisplayManager : Manager {
 		_cameraMovement.movementSmoothing = _movementSmoothingStart;
 	}
 	
-	public override float currentNodeMaxRadians {
+	public virtual float currentNodeMaxRadians {
 		get {
 			return _seekTime < 0 ? nodeMaxRadians : nodeMaxRadians * nodeSpeedFactor;
 		}
 	}
 
-	public override float currentNodeMaxMagnitude {
+	public virtual float currentNodeMaxMagnitude {
 		get {
 			return _seekTime < 0 ? nodeMaxMagnitude : nodeMaxMagnitude * nodeSpeedFactor;
 		}
 	}
 
-	public override bool isSeeking {
+	public virtual bool isSeeking {
 		get {
 			return _seekTime > 0;
 		}

@@ -246,14 +246,14 @@ public class EpiloguEditorMenuButton : HudButton
 			}
 		}
 	}
-	public override void OnMouseExit ( )
+	public virtual void OnMouseExit ( )
 	{
 		if ( this.enabled && Splice.Slides.showEditor && this.transform.parent.gameObject.active )
 		{
 			this.gameObject.SendMessageUpwards("ButtonExit", ((UnityEngine.Component)this));
 		}
 	}
-	public override void UpdateCurrentPosition ( )
+	public virtual void UpdateCurrentPosition ( )
 	{
 		if ( this.enabled && Splice.Slides.showEditor && this.transform.parent.gameObject.active )
 		{

@@ -21,7 +21,7 @@ public class LevelManager : Manager {
 	
 	public bool isTestingMode = false;
 	
-	public override void LoadLevels (List<Sequence> sequences, bool setAllTrue)
+	public virtual void LoadLevels (List<Sequence> sequences, bool setAllTrue)
 	{
 		if (!Application.isEditor && Splice.Platform.buildType == BuildType.Release)
 			PlatformManager.Cloud.DeleteAll();
@@ -56,7 +56,7 @@ public class LevelManager : Manager {
 		GetLevel(0).SetAvailable(true);
 	}
 	
-	public override Sequence GetSequence (int id)
+	public virtual Sequence GetSequence (int id)
 	{
 		Sequence sequence = null;
 		if (_sequenceIdToSequence.TryGetValue(id, out sequence))
@@ -69,7 +69,7 @@ public class LevelManager : Manager {
 		}
 	}
 	
-	public override Level GetLevel(int id)
+	public virtual Level GetLevel(int id)
 	{
 		Level level = null;
 		if (_levelIdToLevel.TryGetValue(id, out level))
@@ -82,7 +82,7 @@ public class LevelManager : Manager {
 		}
 	}
 	
-	public override Level NextLevel()
+	public virtual Level NextLevel()
 	{
 		currentLevelId++;
 		
@@ -96,7 +96,7 @@ public class LevelManager : Manager {
 		}
 	}
 	
-	public override Level GetNextLevel()
+	public virtual Level GetNextLevel()
 	{
 		if ((currentLevelId + 1) != epilogueStart)
 		{
@@ -108,12 +108,12 @@ public class LevelManager : Manager {
 		}
 	}
 	
-	public override void SetLastSequenceLoaded(int id)
+	public virtual void SetLastSequenceLoaded(int id)
 	{
 		PlatformManager.Cloud.SetInt("LastSequenceLoaded", id);		
 	}
 	
-	public override int GetLastSequenceLoaded()
+	public virtual int GetLastSequenceLoaded()
 	{
 		var sequenceId = PlatformManager.Cloud.GetInt("LastSequenceLoaded");
 		Sequence sequence = GetSequence(sequenceId);
@@ -121,19 +121,19 @@ public class LevelManager : Manager {
 		return sequence.GetAvailable() ? sequenceId : 0;		
 	}
 
-	public override Level currentLevel {
+	public virtual Level currentLevel {
 		get {
 			return GetLevel(currentLevelId);
 		}
 	}
 	
-	public override Sequence currentSequence {
+	public virtual Sequence currentSequence {
 		get {
 			return this.GetSequence(currentSequenceId);
 		}
 	}
 	
-	public override void CompleteLevel (Level level, int spliceCount)
+	public virtual void CompleteLevel (Level level, int spliceCount)
 	{
 		level.SetComplete(true);
 		level.SetSplices(spliceCount);

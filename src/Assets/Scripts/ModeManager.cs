@@ -17,7 +17,7 @@ public class ModeManager : Manager {
         currentMode = GameMode.PLAYER;
     }
 	
-	public override void Update ()
+	public virtual void Update ()
 	{
         //toggle editor mode
 		if (editorEnabled && Input.GetKeyDown(KeyCode.F1) && Splice.Platform.buildType != BuildType.Debug)
@@ -27,7 +27,7 @@ public class ModeManager : Manager {
 		}
 	}
 	
-	public override void ToggleMode ()
+	public virtual void ToggleMode ()
 	{
 		if (currentMode == GameMode.PLAYER)
 		{
@@ -41,7 +41,7 @@ public class ModeManager : Manager {
 		}
 	}
 	
-	public override void SetMode (GameMode mode)
+	public virtual void SetMode (GameMode mode)
 	{
 		currentMode = mode;
 		
@@ -61,12 +61,12 @@ public class ModeManager : Manager {
 		StartCoroutine(ActivateHudForMode(mode));
 	}
 	
-	public override GameMode GetMode ()
+	public virtual GameMode GetMode ()
 	{
 		return currentMode;
 	}
 	
-	public override IEnumerator ActivateHudForMode (GameMode mode)
+	public virtual IEnumerator ActivateHudForMode (GameMode mode)
 	{
 		switch (mode)
 		{

@@ -18,7 +18,7 @@ public class PlatformManager : Manager {
 	private Distribution _distribution;
 	private BuildType _buildType;
 	
-	public override void Initialize()
+	public virtual void Initialize()
 	{
 		Stats 	= GetComponent("StatsManager") as StatsManager;
 		Cloud 	= GetComponent("CloudManager") as CloudManager;
@@ -63,19 +63,19 @@ public class PlatformManager : Manager {
 			Cloud.LoadFile();
 	}
 	
-	public override Distribution distribution {
+	public virtual Distribution distribution {
 		get {
 			return _distribution;
 		}
 	}
 
-	public override BuildType buildType {
+	public virtual BuildType buildType {
 		get {
 			return _buildType;
 		}
 	}
 
-	public override void OpenURL (string url)
+	public virtual void OpenURL (string url)
 	{
 		switch (_distribution)
 		{

@@ -27,7 +27,7 @@ public class SlideManager : Manager
 	public bool showEpilogue;
 	public bool showEditor;
 	public float ambientTime = 2f;
-	public override void Start()
+	public virtual void Start()
 	{
 		if (slideParent)
 		{
@@ -39,7 +39,7 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override void ShowLogoSlide(bool value)
+	public virtual void ShowLogoSlide(bool value)
 	{
 		List<Slide> gameObjects = GetSlidesOfType(typeof(LogoSlide));
 		foreach (LogoSlide gameObject in gameObjects)
@@ -49,7 +49,7 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override IEnumerator LoadSlides()
+	public virtual IEnumerator LoadSlides()
 	{
 		if (slides.Count != 0)
 		{
@@ -86,7 +86,7 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override void FocusSlide(Slide focus)
+	public virtual void FocusSlide(Slide focus)
 	{
 		foreach (Slide slide in slides)
 		{
@@ -105,7 +105,7 @@ public class SlideManager : Manager
 		focus.SetActive(true);
 	}
 	
-	public override void HideSlide(Slide focus)
+	public virtual void HideSlide(Slide focus)
 	{
 		_slidesShown = !_slidesShown;
 		foreach (Slide slide in slides)
@@ -125,7 +125,7 @@ public class SlideManager : Manager
 		focus.SetActive(true);
 	}
 	
-	public override void UpdateSlideIds()
+	public virtual void UpdateSlideIds()
 	{
 		for (int i = 0; i < slides.Count; i++)
 		{
@@ -134,12 +134,12 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override void PositionSlides()
+	public virtual void PositionSlides()
 	{
 		PositionSlides(Splice.slidesList);
 	}
 	
-	public override void PositionSlides (List<Slide> slides)
+	public virtual void PositionSlides (List<Slide> slides)
 	{
 		for (int i=0; i<slides.Count; i++)
 		{
@@ -150,22 +150,22 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override Slide ViewSlide(int slide, bool playSound)
+	public virtual Slide ViewSlide(int slide, bool playSound)
 	{
 		return ViewSlide(slide, playSound, Splice.slidesList);
 	}
 	
-	public override Slide ViewSlide(Slide slide, bool playSound)
+	public virtual Slide ViewSlide(Slide slide, bool playSound)
 	{
 		return ViewSlide(slide.id, playSound, Splice.slidesList);
 	}
 	
-	public override Slide ViewSlide(Slide slide, bool playSound, List<Slide> slides)
+	public virtual Slide ViewSlide(Slide slide, bool playSound, List<Slide> slides)
 	{
 		return ViewSlide(slide.id, playSound, Splice.slidesList);
 	}
 	
-	public override Slide ViewSlide(int id, bool playSound, List<Slide> slides)
+	public virtual Slide ViewSlide(int id, bool playSound, List<Slide> slides)
 	{
 		if (id < slides.Count)
 		{
@@ -188,12 +188,12 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override Slide InsertSlide(Slide slide, int position)
+	public virtual Slide InsertSlide(Slide slide, int position)
 	{
 		return InsertSlide(slide, position, Splice.slidesList);
 	}
 	
-	public override Slide InsertSlide(Slide slide, int position, List<Slide> slides)
+	public virtual Slide InsertSlide(Slide slide, int position, List<Slide> slides)
 	{
 		if (slides.Contains(slide))
 		{
@@ -210,7 +210,7 @@ public class SlideManager : Manager
 		return slide;
 	}
 	
-	public override List<Slide> GetSlidesOfType(Type type)
+	public virtual List<Slide> GetSlidesOfType(Type type)
 	{
 		List<Slide> typedSlides = new List<Slide>();
 		foreach (Slide slide in Splice.slidesList)
@@ -223,22 +223,22 @@ public class SlideManager : Manager
 		return typedSlides;
 	}
 	
-	public override Slide NewSlide(string type)
+	public virtual Slide NewSlide(string type)
 	{
 		return NewSlide(type, -1, Splice.slidesList);
 	}
 	
-	public override Slide NewSlide(string type, List<Slide> slides)
+	public virtual Slide NewSlide(string type, List<Slide> slides)
 	{
 		return NewSlide(type, -1, Splice.slidesList);
 	}
 	
-	public override Slide NewSlide(string type, int position)
+	public virtual Slide NewSlide(string type, int position)
 	{
 		return NewSlide(type, position, Splice.slidesList);
 	}
 	
-	public override Slide NewSlide(string type, int position, List<Slide> parentSlide)
+	public virtual Slide NewSlide(string type, int position, List<Slide> parentSlide)
 	{
 		GameObject prefab = GetSlidePrefab(type);
 		if (prefab)
@@ -256,21 +256,21 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override LevelSelectSlide NewLevelSelectSlide(Sequence sequence)
+	public virtual LevelSelectSlide NewLevelSelectSlide(Sequence sequence)
 	{
 		LevelSelectSlide levelSlide = NewSlide("LevelSelect") as LevelSelectSlide;
 		levelSlide.Init(sequence, true, !Splice.isNormal);
 		return levelSlide;
 	}
 	
-	public override TutorialSlide NewTutorialSlide(Level level)
+	public virtual TutorialSlide NewTutorialSlide(Level level)
 	{
 		TutorialSlide tutSlide = NewSlide("Tutorial") as TutorialSlide;
 		tutSlide.Init(level);
 		return tutSlide;
 	}
 	
-	public override PauseSlide CreatePauseSlide()
+	public virtual PauseSlide CreatePauseSlide()
 	{
 		if (!_pauseSlide)
 		{
@@ -285,12 +285,12 @@ public class SlideManager : Manager
 		return _pauseSlide;
 	}
 	
-	public override void DestroyPauseSlide()
+	public virtual void DestroyPauseSlide()
 	{
 		StartCoroutine("DeletingPauseSlide");
 	}
 	
-	public override IEnumerator DeletingPauseSlide()
+	public virtual IEnumerator DeletingPauseSlide()
 	{
 		yield return new WaitForSeconds(1);
 		if (_pauseSlide)
@@ -300,7 +300,7 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override void CreateHelpSlide(Hud hud)
+	public virtual void CreateHelpSlide(Hud hud)
 	{
 		ClearSlidesAbove(simulationSlide.id);
 		HelpSlide helpSlide = (HelpSlide)NewSlide("Help");
@@ -311,7 +311,7 @@ public class SlideManager : Manager
 		hud.Deactivate();
 	}
 	
-	public override ExitSlide CreateExitSlide(Hud hud)
+	public virtual ExitSlide CreateExitSlide(Hud hud)
 	{
 		ClearSlidesAbove(_currentSlide.id);
 		ExitSlide exitSlide = (ExitSlide)NewSlide("Exit");
@@ -322,17 +322,17 @@ public class SlideManager : Manager
 		return exitSlide;
 	}
 	
-	public override Slide GetSlide(int id)
+	public virtual Slide GetSlide(int id)
 	{
 		return slides[id];
 	}
 	
-	public override void ClearSlidesAbove(int id)
+	public virtual void ClearSlidesAbove(int id)
 	{
 		ClearSlidesAbove(id, Splice.slidesList);
 	}
 	
-	public override void ClearSlidesAbove(int id, List<Slide> slides)
+	public virtual void ClearSlidesAbove(int id, List<Slide> slides)
 	{
 		int k = slides.Count;
 		while (--k > id)
@@ -351,12 +351,12 @@ public class SlideManager : Manager
 		PositionSlides();
 	}
 	
-	public override void ClearSlidesBelow(int id)
+	public virtual void ClearSlidesBelow(int id)
 	{
 		ClearSlidesBelow(id, Splice.slidesList);
 	}
 	
-	public override void ClearSlidesBelow(int id, List<Slide> slides)
+	public virtual void ClearSlidesBelow(int id, List<Slide> slides)
 	{
 		while (--id > 1)
 		{
@@ -374,7 +374,7 @@ public class SlideManager : Manager
 		PositionSlides();
 	}
 	
-	public override IEnumerator DupeSlide()
+	public virtual IEnumerator DupeSlide()
 	{
 		Simulation simulation = simulationSlide.workingSimulation;
 		simulation.winnableHack = false;
@@ -401,7 +401,7 @@ public class SlideManager : Manager
 		yield return null;
 	}
 	
-	public override void DeleteSlide(Slide slide)
+	public virtual void DeleteSlide(Slide slide)
 	{
 		slides.Remove(slide);
 		epilogueSlides.Remove(slide);
@@ -409,7 +409,7 @@ public class SlideManager : Manager
 		PositionSlides();
 	}
 	
-	public override IEnumerator AnimateSlide(Slide slide, float from, float to, float time)
+	public virtual IEnumerator AnimateSlide(Slide slide, float from, float to, float time)
 	{
 		float t = 0;
 		while (t < time)
@@ -422,24 +422,24 @@ public class SlideManager : Manager
 		SetSlidePosition(slide, to);
 	}
 	
-	public override void SetSlidePosition(Slide slide, float position)
+	public virtual void SetSlidePosition(Slide slide, float position)
 	{
 		slide.transform.position = GetSlidePosition(position);
 		slide.normal = GetSlideNormal(position);
 		slide.transform.LookAt(slide.transform.position + slide.normal);
 	}
 	
-	public override Vector3 GetSlidePosition(float position)
+	public virtual Vector3 GetSlidePosition(float position)
 	{
 		return GetPositionAlongSpiral(GetSlideDistanceAlongSpiral(position));
 	}
 	
-	public override float GetSlideDistanceAlongSpiral(float position)
+	public virtual float GetSlideDistanceAlongSpiral(float position)
 	{
 		return position * slideDistance;
 	}
 	
-	public override Vector3 GetPositionAlongSpiral(float distance)
+	public virtual Vector3 GetPositionAlongSpiral(float distance)
 	{
 		if (Splice.slidesList != epilogueSlides)
 		{
@@ -451,14 +451,14 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override Vector3 GetSlideNormal(float position)
+	public virtual Vector3 GetSlideNormal(float position)
 	{
 		Vector3 normal = GetSlidePosition(position - 0.1f) - GetSlidePosition(position);
 		normal.Normalize();
 		return normal;
 	}
 	
-	public override GameObject GetSlidePrefab(string type)
+	public virtual GameObject GetSlidePrefab(string type)
 	{
 		foreach (SlideType slideType in slideTypes)
 		{
@@ -470,12 +470,12 @@ public class SlideManager : Manager
 		return null;
 	}
 	
-	public override LevelSelectSlide GetLevelSlideBySequenceId(int id)
+	public virtual LevelSelectSlide GetLevelSlideBySequenceId(int id)
 	{
 		return GetLevelSlideBySequenceId(id, slides);
 	}
 	
-	public override LevelSelectSlide GetLevelSlideBySequenceId(int id, List<Slide> slides)
+	public virtual LevelSelectSlide GetLevelSlideBySequenceId(int id, List<Slide> slides)
 	{
 		foreach (Slide slide in slides)
 		{
@@ -491,7 +491,7 @@ public class SlideManager : Manager
 		return null;
 	}
 	
-	public override FileBrowserSlide GetLevelSlideByFileBrowserSlide(List<Slide> slides)
+	public virtual FileBrowserSlide GetLevelSlideByFileBrowserSlide(List<Slide> slides)
 	{
 		foreach (Slide slide in slides)
 		{
@@ -507,7 +507,7 @@ public class SlideManager : Manager
 		return null;
 	}
 	
-	public override void OnDrawGizmos()
+	public virtual void OnDrawGizmos()
 	{
 		Vector3 origin = transform.position;
 		Vector3 lastPos = transform.position;
@@ -535,34 +535,34 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public override Slide currentSlide
+	public virtual Slide currentSlide
 	{
 		get { return _currentSlide; }
 	}
 	
-	public override int currentId
+	public virtual int currentId
 	{
 		get { return _currentId; }
 	}
 	
-	public override int simulationSlideId
+	public virtual int simulationSlideId
 	{
 		get { return simulationSlide.id; }
 	}
 	
-	public override void PrintCurrentSlide()
+	public virtual void PrintCurrentSlide()
 	{
 		print(currentSlide);
 		print(currentId);
 		print(slides[currentId]);
 	}
 	
-	public override void AllowExit(bool b)
+	public virtual void AllowExit(bool b)
 	{
 		_allowExit = b;
 	}
 	
-	public override bool allowExit
+	public virtual bool allowExit
 	{
 		get { return _allowExit; }
 	}

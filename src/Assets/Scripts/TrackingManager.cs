@@ -7,13 +7,13 @@ public class TrackingManager : Manager
 	public string customTag;
 	public TrackingTag trackingTagPrefab;
 	
-	public override void Start(){
+	public virtual void Start(){
 		GetTrackingTag();
 		//names here have to be unique. 
 		Google.analytics.logPageView("Start");
 	}
 	
-	public override void LevelComplete(Level level) {
+	public virtual void LevelComplete(Level level) {
 		Google.analytics.logEvent(trackingTag, "Levels", string.Format("Level {0:000}", level.id + 1), "Complete");
 	}
 	

@@ -12,33 +12,33 @@ public class ColorManager : Manager {
   private int currentPalette  = 0;
   public int debugId = 0 ;
 
-  public override void Start () {
+  public virtual void Start () {
     RefreshColors();
   }
   
-  public override void Register (IColorizable colorizable ) {
+  public virtual void Register (IColorizable colorizable ) {
     if (!colorizables.Contains(colorizable)) {
       colorizables.Add(colorizable);
       colorizable.OnPaletteChanged(levels[currentPalette]);
     }
   }
   
-  public override void Unregister (IColorizable colorizable ) {
+  public virtual void Unregister (IColorizable colorizable ) {
     colorizables.Remove(colorizable);
   }
   
-  public override void FadeToPalette (int id ) {
+  public virtual void FadeToPalette (int id ) {
     if (id < 0 || id >= levels.Count) Debug.LogWarning(("There is no color entry for id " + id));
     currentPalette = Mathf.Clamp(id, 0, levels.Count - 1);
     this.StopCoroutine("FadeColors");
     this.StartCoroutine("FadeColors");
   }
   
-  public override int GetPaletteId () {
+  public virtual int GetPaletteId () {
     return currentPalette;
   }
   
-  public override IEnumerator FadeColors () {
+  public virtual IEnumerator FadeColors () {
     var color = levels[currentPalette];
     float t = 0;
     float fadeTime = 6;
@@ -56,7 +56,7 @@ public class ColorManager : Manager {
     }
   }
   
-  public override void SetColors (Palette colors ) {
+  public virtual void SetColors (Palette colors ) {
     foreach (var material in materials) {
       material.SetColors(colors);
     }
@@ -65,13 +65,13 @@ public class ColorManager : Manager {
     }
   }
   
-  public override void RefreshColors () {
+  public virtual void RefreshColors () {
     this.StopCoroutine("FadeColors");
     var palette = levels[currentPalette];
     SetColors(palette);
   }
   
-  public override void RefreshColors (int paletteId ) {
+  public virtual void RefreshColors (int paletteId ) {
     Debug.LogWarning(("Current Palette Id: " + paletteId));
     this.StopCoroutine("FadeColors");
     currentPalette = paletteId;

@@ -17,18 +17,18 @@ public class MusicManager : Manager
     private float _duckTime;
     private float _duckVolume;
 
-    public override void Start()
+    public virtual void Start()
     {
     }
 
-    public override void SelectTrack(int track)
+    public virtual void SelectTrack(int track)
     {
         _currentTrackId = Mathf.Clamp(track, 0, (((List<BgmInfo>)tracks).Count - 1));
         if ((bgm != null) && (bgm.source.clip.name == currentTrack.track)) return;
         StartCoroutine( CrossfadeTo(currentTrack));
     }
 
-    public override IEnumerator CrossfadeTo(BgmInfo nextBgmInfo)
+    public virtual IEnumerator CrossfadeTo(BgmInfo nextBgmInfo)
     {
         if (!_isCrossfadeAvailable) yield break;
         
@@ -55,7 +55,7 @@ public class MusicManager : Manager
         _isCrossfadeAvailable = true;
     }
 
-    public override void DuckBgm(float time, float volume)
+    public virtual void DuckBgm(float time, float volume)
     {
         _duckTime = time;
         _duckVolume = volume;
@@ -63,7 +63,7 @@ public class MusicManager : Manager
         StartCoroutine("DuckBgmCoroutine");
     }
 
-    public override IEnumerator DuckBgmCoroutine()
+    public virtual IEnumerator DuckBgmCoroutine()
     {
         float volume = (_duckVolume * this._volume);
         yield return StartCoroutine(FadeBgm(bgm, bgm.source.volume, volume, _duckTime / 4));
@@ -71,7 +71,7 @@ public class MusicManager : Manager
         yield return StartCoroutine(FadeBgm(bgm, volume, _volume, _duckTime / 4));
     }
 
-    public override IEnumerator FadeBgm(Bgm bgm, float from, float to, float time)
+    public virtual IEnumerator FadeBgm(Bgm bgm, float from, float to, float time)
     {
         float t = 0f;
         while (t < time)
@@ -83,7 +83,7 @@ public class MusicManager : Manager
         bgm.source.volume = to;
     }
 
-    public override void PlayLevelComplete(LevelCompleteSoundType type)
+    public virtual void PlayLevelComplete(LevelCompleteSoundType type)
     {
         AudioClip clip = null;
         switch (type)
@@ -100,7 +100,7 @@ public class MusicManager : Manager
         }
     }
 
-    public override bool isCrossfadeAvailable
+    public virtual bool isCrossfadeAvailable
     {
         get
         {
@@ -108,7 +108,7 @@ public class MusicManager : Manager
         }
     }
 
-    public override BgmInfo currentTrack
+    public virtual BgmInfo currentTrack
     {
         get
         {
@@ -116,7 +116,7 @@ public class MusicManager : Manager
         }
     }
 
-    public override float volume
+    public virtual float volume
     {
         get
         {
@@ -129,7 +129,7 @@ public class MusicManager : Manager
         }
     }
 
-    public override Bgm GetBgm()
+    public virtual Bgm GetBgm()
     {
         return bgm;
     }

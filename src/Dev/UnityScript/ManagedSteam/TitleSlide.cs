@@ -11,19 +11,19 @@ public class TitleSlide : Slide
 
     private string text;
 
-    public override void Start()
+    public virtual void Start()
     {
         gameObject.SendMessageUpwards("AllowExit", false, SendMessageOptions.DontRequireReceiver);
     }
 
-    public override void SetText(string text)
+    public virtual void SetText(string text)
     {
         this.text = text;
         brackets.text = (string.Empty);
         title.text = (string.Empty);
     }
 
-    public override IEnumerator Animate()
+    public virtual IEnumerator Animate()
     {
         int lastPos = text.Length;
         int i = 0;
@@ -37,7 +37,7 @@ public class TitleSlide : Slide
         }
     }
 
-    public override IEnumerator Deanimate()
+    public virtual IEnumerator Deanimate()
     {
         Splice.Sfx.PlaySound("TextClose");
         for (; (title.text.Length > 0); )

@@ -8,7 +8,7 @@ public class TutorialSlide : Slide, IColorizable
     public Quad[] lines;
     public BorderedQuad borderedQuad;
 
-    public override void Init( Level level)
+    public virtual void Init( Level level)
     {
         button.level = level;
         tutorialPrefab = level.tutorial;
@@ -20,12 +20,12 @@ public class TutorialSlide : Slide, IColorizable
         }
     }
 
-    public override void Start()
+    public virtual void Start()
     {
         Splice.Colors.Register(this);
     }
 
-    public override void OnPaletteChanged(Palette palette)
+    public virtual void OnPaletteChanged(Palette palette)
     {
         foreach (Quad l in lines)
         {
@@ -34,7 +34,7 @@ public class TutorialSlide : Slide, IColorizable
         borderedQuad.color = palette.uiSecondary;
     }
 
-    public override void OnDestroy()
+    public virtual void OnDestroy()
     {
         Splice.Colors.Unregister(this);
     }

@@ -22,19 +22,19 @@ public class WinSlide : Slide, IColorizable
 
     private Hud hud;
 
-    public override void Start()
+    public virtual void Start()
     {
         Splice.Colors.Register(this);
         Splice.FadePrimitives(gameObject, 0, 0);
         winBorder.StartCoroutine(winBorder.FadeBorder(0f, 0));
     }
 
-    public override void ButtonClicked(HudButton button)
+    public virtual void ButtonClicked(HudButton button)
     {
         if (hud) hud.SendMessage("ButtonClicked", button, SendMessageOptions.DontRequireReceiver);
     }
     
-    public override IEnumerator Init(Level level, Simulation simulation, Hud hud)
+    public virtual IEnumerator Init(Level level, Simulation simulation, Hud hud)
     {
         Splice.FadePrimitives(gameObject, 1, 20);
         winBorder.StartCoroutine(winBorder.FadeBorder(1f, 20));
@@ -63,13 +63,13 @@ public class WinSlide : Slide, IColorizable
         Splice.Music.PlayLevelComplete(type);
     }
 
-    public override void OnPaletteChanged(Palette palette)
+    public virtual void OnPaletteChanged(Palette palette)
     {
         topLine.color = palette.uiPrimary;
         buttonBorder.color = palette.uiSecondary;
     }
 
-    public override void OnDestroy()
+    public virtual void OnDestroy()
     {
         Splice.Colors.Unregister(this);
     }

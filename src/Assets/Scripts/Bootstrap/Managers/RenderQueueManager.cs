@@ -7,12 +7,12 @@ public class RenderQueueManager : Manager
 
     public RenderQueueManager() { }
 
-    public override void Awake()
+    public virtual void Awake()
     {
         this.Refresh();
     }
 
-    public override void Refresh()
+    public virtual void Refresh()
     {
         for (int i = 0; i < settings.Length; i++)
         {

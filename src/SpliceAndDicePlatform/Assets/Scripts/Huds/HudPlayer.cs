@@ -73,7 +73,7 @@ public class HudPlayer : Hud
 		}
 	}
 	
-	public override void HandleSplicesExhaustedPopup( int count ) 
+	public virtual void HandleSplicesExhaustedPopup( int count ) 
 	{
 		if( _lastCount != count ) 
 		{
@@ -94,7 +94,7 @@ public class HudPlayer : Hud
 		_lastCount = count;
 	}
 	
-	public override void HandleSplicesExhaustedPopupMutate() {
+	public virtual void HandleSplicesExhaustedPopupMutate() {
 		splicesExhausted.PlayIn();
 	}
 	
@@ -115,7 +115,7 @@ public class HudPlayer : Hud
 		else base.ButtonClicked(button);
 	}
 	
-	public override IEnumerator Win()
+	public virtual IEnumerator Win()
 	{
 		SimulationSlide slide = Splice.Slides.simulationSlide;
 		_levelEndActive = true;
@@ -340,7 +340,7 @@ public class HudPlayer : Hud
 		simulation.mainNode.SetHoverable(true);
 	}
 	
-	public override void GameOver(SimulationSlide simulationSlide) 
+	public virtual void GameOver(SimulationSlide simulationSlide) 
 	{		
 		PlatformManager.Cloud.SetInt("GameFinished",1);
 		
@@ -389,7 +389,7 @@ public class HudPlayer : Hud
 		}
 	}
 	
-	public override IEnumerator ShowLevelCompleteScreen( bool isSequenceComplete ) 
+	public virtual IEnumerator ShowLevelCompleteScreen( bool isSequenceComplete ) 
 	{
 		SimulationSlide slide = Splice.Slides.simulationSlide;
 		Splice.Slides.ClearSlidesAbove(Splice.Slides.simulationSlide.id);

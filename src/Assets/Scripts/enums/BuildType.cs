@@ -1,0 +1,13 @@
+[System.Serializable]
+public enum BuildType {
+	Full,
+	Release,
+	Debug,
+	DEV,
+	AUDIO,
+	PREVIEW,
+	Demo,
+	AdGame,
+	MAIN,
+	DEMO = Demo
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum Distribution {
+	SteamDesktop,
+	MobileAppStore,
+	OSX,
+	STEAM = SteamDesktop
+}
