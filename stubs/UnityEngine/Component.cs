@@ -13,6 +13,7 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObjectField.transform; } }
 		public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
 		public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
+		public bool active { get { return gameObjectField.active; } set { gameObjectField.active = value; } }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
@@ -62,28 +63,40 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		[NonSerialized] internal bool awoken, started;
 
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
 
-		internal static MethodInfo Method(Type type, string name) {
+		// The message methods of that name, public or private, declared on the most derived type that has one.
+		internal static MethodInfo[] Methods(Type type, string name) {
 			string key = type.FullName + ":" + name;
-			MethodInfo m;
-			if (methods.TryGetValue(key, out m)) return m;
-			for (Type t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == name && mi.GetParameters().Length <= 1 && (m == null || mi.GetParameters().Length > 0)) m = mi;
-			return methods[key] = m;
+			MethodInfo[] found;
+			if (methods.TryGetValue(key, out found)) return found;
+			found = new MethodInfo[0];
+			for (Type t = type; found.Length == 0 && t != typeof(MonoBehaviour); t = t.BaseType)
+				found = Array.FindAll(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+					mi => mi.Name == name && mi.GetParameters().Length <= 1);
+			return methods[key] = found;
+		}
+
+		// The overload that takes the argument, as SendMessage picks it.
+		internal static MethodInfo Method(Type type, string name, object arg = null) {
+			MethodInfo[] found = Methods(type, name);
+			MethodInfo m = Array.Find(found, mi => mi.GetParameters().Length == 1 && arg != null && mi.GetParameters()[0].ParameterType.IsInstanceOfType(arg));
+			return m ?? Array.Find(found, mi => mi.GetParameters().Length == (arg == null ? 0 : 1)) ?? (found.Length > 0 ? found[0] : null);
 		}
 
 		// Calls a message method by name; IEnumerator results run as coroutines. True when the method exists.
 		internal bool Call(string name, object arg = null, bool withArg = false) {
-			MethodInfo m = Method(GetType(), name);
+			MethodInfo m = Method(GetType(), name, arg);
 			if (m == null) return false;
 			ParameterInfo[] ps = m.GetParameters();
 			object result;
 			try {
-				result = m.Invoke(this, ps.Length == 0 ? null : new object[] { withArg || arg != null ? arg : (ps[0].HasDefaultValue ? ps[0].DefaultValue : null) });
+				result = m.Invoke(this, ps.Length == 0 ? null : new object[] { arg ?? (ps[0].HasDefaultValue ? ps[0].DefaultValue : null) });
 			} catch (TargetInvocationException e) {
 				Debug.LogError(e.InnerException.ToString());
+				return true;
+			} catch (ArgumentException) {
+				Debug.LogError("Failed to call function " + name + " of class " + GetType().Name + ": wrong argument " + arg);
 				return true;
 			}
 			if (result is IEnumerator) StartCoroutine((IEnumerator)result);
@@ -94,7 +107,7 @@ namespace UnityEngine {
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value) {
-			MethodInfo m = Method(GetType(), methodName);
+			MethodInfo m = Method(GetType(), methodName, value);
 			object routine = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
 			return Engine.StartCoroutine(this, (IEnumerator)routine, methodName);
 		}

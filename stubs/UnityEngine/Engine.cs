@@ -109,12 +109,13 @@ namespace UnityEngine {
 			return true;
 		}
 
-		static void Each(string message, bool start) {
+		// Start runs before a behaviour's first Update, FixedUpdate, LateUpdate or OnGUI.
+		static void Each(string message) {
 			foreach (GameObject go in SceneObjects().ToArray()) {
 				if (!go.activeSelf) continue;
 				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray()) {
 					if (!b.awoken || !b.enabledField || b.destroyed || !go.activeSelf) continue;
-					if (start && !b.started) { b.started = true; b.Call("Start"); }
+					if (!b.started) { b.started = true; b.Call("Start"); }
 					if (message != null) b.Call(message);
 				}
 			}
@@ -127,17 +128,17 @@ namespace UnityEngine {
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += deltaTime;
-			Each(null, true);
+			Each(null);
 			MouseEvents();
-			Each("FixedUpdate", false);
-			Each("Update", false);
+			Each("FixedUpdate");
+			Each("Update");
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.done || co.owner.destroyed || !co.owner.gameObject.activeSelf) { co.done = true; continue; }
 				if (Ready(co)) Advance(co);
 			}
 			coroutines.RemoveAll(co => co.done);
-			Each("LateUpdate", false);
-			Each("OnGUI", false);
+			Each("LateUpdate");
+			Each("OnGUI");
 			Input.EndFrame();
 			GUI.EndFrame();
 			DestroyDoomed();
@@ -148,7 +149,7 @@ namespace UnityEngine {
 			GameObject hit = null;
 			foreach (Camera cam in Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderByDescending(c => c.depth)) {
 				RaycastHit info;
-				if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out info, cam.farClipPlane, cam.cullingMask)) { hit = info.collider.gameObject; break; }
+				if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out info, cam.farClipPlane, cam.cullingMask & ~4)) { hit = info.collider.gameObject; break; }
 			}
 			if (hovered != hit) {
 				if (hovered) hovered.Receive("OnMouseExit", null);

@@ -125,10 +125,8 @@ namespace UnityEngine
 			Vector3 x = q * new Vector3(s.x, 0, 0), y = q * new Vector3(0, s.y, 0), z = q * new Vector3(0, 0, s.z);
 			return new Matrix4x4(new float[] { x.x, y.x, z.x, pos.x, x.y, y.y, z.y, pos.y, x.z, y.z, z.z, pos.z, 0, 0, 0, 1 });
 		}
-		float Row(int i, Vector3 v, float w) => m[i * 4] * v.x + m[i * 4 + 1] * v.y + m[i * 4 + 2] * v.z + m[i * 4 + 3] * w;
-		public Vector3 MultiplyPoint3x4(Vector3 v) => new Vector3(Row(0, v, 1), Row(1, v, 1), Row(2, v, 1));
-		public Vector3 MultiplyPoint(Vector3 v) => MultiplyPoint3x4(v) / Row(3, v, 1);
-		public Vector3 MultiplyVector(Vector3 v) => new Vector3(Row(0, v, 0), Row(1, v, 0), Row(2, v, 0));
+		float Row(int i, Vector3 v) => m[i * 4] * v.x + m[i * 4 + 1] * v.y + m[i * 4 + 2] * v.z + m[i * 4 + 3];
+		public Vector3 MultiplyPoint3x4(Vector3 v) => new Vector3(Row(0, v), Row(1, v), Row(2, v));
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
 			float[] r = new float[16];
@@ -229,7 +227,6 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) => origin + direction * distance;
 	}
 
 	public struct LayerMask

@@ -20,7 +20,7 @@ namespace UnityEngine {
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && IsNull(this); }
+		public override bool Equals(object o) { return ReferenceEquals(this, o) || o == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -100,7 +100,8 @@ namespace UnityEngine {
 				return b;
 			}
 			if (t.IsSerializable && t.Assembly != typeof(object).Assembly) {
-				object copy = Activator.CreateInstance(t, true);
+				object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				CopyFields(v, copy, map);
 				return copy;
 			}

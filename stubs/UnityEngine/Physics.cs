@@ -4,7 +4,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 		public Transform transform => collider == null ? null : collider.transform;
 	}
@@ -21,20 +20,19 @@ namespace UnityEngine
 			if (!enabled || !gameObject.active || !Hit(ray, radius, out t) || t > distance) return false;
 			hit.collider = this;
 			hit.distance = t;
-			hit.point = ray.GetPoint(t);
 			return true;
 		}
 		// Distance along the ray at which a sphere of the radius first touches the world bounds; rays starting inside miss, as Unity.
 		internal virtual bool Hit(Ray ray, float radius, out float t)
 		{
-			Bounds b = bounds;
-			Vector3 lo = b.min, hi = b.max;
+			Bounds w = bounds;
+			Vector3 lo = w.min, hi = w.max;
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			t = 0;
 			for (int i = 0; i < 3; i++)
 			{
-				float o = ray.origin[i], d = ray.direction[i], t1 = (lo[i] - radius - o) / d, t2 = (hi[i] + radius - o) / d;
-				if (d == 0) { if (o < lo[i] - radius || o > hi[i] + radius) return false; continue; }
+				float o = ray.origin[i], d = ray.direction[i], a = lo[i] - radius, b = hi[i] + radius, t1 = (a - o) / d, t2 = (b - o) / d;
+				if (d == 0) { if (o < a || o > b) return false; continue; }
 				near = Mathf.Max(near, Mathf.Min(t1, t2));
 				far = Mathf.Min(far, Mathf.Max(t1, t2));
 			}

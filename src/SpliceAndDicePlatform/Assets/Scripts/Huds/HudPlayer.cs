@@ -448,7 +448,7 @@ public class HudPlayer : Hud
 		}
 	}
 	
-	public override int AddNodeToParent(Node node, Transform parent)
+	public virtual int AddNodeToParent(Node node, Transform parent)
 	{
 		node.transform.parent = parent;
 		int val = 1;

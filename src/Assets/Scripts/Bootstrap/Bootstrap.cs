@@ -1,0 +1,511 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// Builds in code the scene that Unity loaded for the game: cameras, managers, slides, huds and prefabs, with the
+// components and field values the scene gave them. Art is left blank: primitives hold only their colours and sizes.
+public static class Bootstrap {
+
+	public const int SEQUENCES = 7;
+	public const int STRANDS = 7;
+	public const int EPILOGUE_STRANDS = 3;
+
+	static readonly string[] SOUNDS = {
+		"Cancel", "Heartbeat", "LevelStart", "Mutate", "NodeHover", "Pickup", "Place", "PotentialAngelic", "Static",
+		"TextClose", "TextOpen", "UIDevolve", "UIHover", "UIMutate", "UISelect", "UISpliceLogo", "WhooshIn"
+	};
+	static readonly string[] SEQUENCE_TITLES = { "", "GROWTH", "DIVISION", "DECAY", "DRIFT", "SYMMETRY", "ASCENSION", "EPILOGUE" };
+
+	static int hud = LayerMask.NameToLayer("Hud");
+
+	// Loads the scene; build and distribution, when given, are set on a PlatformHelper object as a build would be.
+	public static Splice Load(string buildType, string distribution) {
+		Engine.BeginLoad();
+
+		GameObject managersGo = Go("Managers", null);
+		SfxManager sfx = managersGo.AddComponent<SfxManager>();
+		ColorManager colors = managersGo.AddComponent<ColorManager>();
+		LevelManager levels = managersGo.AddComponent<LevelManager>();
+		SlideManager slides = managersGo.AddComponent<SlideManager>();
+		DisplayManager display = managersGo.AddComponent<DisplayManager>();
+		ModeManager mode = managersGo.AddComponent<ModeManager>();
+		TrackingManager tracking = managersGo.AddComponent<TrackingManager>();
+		managersGo.AddComponent<TextureManager>();
+		MusicManager music = managersGo.AddComponent<MusicManager>();
+		Splice splice = managersGo.AddComponent<Splice>();
+		PlatformManager platform = Go("PlatformManager", managersGo).AddComponent<PlatformManager>();
+		platform.defaultDistribution = Distribution.SteamDesktop;
+		platform.defaultBuildType = BuildType.Full;
+
+		if (buildType != null || distribution != null) {
+			GameObject helperGo = Go("PlatformHelper", null);
+			PlatformHelper helper = helperGo.AddComponent<PlatformHelper>();
+			helper.buildType = buildType == null ? BuildType.Full : (BuildType)Enum.Parse(typeof(BuildType), buildType, true);
+			helper.distribution = distribution == null ? Distribution.SteamDesktop : (Distribution)Enum.Parse(typeof(Distribution), distribution, true);
+			QuitAfterDate quitAfterDate = helperGo.AddComponent<QuitAfterDate>();
+			quitAfterDate.startDate = "2013-04-01";
+			quitAfterDate.quitDate = "2013-05-01";
+		}
+
+		// Sounds, music, palettes
+		foreach (string name in SOUNDS) {
+			SfxData data = new SfxData();
+			data.name = name;
+			data.audio = (AudioClip)Resources.Load("Sounds/" + name, typeof(AudioClip));
+			sfx.sounds.Add(data);
+		}
+		music.trackLocation = "Music/";
+		music.fadeTime = 2;
+		for (int i = 0; i <= SEQUENCES; i++) {
+			BgmInfo info = new BgmInfo();
+			info.track = "Track" + i;
+			info.success = (AudioClip)Resources.Load("Music/Success", typeof(AudioClip));
+			info.angelic = (AudioClip)Resources.Load("Music/Angelic", typeof(AudioClip));
+			info.sequence = (AudioClip)Resources.Load("Music/SequenceComplete", typeof(AudioClip));
+			music.tracks.Add(info);
+		}
+		for (int i = 0; i <= SEQUENCES + 1; i++) {
+			Palette palette = new Palette();
+			float hue = i / (float)(SEQUENCES + 2);
+			palette.name = "Palette " + i;
+			palette.bgPrimary = Shade(hue, 0.15f);
+			palette.bgSecondary = Shade(hue, 0.3f);
+			palette.bgTertiary = Shade(hue, 0.45f);
+			palette.uiPrimary = Shade(hue, 0.7f);
+			palette.uiSecondary = Shade(hue + 0.5f, 0.8f);
+			palette.gamePrimary = Shade(hue, 0.9f);
+			palette.gameSecondary = Shade(hue + 0.25f, 0.9f);
+			colors.levels.Add(palette);
+		}
+		GameObject trackingTag = Prefab("TrackingTag");
+		tracking.trackingTagPrefab = trackingTag.AddComponent<TrackingTag>();
+		tracking.trackingTagPrefab.trackingTagName = "Splice";
+
+		// Strands
+		for (int s = 0; s < SEQUENCES; s++) levels.sequences.Add(NewSequence(s, s * STRANDS, STRANDS, "Splice"));
+		levels.epilogueStart = SEQUENCES * STRANDS;
+		levels.epilogueStartSequence = SEQUENCES;
+		levels.epilogueSequences.Add(NewSequence(SEQUENCES, levels.epilogueStart, EPILOGUE_STRANDS, "Epilogue"));
+		levels.sequences[0].levels[0].tutorial = TutorialPrefab();
+
+		// Cameras
+		GameObject mainCameraGo = Go("Main Camera", null);
+		mainCameraGo.tag = "MainCamera";
+		Camera mainCamera = mainCameraGo.AddComponent<Camera>();
+		mainCamera.cullingMask = ~(1 << hud | 1 << LayerMask.NameToLayer("DepthOfField"));
+		DynamicCamera dynamicCamera = mainCameraGo.AddComponent<DynamicCamera>();
+		mainCameraGo.AddComponent<AudioListener>();
+		mainCameraGo.AddComponent<Vignetting>();
+		mainCameraGo.AddComponent<NoiseEffect>();
+		mainCameraGo.transform.position = new Vector3(0, 0, -20);
+
+		GameObject hudCameraGo = Go("Hud Camera", null);
+		Camera hudCamera = hudCameraGo.AddComponent<Camera>();
+		hudCamera.orthographic = true;
+		hudCamera.depth = 1;
+		hudCamera.cullingMask = 1 << hud;
+		hudCameraGo.AddComponent<Vignetting>();
+		hudCameraGo.transform.position = new Vector3(0, 1000, 0);
+
+		GameObject dofCameraGo = Go("DOF Camera", mainCameraGo);
+		dofCameraGo.AddComponent<Camera>().enabled = false;
+		DepthOfField dof = dofCameraGo.AddComponent<DepthOfField>();
+		dynamicCamera.dof = dof;
+
+		display.mainCamera = mainCamera;
+		display.hudCamera = hudCamera;
+		display.iOSVignette = Go("Vignette", hudCameraGo);
+		GameObject noiseGo = Go("Noise", hudCameraGo, new Vector3(0, 0, 1));
+		display.iOSNoise = noiseGo.AddComponent<IOSNoise>();
+		display.iOSNoise.lightQuad = Prim<Quad>("Light", noiseGo);
+		display.iOSNoise.darkQuad = Prim<Quad>("Dark", noiseGo);
+
+		// Huds
+		HudPlayer player = NewHud<HudPlayer>("Hud Player", hudCameraGo);
+		player.splicesExhausted = SplicesExhaustedPopup(player.gameObject);
+		player.rippleEffectPrefab = Prefab("RippleEffect");
+		player.oldSimulationPrefab = Prefab("OldSimulation");
+		HudButton(player.gameObject, "Reset", "Reset", new Vector3(-5, -3.2f, 0));
+		HudButton(player.gameObject, "Help", "Help", new Vector3(-4, -3.2f, 0));
+		HudButton(player.gameObject, "Pause", "Pause", new Vector3(-3, -3.2f, 0));
+		mode.player = player;
+
+		HudEditor editor = NewHud<HudEditor>("Hud Editor", hudCameraGo);
+		editor.hudCamera = hudCamera;
+		editor.UGC = Go("UGC", managersGo);
+		editor.UGC.AddComponent<SteamUGC>();
+		editor.gameObject.SetActiveRecursively(false);
+		mode.editor = editor;
+		mode.editorEnabled = true;
+
+		slides.cursor = Cursor(hudCameraGo, hudCamera, mainCamera);
+
+		// Slides
+		slides.mainCamera = dynamicCamera;
+		slides.slideParent = Go("Slides", null);
+		slides.helixWidth = 10;
+		slides.helixHeight = 2;
+		slides.slideDistance = 0.8f;
+		slides.slides = new List<Slide>();
+		slides.epilogueSlides = new List<Slide>();
+		slides.showEditor = true;
+		SimulationSlide simulationSlide = NewSimulationSlide(slides.slideParent, player);
+		slides.simulationSlide = simulationSlide;
+		slides.slides.Add(NewLogoSlide("Logo Slide", slides.slideParent, player, 0));
+		slides.slides.Add(simulationSlide);
+		slides.epilogueSlides.Add(NewLogoSlide("Epilogue Logo Slide", slides.slideParent, player, SEQUENCES));
+		slides.epilogueSlides.Add(simulationSlide);
+		slides.slideTypes.Add(SlideType("LevelSelect", LevelSelectPrefab()));
+		slides.slideTypes.Add(SlideType("Title", TitlePrefab()));
+		slides.slideTypes.Add(SlideType("Tutorial", TutorialSlidePrefab()));
+		slides.slideTypes.Add(SlideType("Slide", SlidePrefab<Slide>("Slide").gameObject));
+
+		Engine.EndLoad();
+		return splice;
+	}
+
+	static Color Shade(float hue, float value) {
+		hue = hue % 1;
+		return new Color(value * (0.5f + 0.5f * Mathf.Cos(2 * Mathf.PI * hue)), value * (0.5f + 0.5f * Mathf.Cos(2 * Mathf.PI * (hue - 1 / 3f))),
+			value * (0.5f + 0.5f * Mathf.Cos(2 * Mathf.PI * (hue - 2 / 3f))), 1);
+	}
+
+	static Sequence NewSequence(int id, int firstLevel, int count, string prefix) {
+		Sequence sequence = new Sequence();
+		sequence.id = id;
+		sequence.title = SEQUENCE_TITLES[id];
+		sequence.paletteId = id;
+		sequence.trackId = id;
+		for (int i = 0; i < count; i++) {
+			Level level = new Level();
+			level.id = firstLevel + i;
+			level.sequenceId = id;
+			level.file = (TextAsset)Resources.Load(string.Format("Sequences/{0}_sequence_{1:00}", prefix, level.id), typeof(TextAsset));
+			sequence.levels.Add(level);
+		}
+		return sequence;
+	}
+
+	static SlideType SlideType(string type, GameObject prefab) {
+		SlideType slideType = new SlideType();
+		slideType.type = type;
+		slideType.prefab = prefab;
+		return slideType;
+	}
+
+	// Objects
+
+	static GameObject Go(string name, GameObject parent) {
+		return Go(name, parent, Vector3.zero);
+	}
+
+	static GameObject Go(string name, GameObject parent, Vector3 localPosition) {
+		GameObject go = new GameObject(name);
+		if (parent) {
+			go.transform.parent = parent.transform;
+			go.layer = parent.layer;
+		}
+		go.transform.localPosition = localPosition;
+		go.transform.localRotation = Quaternion.identity;
+		return go;
+	}
+
+	// A prefab asset: never in the scene itself, only its instances are.
+	static GameObject Prefab(string name) {
+		GameObject go = Go(name, null);
+		go.isPrefab = true;
+		return go;
+	}
+
+	static T Prim<T>(string name, GameObject parent) where T : GeometricPrimitive {
+		return Prim<T>(name, parent, Vector3.zero);
+	}
+
+	static T Prim<T>(string name, GameObject parent, Vector3 localPosition) where T : GeometricPrimitive {
+		GameObject go = Go(name, parent, localPosition);
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		return go.AddComponent<T>();
+	}
+
+	static Material NamedMaterial(string name) {
+		Material material = new Material((Material)null);
+		material.name = name;
+		return material;
+	}
+
+	static TextMesh Text(string name, GameObject parent, string text, Vector3 localPosition) {
+		TextMesh textMesh = Go(name, parent, localPosition).AddComponent<TextMesh>();
+		textMesh.text = text;
+		return textMesh;
+	}
+
+	static BoxCollider Box(GameObject go, Vector3 size) {
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		return box;
+	}
+
+	static HudButton HudButton(GameObject parent, string name, string type, Vector3 localPosition) {
+		return Button<HudButton>(parent, name, type, localPosition);
+	}
+
+	static T Button<T>(GameObject parent, string name, string type, Vector3 localPosition) where T : HudButton {
+		Quad quad = Prim<Quad>(name, parent, localPosition);
+		Box(quad.gameObject, new Vector3(0.8f, 0.5f, 0.2f));
+		T button = quad.gameObject.AddComponent<T>();
+		button.type = type;
+		return button;
+	}
+
+	static Line Line(string name, GameObject parent, Vector2 start, Vector2 end) {
+		Line line = Prim<Line>(name, parent);
+		line.start = start;
+		line.end = end;
+		return line;
+	}
+
+	static Tooltip NewTooltip(string name, GameObject parent) {
+		Tooltip tooltip = Go(name, parent).AddComponent<Tooltip>();
+		tooltip.ascend = Line("Ascend", tooltip.gameObject, Vector2.zero, new Vector2(1, 1));
+		tooltip.baseline = Line("Baseline", tooltip.gameObject, new Vector2(1, 1), new Vector2(3, 1));
+		tooltip.title = Text("Title", tooltip.gameObject, "", new Vector3(1, 1.4f, 0));
+		tooltip.splices = Text("Splices", tooltip.gameObject, "", new Vector3(1, 0.8f, 0));
+		return tooltip;
+	}
+
+	static T SlidePrefab<T>(string name) where T : Slide {
+		GameObject go = Prefab(name);
+		Box(go, new Vector3(12, 6, 0.1f)).enabled = false;
+		return go.AddComponent<T>();
+	}
+
+	// Huds
+
+	static T NewHud<T>(string name, GameObject hudCameraGo) where T : Hud {
+		GameObject go = Go(name, hudCameraGo, new Vector3(0, 0, 10));
+		go.layer = hud;
+		T hudComponent = go.AddComponent<T>();
+		hudComponent.depthIndicator = Prim<Ring>("DepthIndicator", go);
+		hudComponent.depthIndicator.gameObject.layer = 0;
+		hudComponent.angelicMarker = Prim<Quad>("AngelicMarker", go, new Vector3(5, 3, 0)).gameObject;
+		hudComponent.copyright = HudButton(Go("Copyright", go), "Button", "Copyright", new Vector3(5, -3.2f, 0));
+		hudComponent.copyrightText = Text("Text", Go("CopyrightText", go), "(c) Splice", new Vector3(3, -3.2f, 0)).gameObject;
+		ScrubberController scrubber = Go("Scrubber", go, new Vector3(0, -3.2f, 0)).AddComponent<ScrubberController>();
+		scrubber.selectedLine = Line("SelectedLine", scrubber.gameObject, new Vector2(-2, 0), new Vector2(2, 0));
+		scrubber.initialPrefab = ScrubberFramePrefab("InitialFrame");
+		scrubber.splicePrefab = ScrubberFramePrefab("SpliceFrame");
+		scrubber.oversplicePrefab = ScrubberFramePrefab("OverspliceFrame");
+		scrubber.mutatePrefab = ScrubberFramePrefab("MutateFrame");
+		scrubber.prevArrow = ScrubberArrow(scrubber.gameObject, "PrevArrow", -1, new Vector3(-2.6f, 0, 0));
+		scrubber.nextArrow = ScrubberArrow(scrubber.gameObject, "NextArrow", 1, new Vector3(2.6f, 0, 0));
+		hudComponent.scrubber = scrubber;
+		return hudComponent;
+	}
+
+	static ScrubberFrame ScrubberFramePrefab(string name) {
+		GameObject go = Prefab(name);
+		go.layer = hud;
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		go.AddComponent<Quad>().size = new Vector2(0.3f, 0.3f);
+		Box(go, new Vector3(0.3f, 0.3f, 0.2f));
+		ScrubberFrame frame = go.AddComponent<ScrubberFrame>();
+		frame.line = Line("Line", go, Vector2.zero, new Vector2(1, 0));
+		return frame;
+	}
+
+	static GameObject ScrubberArrow(GameObject parent, string name, int direction, Vector3 localPosition) {
+		Quad quad = Prim<Quad>(name, parent, localPosition);
+		Box(quad.gameObject, new Vector3(0.4f, 0.4f, 0.2f));
+		quad.gameObject.AddComponent<ScrubberArrowController>().direction = direction;
+		return quad.gameObject;
+	}
+
+	static SplicesExhausted SplicesExhaustedPopup(GameObject parent) {
+		GameObject go = Go("SplicesExhausted", parent, new Vector3(0, 2.5f, 0));
+		go.AddComponent<Animation>();
+		SplicesExhausted popup = go.AddComponent<SplicesExhausted>();
+		popup.text = "SPLICES EXHAUSTED";
+		popup.textMesh = Text("Text", go, "", Vector3.zero);
+		popup.border = NewBorder(go);
+		return popup;
+	}
+
+	static WinBorder NewBorder(GameObject parent) {
+		WinBorder border = Go("Border", parent).AddComponent<WinBorder>();
+		GameObject go = border.gameObject;
+		border.top = Prim<Quad>("Top", go);
+		border.bottom = Prim<Quad>("Bottom", go);
+		border.left = Prim<Quad>("Left", go);
+		border.right = Prim<Quad>("Right", go);
+		border.topLeft = Prim<Quad>("TopLeft", go);
+		border.topRight = Prim<Quad>("TopRight", go);
+		border.bottomLeft = Prim<Quad>("BottomLeft", go);
+		border.bottomRight = Prim<Quad>("BottomRight", go);
+		return border;
+	}
+
+	static CursorController Cursor(GameObject hudCameraGo, Camera hudCamera, Camera mainCamera) {
+		GameObject go = Go("Cursor", hudCameraGo, new Vector3(0, 0, 5));
+		CursorController cursor = go.AddComponent<CursorController>();
+		cursor.refCamera = hudCamera;
+		cursor.gameCamera = mainCamera;
+		cursor.ring = Prim<Ring>("Ring", go);
+		cursor.highlightRing = Prim<Ring>("HighlightRing", go);
+		cursor.center = Prim<Quad>("Center", go).gameObject;
+		cursor.spliceMarkerObject = go.transform;
+		cursor.spliceMarkers = new List<Wedge>();
+		return cursor;
+	}
+
+	// Slides
+
+	static LogoSlide NewLogoSlide(string name, GameObject parent, Hud hudPlayer, int paletteId) {
+		GameObject go = Go(name, parent);
+		LogoSlide logo = go.AddComponent<LogoSlide>();
+		logo.destroyable = false;
+		logo.hud = hudPlayer;
+		logo.paletteId = paletteId;
+		logo.button = HudButton(go, "Logo", "MainLogo", Vector3.zero);
+		Box(logo.button.gameObject, new Vector3(8, 2.5f, 0.2f));
+		HudButton shadow = HudButton(go, "Shadow", "MainLogoShadow", new Vector3(-2, -3.5f, 0));
+		go.transform.Find("Shadow").gameObject.AddComponent<TextMesh>().text = "ePIL0Gue";
+		logo.epilogueButton = shadow.gameObject;
+		logo.editorButton = HudButton(go, "Editor", "Editor", new Vector3(0.55f, -3.5f, 0)).gameObject;
+		logo.rumbleBufferButton = Go("RumbleBuffer", go);
+		return logo;
+	}
+
+	static SimulationSlide NewSimulationSlide(GameObject parent, HudPlayer player) {
+		GameObject go = Go("Simulation Slide", parent);
+		SimulationSlide slide = go.AddComponent<SimulationSlide>();
+		go.AddComponent<PlayInputHandler>();
+		slide.attractor = go.AddComponent<Attractor>();
+		slide.attractor.radius = 5;
+		slide.attractor.strength = 0.05f;
+		slide.destroyable = false;
+		slide.hud = player;
+		Node nodePrefab = NodePrefab("Node", 0);
+		Node spliceNodePrefab = NodePrefab("SpliceNode", LayerMask.NameToLayer("SpliceTarget"));
+		NodeConnector connectorPrefab = Prim<Quad>("Connector", null).gameObject.AddComponent<NodeConnector>();
+		connectorPrefab.gameObject.isPrefab = true;
+		MutateShimmer shimmerPrefab = Prefab("MutateEffect").AddComponent<MutateShimmer>();
+		shimmerPrefab.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		shimmerPrefab.gameObject.AddComponent<SphereCollider>().radius = 0.8f;
+		shimmerPrefab.amplitude = 0.5f;
+		shimmerPrefab.@base = 0.5f;
+		shimmerPrefab.time = 2;
+		FloaterTooltip floaterTooltipPrefab = Prefab("FloaterTooltip").AddComponent<FloaterTooltip>();
+		floaterTooltipPrefab.leftTooltip = NewTooltip("Left", floaterTooltipPrefab.gameObject);
+		floaterTooltipPrefab.rightTooltip = NewTooltip("Right", floaterTooltipPrefab.gameObject);
+		floaterTooltipPrefab.fadeTime = 0.3f;
+		floaterTooltipPrefab.swapTime = 0.5f;
+		floaterTooltipPrefab.iOSMaterial = new Material((Material)null);
+		// Only the target's segments have connectors, which leaves them unselectable (Simulation.GetNewNode).
+		slide.workingSimulationPrefab = SimulationPrefab("Working Simulation", new Vector3(-2.5f, 0, 0), 1, nodePrefab, spliceNodePrefab, null, shimmerPrefab, floaterTooltipPrefab);
+		slide.targetSimulationPrefab = SimulationPrefab("Target Simulation", new Vector3(4, 1, 0), 0.5f, nodePrefab, spliceNodePrefab, connectorPrefab, null, floaterTooltipPrefab);
+		slide.tooltipPrefab = NewTooltip("Tooltip", Prefab("TooltipPrefab"));
+		return slide;
+	}
+
+	static Node NodePrefab(string name, int layer) {
+		GameObject go = Prefab(name);
+		go.layer = layer;
+		go.tag = "Node";
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		go.AddComponent<SphereCollider>().radius = 0.5f;
+		go.AddComponent<CursorHoverCallback>().CursorType = CursorHoverType.SpliceNode;
+		return go.AddComponent<Node>();
+	}
+
+	static GameObject SimulationPrefab(string name, Vector3 offset, float scale, Node nodePrefab, Node spliceNodePrefab,
+			NodeConnector connectorPrefab, MutateShimmer shimmerPrefab, FloaterTooltip floaterTooltipPrefab) {
+		GameObject go = Prefab(name);
+		Simulation simulation = go.AddComponent<Simulation>();
+		simulation.nodeContainer = Go("Nodes", go, offset);
+		simulation.nodeContainer.transform.localScale = Vector3.one * scale;
+		simulation.connectorContainer = Go("Connectors", go, offset);
+		simulation.nodePrefab = nodePrefab;
+		simulation.spliceNodePrefab = spliceNodePrefab;
+		simulation.connectorPrefab = connectorPrefab;
+		simulation.shimmerPrefab = shimmerPrefab;
+		simulation.floaterTooltipPrefab = floaterTooltipPrefab;
+		simulation.acceptInput = shimmerPrefab != null;
+		simulation.editorMode = false;
+		return go;
+	}
+
+	static GameObject LevelSelectPrefab() {
+		LevelSelectSlide slide = SlidePrefab<LevelSelectSlide>("LevelSelect");
+		GameObject go = slide.gameObject;
+		slide.sequenceString = "SEQUENCE ";
+		slide.completeString = "COMPLETE ";
+		slide.epilogueString = "EPILOGUE ";
+		slide.numberFormat = "0{0}";
+		slide.glitchFrequency = 0.05f;
+		slide.glitchDuration = 1;
+		slide.glitchWords = new List<string> { "MUTATE", "DEVOLVE", "SPLICE" };
+		slide.title = Text("Title", go, "", new Vector3(0, 2, 0));
+		slide.devolveButton = LevelSelectButton(go, "Devolve", "Devolve", new Vector3(-5, 0, 0));
+		GameObject mutate = Go("Mutate", go, new Vector3(5, 0, 0));
+		slide.mutateButton = LevelSelectButton(mutate, "MutateButton", "Mutate", Vector3.zero);
+		slide.mutateButtonBlank = LevelSelectButton(mutate, "MutateButtonBlank", "", Vector3.zero);
+		slide.selector = Go("Selectors", go).AddComponent<SequenceSelectorController>();
+		slide.selector.spacing = 1.2f;
+		slide.selector.sequenceSelectorPrefab = SequenceSelectorPrefab();
+		return go;
+	}
+
+	static LevelSelectButton LevelSelectButton(GameObject parent, string name, string type, Vector3 localPosition) {
+		LevelSelectButton button = Button<LevelSelectButton>(parent, name, type, localPosition);
+		button.cursorCallback = button.gameObject.AddComponent<CursorHoverCallback>();
+		return button;
+	}
+
+	static GameObject SequenceSelectorPrefab() {
+		GameObject go = Prefab("SequenceSelector");
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		Box(go, new Vector3(1, 1, 0.2f));
+		SequenceSelector selector = go.AddComponent<SequenceSelector>();
+		selector.display = Text("Display", go, "", Vector3.zero);
+		selector.divider = Prim<Quad>("Divider", go, new Vector3(0.6f, 0, 0)).gameObject;
+		selector.completedBar = Prim<Quad>("CompletedBar", go, new Vector3(0, -0.6f, 0)).gameObject;
+		selector.angelicCompletion = Prim<Quad>("AngelicCompletion", go);
+		selector.button = go.AddComponent<HudButton>();
+		selector.button.type = "LoadSequence";
+		selector.cursorCallback = go.AddComponent<CursorHoverCallback>();
+		selector.completedMaterial = NamedMaterial("Available");
+		selector.hoverMaterial = NamedMaterial("Hovered");
+		selector.notCompletedMaterial = NamedMaterial("Unavailable");
+		selector.completedBarLight = NamedMaterial("Complete");
+		selector.completedBarDark = NamedMaterial("Incomplete");
+		selector.completedBarWhite = NamedMaterial("Complete");
+		return go;
+	}
+
+	static GameObject TitlePrefab() {
+		TitleSlide slide = SlidePrefab<TitleSlide>("Title");
+		slide.title = Text("Title", slide.gameObject, "", Vector3.zero);
+		slide.brackets = Text("Brackets", slide.gameObject, "", Vector3.zero);
+		return slide.gameObject;
+	}
+
+	static GameObject TutorialSlidePrefab() {
+		TutorialSlide slide = SlidePrefab<TutorialSlide>("Tutorial");
+		slide.button = Button<TutorialHudButton>(slide.gameObject, "Next", "NextSlide", new Vector3(4, -2.5f, 0));
+		slide.lines = new Quad[] { Prim<Quad>("Line", slide.gameObject, new Vector3(0, 2.5f, 0)) };
+		slide.borderedQuad = Prim<BorderedQuad>("Border", slide.gameObject);
+		return slide.gameObject;
+	}
+
+	static GameObject TutorialPrefab() {
+		Tutorial tutorial = Prefab("SpliceTutorial").AddComponent<Tutorial>();
+		tutorial.header = "SPLICE";
+		tutorial.text = "Drag a segment onto a splice point to match the target strand.";
+		tutorial.highlightColorQuad = Prim<Quad>("Highlight", tutorial.gameObject);
+		tutorial.backgroundColorQuad = Prim<Quad>("Background", tutorial.gameObject);
+		tutorial.whiteColorQuad = Prim<Quad>("White", tutorial.gameObject);
+		Text("Header", tutorial.gameObject, tutorial.header, new Vector3(0, 1, 0));
+		Text("Text", tutorial.gameObject, tutorial.text, Vector3.zero);
+		return tutorial.gameObject;
+	}
+}

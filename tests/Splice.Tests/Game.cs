@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// The game started through its bootstrap by the example host, with a data folder of its own.
+public class Game : IDisposable {
+
+	public readonly string data = Path.Combine(Path.GetTempPath(), "splice-test-" + Guid.NewGuid().ToString("N"));
+	public readonly Host host;
+
+	public Game(params string[] args) : this(null, args) { }
+
+	// Progress (PlayerPrefs) can be saved before the game starts.
+	public Game(Action<string> before, params string[] args) {
+		Directory.CreateDirectory(data);
+		Application.persistentDataPath = data;
+		if (before != null) before(data);
+		host = new Host(args.Concat(new[] { "--data", data }).ToArray());
+	}
+
+	public string Run(params string[] commands) {
+		StringBuilder output = new StringBuilder();
+		foreach (string command in commands) output.Append(host.Run(command));
+		return output.ToString();
+	}
+
+	public static Slide Current { get { return global::Splice.Slides.currentSlide; } }
+	public static Simulation Working { get { return global::Splice.Slides.simulationSlide.workingSimulation; } }
+	public static Simulation Target { get { return global::Splice.Slides.simulationSlide.targetSimulation; } }
+
+	// From the logo to the level select of the sequence shown first.
+	public void OpenSequences() {
+		Run("click Logo", "frames 150");
+	}
+
+	// Clicks the strand's selector on the current level select, through its tutorial slide if it has one.
+	public void OpenStrand(int strand) {
+		Run("click Selectors/SequenceSelector(Clone)#" + (strand + 1), "frames 150");
+		if (Current is TutorialSlide) Run("click Next", "frames 150");
+	}
+
+	// Drags the segment at a working tree path onto the splice point beside its new parent.
+	public void SpliceOnto(string node, string parent, NodeOrientation side) {
+		Run("press Working Simulation(Clone)/Nodes/" + node, "frames 10");
+		Node point = Working.GetComponentsInChildren<Node>()
+			.First(n => n.nodeType == NodeType.SPLICE && n.parentNode && n.parentNode.name == parent && n.orientation == side);
+		Run("move " + Host.PathOf(Current.transform, point.transform), "release", "frames 30");
+	}
+
+	public void Dispose() {
+		Engine.Reset();
+		try { Directory.Delete(data, true); } catch (IOException) { }
+	}
+}
