@@ -31,11 +31,11 @@ namespace ManagedSteam
 	{
 		static string Dir { get { var d = Path.Combine(Application.persistentDataPath, "steam-remote"); Directory.CreateDirectory(d); return d; } }
 
-		static string[] Files() { var f = Directory.GetFiles(Dir); System.Array.Sort(f, StringComparer.Ordinal); return f; }
+		// Remote file names may hold folders ("published/name"), kept as folders here.
+		static string[] Files() { var f = Directory.GetFiles(Dir, "*", SearchOption.AllDirectories); System.Array.Sort(f, StringComparer.Ordinal); return f; }
 
-		public bool FileWrite(string name, byte[] data) { File.WriteAllBytes(Path.Combine(Dir, name), data); return true; }
+		public bool FileWrite(string name, byte[] data) { string p = Path.Combine(Dir, name); Directory.CreateDirectory(Path.GetDirectoryName(p)); File.WriteAllBytes(p, data); return true; }
 
-		public bool FileWrite(string name, string text) { File.WriteAllText(Path.Combine(Dir, name), text); return true; }
 
 		public byte[] FileRead(string name) { return FileExists(name) ? File.ReadAllBytes(Path.Combine(Dir, name)) : null; }
 
@@ -45,7 +45,7 @@ namespace ManagedSteam
 
 		public int GetFileCount() { return Files().Length; }
 
-		public string GetFileNameAndSize(int i, out int size) { var f = new FileInfo(Files()[i]); size = (int)f.Length; return f.Name; }
+		public string GetFileNameAndSize(int i, out int size) { var f = Files()[i]; size = (int)new FileInfo(f).Length; return Path.GetRelativePath(Dir, f).Replace(Path.DirectorySeparatorChar, '/'); }
 
 		public long GetFileTimestamp(string name) { return FileExists(name) ? new DateTimeOffset(File.GetLastWriteTimeUtc(Path.Combine(Dir, name))).ToUnixTimeSeconds() : 0; }
 

@@ -34,6 +34,8 @@ namespace UnityEngine {
 			Input.Reset();
 			PlayerPrefs.Reset();
 			AudioListener.Reset();
+			Social.Reset();
+			global::Steamworks.SteamInterface = null;
 			GUI.EndFrame();
 			Random.Reseed();
 		}

@@ -10,16 +10,24 @@ using UnityEngine;
 public class Game : IDisposable {
 
 	public readonly string data = Path.Combine(Path.GetTempPath(), "splice-test-" + Guid.NewGuid().ToString("N"));
-	public readonly Host host;
+	public Host host;
+	readonly string[] args;
 
-	public Game(params string[] args) : this(null, args) { }
+	public Game(params string[] args) {
+		this.args = args.Concat(new[] { "--data", data }).ToArray();
+		host = new Host(this.args);
+	}
 
-	// Progress (PlayerPrefs) can be saved before the game starts.
-	public Game(Action<string> before, params string[] args) {
-		Directory.CreateDirectory(data);
-		Application.persistentDataPath = data;
-		if (before != null) before(data);
-		host = new Host(args.Concat(new[] { "--data", data }).ToArray());
+	// Saves progress ("Key=value") as the game keeps it, then starts the game again on it.
+	public Game Progress(params string[] values) {
+		foreach (string value in values) PlatformManager.Cloud.SetInt(value.Split('=')[0], int.Parse(value.Split('=')[1]));
+		PlatformManager.Cloud.SaveFile();
+		return Restart();
+	}
+
+	public Game Restart() {
+		host = new Host(args);
+		return this;
 	}
 
 	public string Run(params string[] commands) {

@@ -23,10 +23,7 @@ public class StartTests {
 
 	[Fact]
 	public void TheLogoOpensTheLastSequencePlayedAndMutateDevolveMove() {
-		using (Game game = new Game(data => {
-			PlayerPrefs.SetInt("Sequence0001Available", 1);
-			PlayerPrefs.SetInt("LastSequenceLoaded", 1);
-		})) {
+		using (Game game = new Game().Progress("Sequence0001Available=1", "LastSequenceLoaded=1")) {
 			Assert.Equal("Track1", Splice.Music.currentTrack.track);
 			game.OpenSequences();
 			LevelSelectSlide slide = Assert.IsType<LevelSelectSlide>(Game.Current);

@@ -51,11 +51,11 @@ public class StrandDataTests {
 			levels.CompleteLevel(fifth, 3);
 			levels.CompleteLevel(fifth, 4);
 			Assert.True(last.GetAvailable());
-			Assert.Equal(3, PlayerPrefs.GetInt("Level0005BestSplices"));
+			Assert.Equal(3, PlatformManager.Cloud.GetInt("Level0005BestSplices"));
 			Assert.False(levels.GetSequence(1).GetAvailable());
 			levels.CompleteLevel(last, 2);
 			Assert.True(levels.GetSequence(1).GetAvailable());
-			Assert.Equal(1, PlayerPrefs.GetInt("LastSequenceLoaded"));
+			Assert.Equal(1, PlatformManager.Cloud.GetInt("LastSequenceLoaded"));
 			Assert.False(levels.GetSequence(0).GetComplete());
 			for (int i = 0; i < 6; i++) levels.CompleteLevel(levels.GetLevel(i), 1);
 			Assert.True(levels.GetSequence(0).GetComplete());

@@ -123,7 +123,7 @@ public static class Bootstrap {
 		// Huds
 		HudPlayer player = NewHud<HudPlayer>("Hud Player", hudCameraGo);
 		player.splicesExhausted = SplicesExhaustedPopup(player.gameObject);
-		player.rippleEffectPrefab = Prefab("RippleEffect");
+		player.rippleEffectPrefab = RipplePrefab();
 		player.oldSimulationPrefab = Prefab("OldSimulation");
 		HudButton(player.gameObject, "Reset", "Reset", new Vector3(-5, -3.2f, 0));
 		HudButton(player.gameObject, "Help", "Help", new Vector3(-4, -3.2f, 0));
@@ -159,6 +159,14 @@ public static class Bootstrap {
 		slides.slideTypes.Add(SlideType("Title", TitlePrefab()));
 		slides.slideTypes.Add(SlideType("Tutorial", TutorialSlidePrefab()));
 		slides.slideTypes.Add(SlideType("Slide", SlidePrefab<Slide>("Slide").gameObject));
+		slides.slideTypes.Add(SlideType("Win", WinPrefab()));
+		slides.slideTypes.Add(SlideType("Help", HelpPrefab()));
+		slides.slideTypes.Add(SlideType("Pause", SlidePrefab<PauseSlide>("Pause").gameObject));
+		slides.slideTypes.Add(SlideType("Exit", ExitPrefab()));
+		slides.slideTypes.Add(SlideType("SeqCompleteAni", SeqCompleteAniPrefab()));
+		slides.slideTypes.Add(SlideType("GameOver", GameOverPrefab()));
+		slides.slideTypes.Add(SlideType("DemoOver", DemoOverPrefab()));
+		slides.slideTypes.Add(SlideType("EpilogueOver", EpilogueOverPrefab()));
 
 		Engine.EndLoad();
 		return splice;
@@ -234,7 +242,9 @@ public static class Bootstrap {
 	}
 
 	static TextMesh Text(string name, GameObject parent, string text, Vector3 localPosition) {
-		TextMesh textMesh = Go(name, parent, localPosition).AddComponent<TextMesh>();
+		GameObject go = Go(name, parent, localPosition);
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		TextMesh textMesh = go.AddComponent<TextMesh>();
 		textMesh.text = text;
 		return textMesh;
 	}
@@ -507,5 +517,139 @@ public static class Bootstrap {
 		Text("Header", tutorial.gameObject, tutorial.header, new Vector3(0, 1, 0));
 		Text("Text", tutorial.gameObject, tutorial.text, Vector3.zero);
 		return tutorial.gameObject;
+	}
+
+	static GameObject RipplePrefab() {
+		GameObject go = Prefab("RippleEffect");
+		go.AddComponent<MeshRenderer>();
+		RippleEffect ripple = go.AddComponent<RippleEffect>();
+		ripple.iOSMaterial = new Material((Material)null);
+		ripple.startColor = Color.white;
+		ripple.endColor = new Color(1, 1, 1, 0);
+		return go;
+	}
+
+	static GameObject WinPrefab() {
+		GameObject go = Prefab("Win");
+		WinSlide win = go.AddComponent<WinSlide>();
+		win.winBorder = NewBorder(go);
+		win.topLine = Prim<Quad>("TopLine", go, new Vector3(0, 1.5f, 0));
+		win.buttonBorder = Prim<BorderedQuad>("ButtonBorder", go, new Vector3(0, -1.5f, 0));
+		win.sequence = Text("Strand", go, "", new Vector3(0, 1, 0));
+		win.potential = Go("Potential", go, new Vector3(2, 1, 0));
+		Prim<Quad>("Halo", win.potential);
+		win.success = Prim<Quad>("Success", go);
+		win.angelic = Prim<Quad>("Angelic", go);
+		win.buttons = Go("Buttons", go, new Vector3(0, -1.5f, 0));
+		HudButton(win.buttons, "Restart", "Restart", new Vector3(-1.5f, 0, 0));
+		HudButton(win.buttons, "Exit", "Exit", Vector3.zero);
+		HudButton(win.buttons, "Next", "Next", new Vector3(1.5f, 0, 0));
+		return go;
+	}
+
+	static Tutorial NewTutorial(string name, GameObject parent, string header, string text) {
+		GameObject go = parent ? Go(name, parent) : Prefab(name);
+		Tutorial tutorial = go.AddComponent<Tutorial>();
+		tutorial.header = header;
+		tutorial.text = text;
+		tutorial.highlightColorQuad = Prim<Quad>("Highlight", go);
+		tutorial.backgroundColorQuad = Prim<Quad>("Background", go);
+		tutorial.whiteColorQuad = Prim<Quad>("White", go);
+		return tutorial;
+	}
+
+	static GameObject HelpPrefab() {
+		HelpSlide help = SlidePrefab<HelpSlide>("Help");
+		GameObject go = help.gameObject;
+		help.header = Text("Header", go, "", new Vector3(0, 2.5f, 0));
+		help.helpText = Text("Text", go, "", new Vector3(0, -2, 0));
+		help.topStripes = Prim<Quad>("TopStripes", go, new Vector3(0, 3, 0));
+		help.bottomStripes = Prim<Quad>("BottomStripes", go, new Vector3(0, -3, 0));
+		help.center = Go("Center", go).transform;
+		help.helpPrefabs = new Tutorial[] {
+			NewTutorial("HelpSplice", help.center.gameObject, "SPLICE", "Drag a segment onto a splice point. Each splice counts against the strand's splices."),
+			NewTutorial("HelpMutate", help.center.gameObject, "MUTATE", "Click the shimmer on the root to mutate the highlighted depth: GROW adds a segment, SPLIT doubles, KILL removes."),
+			NewTutorial("HelpScrub", help.center.gameObject, "SCRUB", "Step back and forth through your steps with the scrubber; a new step drops the ones after it.")
+		};
+		help.scrollSpeed = 0.2f;
+		help.slidesRadius = 2;
+		HudButton(go, "Help", "Help", new Vector3(4, -2.5f, 0));
+		HudButton(go, "PrevTip", "PrevTip", new Vector3(-4, 0, 0));
+		HudButton(go, "NextTip", "NextTip", new Vector3(4, 0, 0));
+		return go;
+	}
+
+	static GameObject ExitPrefab() {
+		ExitSlide exit = SlidePrefab<ExitSlide>("Exit");
+		GameObject go = exit.gameObject;
+		exit.winBorder = NewBorder(go);
+		exit.topLine = Prim<Quad>("TopLine", go, new Vector3(0, 1.5f, 0));
+		exit.buttonBorder = Prim<BorderedQuad>("ButtonBorder", go, new Vector3(0, -1.5f, 0));
+		Text("Question", go, "QUIT SPLICE?", new Vector3(0, 0.5f, 0));
+		HudButton(go, "Exit", "Exit", new Vector3(-1, -1.5f, 0));
+		HudButton(go, "Quit", "ConfirmExitGame", new Vector3(1, -1.5f, 0));
+		return go;
+	}
+
+	static GameObject SeqCompleteAniPrefab() {
+		SeqCompleteAniSlide slide = SlidePrefab<SeqCompleteAniSlide>("SeqCompleteAni");
+		GameObject go = slide.gameObject;
+		slide.successImage = Prim<Quad>("Success", go);
+		slide.bracketsLeft = Text("BracketLeft", go, "{", new Vector3(-1, 0, 0));
+		slide.bracketsRight = Text("BracketRight", go, "}", new Vector3(1, 0, 0));
+		slide.endPointLeft = Go("EndLeft", go, new Vector3(-4, 0, 0)).transform;
+		slide.endPointRight = Go("EndRight", go, new Vector3(4, 0, 0)).transform;
+		slide.destroyEffect = Go("DestroyEffect", go).AddComponent<ParticleSystem>();
+		return go;
+	}
+
+	static T EndSlidePrefab<T>(string name, string title) where T : EndSlide {
+		T slide = SlidePrefab<T>(name);
+		Text("Title", slide.gameObject, title, new Vector3(0, 2, 0));
+		GameObject button = Go("Button", Go("Bottom", slide.gameObject, new Vector3(0, -2.5f, 0)));
+		HudButton(button, "Next", "QuitGame", Vector3.zero);
+		return slide;
+	}
+
+	static GameObject GameOverPrefab() {
+		GameOverSlide slide = EndSlidePrefab<GameOverSlide>("GameOver", "SEQUENCES COMPLETE");
+		GameObject go = slide.gameObject;
+		slide.stripes = Prim<Wedge>("Stripes", go);
+		slide.solid = Prim<Wedge>("Solid", go);
+		slide.stripesFat = Prim<Wedge>("StripesFat", go);
+		slide.solidFat = Prim<Wedge>("SolidFat", go);
+		slide.line = Prim<Quad>("Line", go);
+		slide.largeBox = Prim<BorderedQuad>("LargeBox", go);
+		slide.logo = Go("Logo", go).transform;
+		HudButton(go, "Credits", "Credits", new Vector3(3, -2.5f, 0));
+		return go;
+	}
+
+	static GameObject DemoOverPrefab() {
+		DemoOverSlide slide = EndSlidePrefab<DemoOverSlide>("DemoOver", "END OF DEMO");
+		GameObject go = slide.gameObject;
+		slide.stripes = Prim<Wedge>("Stripes", go);
+		slide.solid = Prim<Wedge>("Solid", go);
+		slide.line = Prim<Quad>("Line", go);
+		slide.smallBox = Prim<BorderedQuad>("SmallBox", go);
+		slide.largeBox = Prim<BorderedQuad>("LargeBox", go);
+		slide.divider = Prim<Quad>("Divider", go);
+		slide.logo = Go("Logo", go).transform;
+		HudButton(go, "Preorder", "Preorder", new Vector3(3, -2.5f, 0));
+		return go;
+	}
+
+	static GameObject EpilogueOverPrefab() {
+		EpilogueOverSlide slide = EndSlidePrefab<EpilogueOverSlide>("EpilogueOver", "EPILOGUE COMPLETE");
+		GameObject go = slide.gameObject;
+		slide.shadowLogo = Go("ShadowLogo", go);
+		slide.stripesFront = Prim<Wedge>("StripesFront", go);
+		slide.solidFront = Prim<Wedge>("SolidFront", go);
+		slide.stripesBack = Prim<Wedge>("StripesBack", go);
+		slide.solidBack = Prim<Wedge>("SolidBack", go);
+		slide.backIcon = Prim<Quad>("BackIcon", go);
+		slide.line = Prim<Quad>("Line", go);
+		slide.largeBox = Prim<BorderedQuad>("LargeBox", go);
+		return go;
 	}
 }
