@@ -17,6 +17,8 @@ public static class Bootstrap {
 	static readonly string[] SEQUENCE_TITLES = { "", "GROWTH", "DIVISION", "DECAY", "DRIFT", "SYMMETRY", "ASCENSION", "EPILOGUE" };
 
 	static int hud = LayerMask.NameToLayer("Hud");
+	static Node nodePrefab, spliceNodePrefab;
+	static NodeConnector connectorPrefab;
 
 	// Loads the scene; build and distribution, when given, are set on a PlatformHelper object as a build would be.
 	public static Splice Load(string buildType, string distribution) {
@@ -132,6 +134,16 @@ public static class Bootstrap {
 
 		HudEditor editor = NewHud<HudEditor>("Hud Editor", hudCameraGo);
 		editor.hudCamera = hudCamera;
+		editor.spliceCountText = Text("SpliceCount", editor.gameObject, "", new Vector3(-5, 3, 0));
+		editor.trashBin = Prim<Quad>("TrashBin", editor.gameObject, new Vector3(5.5f, -1.5f, 0)).gameObject;
+		Box(editor.trashBin, new Vector3(1, 1, 0.2f));
+		editor.angelicIcon = Prim<Quad>("AngelicIcon", editor.gameObject, new Vector3(5, 3, 0)).gameObject;
+		editor.buttonsParent = Prim<Quad>("Buttons", editor.gameObject, new Vector3(-6, 0, 0)).gameObject;
+		string[] tools = { "MakeNormal", "MakeGrow", "MakeSplit", "MakeKill", "Generate", "Cull", "MakeFirst", "OverridePerfect", "Notes" };
+		for (int i = 0; i < tools.Length; i++) HudButton(editor.buttonsParent, tools[i], tools[i], new Vector3(0, 2.4f - 0.6f * i, 0));
+		string[] files = { "NewLevel", "LoadLevel", "SaveLevel", "SaveLevelCopy", "Done" };
+		for (int i = 0; i < files.Length; i++) HudButton(editor.gameObject, files[i], files[i], new Vector3(-2 + i, 3, 0));
+		editor.saveButton = editor.transform.Find("SaveLevel").gameObject;
 		editor.UGC = Go("UGC", managersGo);
 		editor.UGC.AddComponent<SteamUGC>();
 		editor.gameObject.SetActiveRecursively(false);
@@ -139,6 +151,7 @@ public static class Bootstrap {
 		mode.editorEnabled = true;
 
 		slides.cursor = Cursor(hudCameraGo, hudCamera, mainCamera);
+		CreditRoll(hudCameraGo, hudCamera);
 
 		// Slides
 		slides.mainCamera = dynamicCamera;
@@ -167,6 +180,7 @@ public static class Bootstrap {
 		slides.slideTypes.Add(SlideType("GameOver", GameOverPrefab()));
 		slides.slideTypes.Add(SlideType("DemoOver", DemoOverPrefab()));
 		slides.slideTypes.Add(SlideType("EpilogueOver", EpilogueOverPrefab()));
+		slides.slideTypes.Add(SlideType("FileBrowser", FileBrowserPrefab()));
 
 		Engine.EndLoad();
 		return splice;
@@ -376,12 +390,21 @@ public static class Bootstrap {
 		logo.hud = hudPlayer;
 		logo.paletteId = paletteId;
 		logo.button = HudButton(go, "Logo", "MainLogo", Vector3.zero);
-		Box(logo.button.gameObject, new Vector3(8, 2.5f, 0.2f));
-		HudButton shadow = HudButton(go, "Shadow", "MainLogoShadow", new Vector3(-2, -3.5f, 0));
-		go.transform.Find("Shadow").gameObject.AddComponent<TextMesh>().text = "ePIL0Gue";
-		logo.epilogueButton = shadow.gameObject;
-		logo.editorButton = HudButton(go, "Editor", "Editor", new Vector3(0.55f, -3.5f, 0)).gameObject;
-		logo.rumbleBufferButton = Go("RumbleBuffer", go);
+		((BoxCollider)logo.button.collider).size = new Vector3(8, 2.5f, 0.2f);
+		LogoRumble rumble = logo.button.gameObject.AddComponent<LogoRumble>();
+		rumble.greenObject = Prim<Quad>("Green", logo.button.gameObject).gameObject;
+		rumble.magentaObject = Prim<Quad>("Magenta", logo.button.gameObject).gameObject;
+		rumble.shadowObject = Prim<Quad>("Shadow", logo.button.gameObject).gameObject;
+		GameObject buttons = Go("Buttons", go);
+		logo.epilogueButton = Button<EpiloguEditorMenuButton>(buttons, "Epilogue", "MainLogoShadow", new Vector3(-2, -3.5f, 0)).gameObject;
+		logo.epilogueButton.AddComponent<TextMesh>().text = "ePIL0Gue";
+		logo.editorButton = Button<EpiloguEditorMenuButton>(buttons, "Editor", "Editor", new Vector3(0.55f, -3.5f, 0)).gameObject;
+		logo.editorButton.AddComponent<TextMesh>().text = "EDIT0R";
+		logo.rumbleBufferButton = Go("RumbleBuffer", buttons);
+		EpiloguEditorAnimation animation = buttons.AddComponent<EpiloguEditorAnimation>();
+		animation.epilogueButton = logo.epilogueButton;
+		animation.editorButton = logo.editorButton;
+		animation.rumbleObject = logo.button.gameObject;
 		return logo;
 	}
 
@@ -394,9 +417,9 @@ public static class Bootstrap {
 		slide.attractor.strength = 0.05f;
 		slide.destroyable = false;
 		slide.hud = player;
-		Node nodePrefab = NodePrefab("Node", 0);
-		Node spliceNodePrefab = NodePrefab("SpliceNode", LayerMask.NameToLayer("SpliceTarget"));
-		NodeConnector connectorPrefab = Prim<Quad>("Connector", null).gameObject.AddComponent<NodeConnector>();
+		nodePrefab = NodePrefab("Node", 0);
+		spliceNodePrefab = NodePrefab("SpliceNode", LayerMask.NameToLayer("SpliceTarget"));
+		connectorPrefab = Prim<Quad>("Connector", null).gameObject.AddComponent<NodeConnector>();
 		connectorPrefab.gameObject.isPrefab = true;
 		MutateShimmer shimmerPrefab = Prefab("MutateEffect").AddComponent<MutateShimmer>();
 		shimmerPrefab.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
@@ -442,6 +465,18 @@ public static class Bootstrap {
 		simulation.acceptInput = shimmerPrefab != null;
 		simulation.editorMode = false;
 		return go;
+	}
+
+	static Simulation PreviewSimulation(GameObject parent) {
+		GameObject go = Go("Simulation", parent);
+		Simulation simulation = go.AddComponent<Simulation>();
+		simulation.nodeContainer = Go("Nodes", go);
+		simulation.nodeContainer.transform.localScale = Vector3.one * 0.5f;
+		simulation.connectorContainer = Go("Connectors", go);
+		simulation.nodePrefab = nodePrefab;
+		simulation.spliceNodePrefab = spliceNodePrefab;
+		simulation.connectorPrefab = connectorPrefab;
+		return simulation;
 	}
 
 	static GameObject LevelSelectPrefab() {
@@ -651,5 +686,44 @@ public static class Bootstrap {
 		slide.line = Prim<Quad>("Line", go);
 		slide.largeBox = Prim<BorderedQuad>("LargeBox", go);
 		return go;
+	}
+
+	static GameObject FileBrowserPrefab() {
+		FileBrowserSlide slide = SlidePrefab<FileBrowserSlide>("FileBrowser");
+		GameObject go = slide.gameObject;
+		slide.title = Text("Title", go, "PUBLISHED STRANDS", new Vector3(0, 2.8f, 0));
+		FileList list = Go("FileList", go, new Vector3(-3, 2, 0)).AddComponent<FileList>();
+		list.scrollbar = Go("Scrollbar", list.gameObject, new Vector3(2.5f, 0, 0)).AddComponent<Scrollbar>();
+		list.items = Go("Items", list.gameObject);
+		list.size = new Vector3(5, -5, 0);
+		GameObject item = Prefab("FileListItem");
+		item.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		item.AddComponent<TextMesh>();
+		Box(item, new Vector3(4, 1, 0.2f));
+		item.AddComponent<FileListItem>().highlight = Prim<Quad>("Highlight", item);
+		list.listItemPrefab = item;
+		slide.fileList = list;
+		GameObject preview = Go("Preview", go, new Vector3(3, 0, 0));
+		Box(preview, new Vector3(5, 5, 0.2f)).enabled = false;
+		slide.preview = preview.AddComponent<FileBrowserPreview>();
+		slide.preview.simulation = PreviewSimulation(preview);
+		slide.preview.displayCube = preview;
+		slide.loadButton = HudButton(go, "Load", "Load", new Vector3(2, -2.8f, 0));
+		slide.cancelButton = HudButton(go, "Cancel", "Cancel", new Vector3(4, -2.8f, 0));
+		return go;
+	}
+
+	static CreditRoll CreditRoll(GameObject hudCameraGo, Camera hudCamera) {
+		GameObject go = Go("CreditRoll", hudCameraGo, new Vector3(0, 0, 10));
+		CreditRoll credits = go.AddComponent<CreditRoll>();
+		credits.hudCamera = hudCamera;
+		credits.creditText = (TextAsset)Resources.Load("Credits", typeof(TextAsset));
+		credits.alphaScreen = Prim<Quad>("AlphaScreen", go).transform;
+		credits.fadeOutScreen = Prim<Quad>("FadeOutScreen", go).transform;
+		credits.textLines = Go("TextLines", go);
+		credits.textPrefab = Text("CreditText", Prefab("CreditTextPrefab"), "", Vector3.zero);
+		credits.primaryMat = new Material((Material)null);
+		credits.secondaryMat = new Material((Material)null);
+		return credits;
 	}
 }
