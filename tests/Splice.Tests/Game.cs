@@ -59,6 +59,22 @@ public class Game : IDisposable {
 		Run("move " + Host.PathOf(Current.transform, point.transform), "release", "frames 30");
 	}
 
+	// Plays the current strand's winning steps from Solutions.txt through its simulation, as a player's moves do.
+	public void Solve() {
+		Simulation sim = Working;
+		string id = "_" + Splice.Levels.currentLevel.id.ToString("00") + " ";
+		foreach (string step in File.ReadLines(Path.Combine(AppContext.BaseDirectory, "Solutions.txt")).First(l => l.Contains(id)).Split(' ').Skip(1)) {
+			string[] nodes = step.Substring(1).Split('>');
+			Node parent = sim.mainNode.GetNodeByCoordinate(new NodeCoordinate(nodes.Last().TrimEnd('L', 'R').Trim('-')));
+			NodeOrientation side = step.EndsWith("L") ? NodeOrientation.LEFT : NodeOrientation.RIGHT;
+			if (step == "m") sim.MutateCurrentDepth();
+			else if (step[0] == 'a') sim.DoPlayerCommand(new AttachCommand(sim, sim.GetComponentsInChildren<Node>().Where(sim.IsFloater).ElementAt(int.Parse(nodes[0])), parent, side));
+			else sim.SpliceAction(sim.mainNode.GetNodeByCoordinate(new NodeCoordinate(nodes[0])), parent, side);
+			sim.HighlightCurrentDepth();
+		}
+		sim.RenderSequence();
+	}
+
 	public void Dispose() {
 		Engine.Reset();
 		try { Directory.Delete(data, true); } catch (IOException) { }

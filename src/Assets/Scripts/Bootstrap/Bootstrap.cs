@@ -182,7 +182,26 @@ public static class Bootstrap {
 		slides.slideTypes.Add(SlideType("EpilogueOver", EpilogueOverPrefab()));
 		slides.slideTypes.Add(SlideType("FileBrowser", FileBrowserPrefab()));
 
+		// Inside the Unity editor, the old editor's HUD works on simulations that its own slide makes on Awake.
+		HudOldEditor oldEditor = null;
+		SimulationSlide oldEditorSlide = null;
+		if (Application.isEditor) {
+			oldEditorSlide = Go("Old Editor Slide", null, new Vector3(0, -100, 0)).AddComponent<SimulationSlide>();
+			oldEditorSlide.attractor = oldEditorSlide.gameObject.AddComponent<Attractor>();
+			oldEditorSlide.workingSimulationPrefab = simulationSlide.workingSimulationPrefab;
+			oldEditorSlide.targetSimulationPrefab = simulationSlide.targetSimulationPrefab;
+			oldEditorSlide.tooltipPrefab = simulationSlide.tooltipPrefab;
+			oldEditorSlide.hud = editor;
+			oldEditorSlide.autoCreateSimulations = true;
+			oldEditor = Go("Hud Old Editor", null).AddComponent<HudOldEditor>();
+			oldEditor.spawnPosition = new Vector3(0, 3, 0);
+		}
+
 		Engine.EndLoad();
+		if (oldEditor) {
+			oldEditor.simulation = oldEditorSlide.workingSimulation;
+			oldEditor.targetSimulation = oldEditorSlide.targetSimulation;
+		}
 		return splice;
 	}
 

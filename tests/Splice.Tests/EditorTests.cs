@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 12, 13, 15 and 16: the level editors, progress, achievements, tracking, URLs and the preview expiry.
+public class EditorTests {
+
+	static string Captured(Action action) {
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { action(); } finally { Console.SetOut(console); }
+		return output.ToString();
+	}
+
+	// Drags a new segment from an editor tool onto the splice point beside the segment at that coordinate.
+	static void Drop(Game game, string tool, string parent, NodeOrientation side) {
+		game.Run("press Hud Camera/Hud Editor/Buttons/" + tool, "frames 10");
+		Node point = Game.Working.GetComponentsInChildren<Node>()
+			.First(n => n.nodeType == NodeType.SPLICE && n.parentNode && n.parentNode.coordinate.value == parent && n.orientation == side);
+		game.Run("move " + Host.PathOf(Game.Current.transform, point.transform), "release", "frames 30");
+	}
+
+	[Fact]
+	public void TheEditorBuildsAStrandAndSavesItToTheCloudToPlay() {
+		using (Game game = new Game("--editor")) {
+			game.OpenSequences();
+			game.OpenStrand(0);
+			game.Run("key F1", "frames 30", "click Hud Camera/Hud Editor/NewLevel", "frames 10");
+			Assert.Equal(GameMode.EDITOR, Splice.Mode.GetMode());
+			Drop(game, "MakeNormal", "", NodeOrientation.LEFT);
+			Drop(game, "MakeGrow", "1", NodeOrientation.LEFT);
+			Assert.Equal("N(N(G))", Host.Tree(Game.Working.mainNode));
+			game.Run("click Working Simulation(Clone)/Nodes/MutateEffect(Clone)", "frames 10");
+			Assert.Equal("N(N(N(N)))", Host.Tree(Game.Working.mainNode));
+			string output = Captured(() => game.Run("click Hud Camera/Hud Editor/SaveLevel", "frames 5", "type mine", "gui Save", "frames 30"));
+			Assert.Contains("Steam share: published/mine", output);
+			Level saved = new Level();
+			saved.fileData = PlatformManager.Cloud.LoadFileForEditor("published/mine");
+			saved.LoadFromData();
+			Assert.Equal(0, saved.par);
+			Assert.Equal(GameMode.PLAYER, Splice.Mode.GetMode());
+			Assert.Equal("N(N(G))", Host.Tree(Game.Working.mainNode));
+			Assert.Equal("N(N(N(N)))", Host.Tree(Game.Target.mainNode));
+		}
+	}
+
+	[Fact]
+	public void TheFileBrowserListsPublishedStrandsAndLoadsOneToEdit() {
+		using (Game game = new Game()) {
+			PlatformManager.Cloud.SaveFile("published/pair", "<simulation id=\"0\" splices=\"1\" allow_floaters=\"False\"><start><node type=\"NORMAL\"><node type=\"NORMAL\"><node type=\"NORMAL\"/></node></node></start>"
+				+ "<solution><node type=\"NORMAL\"><node type=\"NORMAL\"/><node type=\"NORMAL\"/></node></solution></simulation>");
+			game.Progress("GameFinished=1", "Level0048Complete=1");
+			game.Run("click Buttons/Editor", "frames 150");
+			Assert.IsType<FileBrowserSlide>(Game.Current);
+			string dump = game.Run("dump");
+			Assert.Contains("= \"pair\"", dump);
+			Assert.DoesNotContain("splice.sav", dump);
+			game.Run("click FileList/Items/FileListItem(Clone)", "frames 10");
+			Assert.Equal("N(N(N))", Host.Tree(((FileBrowserSlide)Game.Current).preview.simulation.mainNode));
+			game.Run("click Load", "frames 150");
+			Assert.Equal(GameMode.EDITOR, Splice.Mode.GetMode());
+			Assert.Equal("N(N,N)", Host.Tree(Game.Target.mainNode));
+			game.Run("click Hud Camera/Hud Editor/LoadLevel", "frames 150", "click Cancel", "frames 150");
+			Assert.IsType<LogoSlide>(Game.Current);
+		}
+	}
+
+	[Fact]
+	public void TheOldEditorSpawnsSavesAndLoadsSequenceFiles() {
+		using (Game game = new Game("--editor")) {
+			HudOldEditor editor = (HudOldEditor)UnityEngine.Object.FindObjectOfType(typeof(HudOldEditor));
+			game.Run("key N", "key S", "key G");
+			Assert.Equal(4, editor.simulation.GetComponentsInChildren<Node>().Length);
+			game.Run("gui Load Sequence", "gui Splice_sequence_03");
+			Assert.Equal("N(N(N),N(N))", Host.Tree(editor.simulation.mainNode));
+			Assert.Equal(1, editor.currentPar);
+			game.Run("type Test", "gui Set File Prefix", "gui Save Sequence", "frames 90");
+			Assert.Equal("Test", PlatformManager.Cloud.GetString("LevelFilePrefix"));
+			game.Run("key C", "gui New Sequence");
+			Assert.Equal("N", Host.Tree(editor.simulation.mainNode));
+			editor.LoadSequence("Test_sequence_03.xml");
+			File.Delete(Path.Combine(Application.dataPath, "Resources/Sequences/Test_sequence_03.xml"));
+			Assert.Equal("N(N(N),N(N))", Host.Tree(editor.simulation.mainNode));
+		}
+	}
+
+	[Fact]
+	public void ProgressLivesInTheSteamCloudOrElseInPlayerPrefs() {
+		using (Game game = new Game()) {
+			game.OpenSequences();
+			game.OpenStrand(0);
+			game.SpliceOnto("M11", "M", NodeOrientation.RIGHT);
+			game.Run("frames 200");
+			game.Restart();
+			Assert.True(Splice.Levels.GetLevel(0).GetComplete());
+			Assert.False(PlayerPrefs.HasKey("Level0000Complete"));
+			game.Run("key LeftControl+LeftShift+Backspace");
+			Assert.False(Splice.Levels.GetLevel(0).GetComplete());
+		}
+		using (Game game = new Game("--distribution", "OSX", "--editor")) {
+			game.Run("key LeftControl+Alpha1");
+			Assert.True(Splice.Levels.GetLevel(48).GetAvailable());
+			Assert.Equal(1, PlayerPrefs.GetInt("Level0048Available"));
+		}
+	}
+
+	[Fact]
+	public void WinningUnlocksAchievementsAndIsTracked() {
+		using (Game game = new Game()) {
+			Assert.NotNull(GameObject.Find("PlatformManager").GetComponent<StatHooks>());
+			Assert.Contains("Steam overlay: http://game.example", Captured(() => game.Run("click Hud Camera/Hud Player/Copyright/Button")));
+			game.OpenSequences();
+			game.OpenStrand(0);
+			string output = Captured(() => { game.SpliceOnto("M11", "M", NodeOrientation.RIGHT); game.Run("frames 100"); });
+			Assert.Contains("Analytics event: Splice, Levels, Level 001, Complete", output);
+			Assert.Contains("ACH_FIRST_SPLICE", File.ReadAllText(Path.Combine(game.data, "steam-stats.txt")));
+		}
+		using (Game game = new Game("--build", "Debug")) {
+			Assert.False(PlatformManager.Stats.isInitialized);
+		}
+	}
+
+	[Fact]
+	public void APreviewBuildQuitsOutsideItsWindow() {
+		using (Game game = new Game("--build", "PREVIEW")) Assert.True(game.host.quit);
+		using (Game game = new Game("--build", "Full")) Assert.False(game.host.quit);
+	}
+}
