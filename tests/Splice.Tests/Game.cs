@@ -51,12 +51,12 @@ public class Game : IDisposable {
 		if (Current is TutorialSlide) Run("click Next", "frames 150");
 	}
 
-	// Drags the segment at a working tree path onto the splice point beside its new parent.
-	public void SpliceOnto(string node, string parent, NodeOrientation side) {
+	// Drags the segment at a working tree path onto the splice point beside its new parent, then runs some frames.
+	public void SpliceOnto(string node, string parent, NodeOrientation side, int frames = 30) {
 		Run("press Working Simulation(Clone)/Nodes/" + node, "frames 10");
 		Node point = Working.GetComponentsInChildren<Node>()
 			.First(n => n.nodeType == NodeType.SPLICE && n.parentNode && n.parentNode.name == parent && n.orientation == side);
-		Run("move " + Host.PathOf(Current.transform, point.transform), "release", "frames 30");
+		Run("move " + Host.PathOf(Current.transform, point.transform), "release", "frames " + frames);
 	}
 
 	// Plays the current strand's winning steps from Solutions.txt through its simulation, as a player's moves do.

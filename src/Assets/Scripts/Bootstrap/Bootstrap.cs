@@ -22,6 +22,7 @@ public static class Bootstrap {
 
 	// Loads the scene; build and distribution, when given, are set on a PlatformHelper object as a build would be.
 	public static Splice Load(string buildType, string distribution) {
+		Splice.isNormal = true; // a new game starts on the main helix
 		Engine.BeginLoad();
 
 		GameObject managersGo = Go("Managers", null);
@@ -43,6 +44,7 @@ public static class Bootstrap {
 			GameObject helperGo = Go("PlatformHelper", null);
 			PlatformHelper helper = helperGo.AddComponent<PlatformHelper>();
 			helper.buildType = buildType == null ? BuildType.Full : (BuildType)Enum.Parse(typeof(BuildType), buildType, true);
+			platform.defaultBuildType = helper.buildType; // the scene of a build is made for its build type
 			helper.distribution = distribution == null ? Distribution.SteamDesktop : (Distribution)Enum.Parse(typeof(Distribution), distribution, true);
 			QuitAfterDate quitAfterDate = helperGo.AddComponent<QuitAfterDate>();
 			quitAfterDate.startDate = "2013-04-01";
@@ -116,6 +118,7 @@ public static class Bootstrap {
 
 		display.mainCamera = mainCamera;
 		display.hudCamera = hudCamera;
+		display.seekResetAccel = 0.05f;
 		display.iOSVignette = Go("Vignette", hudCameraGo);
 		GameObject noiseGo = Go("Noise", hudCameraGo, new Vector3(0, 0, 1));
 		display.iOSNoise = noiseGo.AddComponent<IOSNoise>();
@@ -162,7 +165,7 @@ public static class Bootstrap {
 		slides.slides = new List<Slide>();
 		slides.epilogueSlides = new List<Slide>();
 		slides.showEditor = true;
-		SimulationSlide simulationSlide = NewSimulationSlide(slides.slideParent, player);
+		SimulationSlide simulationSlide = NewSimulationSlide(slides.slideParent, player, colors);
 		slides.simulationSlide = simulationSlide;
 		slides.slides.Add(NewLogoSlide("Logo Slide", slides.slideParent, player, 0));
 		slides.slides.Add(simulationSlide);
@@ -427,7 +430,7 @@ public static class Bootstrap {
 		return logo;
 	}
 
-	static SimulationSlide NewSimulationSlide(GameObject parent, HudPlayer player) {
+	static SimulationSlide NewSimulationSlide(GameObject parent, HudPlayer player, ColorManager colors) {
 		GameObject go = Go("Simulation Slide", parent);
 		SimulationSlide slide = go.AddComponent<SimulationSlide>();
 		go.AddComponent<PlayInputHandler>();
@@ -456,7 +459,18 @@ public static class Bootstrap {
 		slide.workingSimulationPrefab = SimulationPrefab("Working Simulation", new Vector3(-2.5f, 0, 0), 1, nodePrefab, spliceNodePrefab, null, shimmerPrefab, floaterTooltipPrefab);
 		slide.targetSimulationPrefab = SimulationPrefab("Target Simulation", new Vector3(4, 1, 0), 0.5f, nodePrefab, spliceNodePrefab, connectorPrefab, null, floaterTooltipPrefab);
 		slide.tooltipPrefab = NewTooltip("Tooltip", Prefab("TooltipPrefab"));
+		colors.materials.Add(Colorizable(nodePrefab.renderer.sharedMaterial, PaletteColorType.GAME_PRIMARY));
+		colors.materials.Add(Colorizable(connectorPrefab.renderer.sharedMaterial, PaletteColorType.GAME_SECONDARY));
 		return slide;
+	}
+
+	static ColorizableMaterial Colorizable(Material material, PaletteColorType type) {
+		ColorizableMaterial colorizable = new ColorizableMaterial();
+		colorizable.material = material;
+		ColorizableProperty property = new ColorizableProperty();
+		property.type = type;
+		colorizable.properties.Add(property);
+		return colorizable;
 	}
 
 	static Node NodePrefab(string name, int layer) {
