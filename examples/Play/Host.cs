@@ -128,7 +128,7 @@ public class Host {
 		GameObject hudCamera = GameObject.Find("Hud Camera");
 		foreach (TextMesh text in hudCamera.GetComponentsInChildren<TextMesh>().Where(t => t.text != ""))
 			output.AppendLine("hud text: " + PathOf(null, text.transform) + " = \"" + text.text + "\"");
-		foreach (string path in Clickables(hudCamera.transform)) output.AppendLine("hud click: " + path);
+		foreach (string path in Clickables(hudCamera.transform)) output.AppendLine("hud click: Hud Camera/" + path);
 		SimulationSlide simulationSlide = slide as SimulationSlide;
 		if (simulationSlide && simulationSlide.workingSimulation) {
 			output.AppendLine("working: " + Tree(simulationSlide.workingSimulation.mainNode));

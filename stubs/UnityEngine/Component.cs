@@ -130,6 +130,7 @@ namespace UnityEngine {
 		internal string methodName;
 		internal object waiting;
 		internal float resumeAt;
+		internal int frame;
 		internal bool done;
 	}
 }

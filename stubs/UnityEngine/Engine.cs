@@ -97,13 +97,21 @@ namespace UnityEngine {
 		internal static void StopCoroutines(MonoBehaviour owner, string methodName) {
 			foreach (Coroutine co in coroutines) if (co.owner == owner && (methodName == null || co.methodName == methodName)) co.done = true;
 		}
+		// Runs a coroutine to its next yield; one waiting on another goes on as soon as that one ends, in the same frame.
 		static void Advance(Coroutine co) {
+			co.frame = Time.frameCount;
 			bool more;
 			try { more = co.routine.MoveNext(); }
 			catch (Exception e) { Debug.LogError(e.ToString()); more = false; }
-			if (!more) { co.done = true; return; }
+			if (!more) {
+				co.done = true;
+				foreach (Coroutine waiting in coroutines.ToArray())
+					if (waiting.waiting == co && !waiting.done && !waiting.owner.destroyed) Advance(waiting);
+				return;
+			}
 			co.waiting = co.routine.Current;
 			if (co.waiting is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)co.waiting).seconds;
+			else if (co.waiting is Coroutine && ((Coroutine)co.waiting).done) Advance(co);
 		}
 		static bool Ready(Coroutine co) {
 			if (co.waiting is WaitForSeconds) return Time.time >= co.resumeAt;
@@ -136,7 +144,7 @@ namespace UnityEngine {
 			Each("Update");
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.done || co.owner.destroyed || !co.owner.gameObject.activeSelf) { co.done = true; continue; }
-				if (Ready(co)) Advance(co);
+				if (co.frame != Time.frameCount && Ready(co)) Advance(co);
 			}
 			coroutines.RemoveAll(co => co.done);
 			Each("LateUpdate");

@@ -48,9 +48,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+				Matrix4x4 m = transform.localToWorldMatrix;
+				Bounds b = new Bounds(m.MultiplyPoint3x4(center), Vector3.zero);
 				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) * 2 - 1, (i >> 1 & 1) * 2 - 1, (i >> 2 & 1) * 2 - 1))));
+					b.Encapsulate(m.MultiplyPoint3x4(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) * 2 - 1, (i >> 1 & 1) * 2 - 1, (i >> 2 & 1) * 2 - 1))));
 				return b;
 			}
 		}

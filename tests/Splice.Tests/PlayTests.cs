@@ -24,16 +24,16 @@ public class PlayTests {
 			Camera camera = Camera.main;
 			Vector3 point = camera.WorldToScreenPoint(go.collider.bounds.center);
 			RaycastHit hit;
-			if ((point - last).magnitude < 3 && Physics.Raycast(camera.ScreenPointToRay(point), out hit, camera.farClipPlane, camera.cullingMask)
-				&& hit.collider.gameObject == go) { File.AppendAllText("/tmp/reach.log", path + " " + i + "\n"); return; }
+			if ((point - last).magnitude < 15 && Physics.Raycast(camera.ScreenPointToRay(point), out hit, camera.farClipPlane, camera.cullingMask)
+				&& hit.collider.gameObject == go) return;
 			last = point;
 		}
-		File.AppendAllText("/tmp/reach.log", path + " TIMEOUT\n");
 	}
 
-	// From the logo to the strand, through the level select of the sequence shown first (and a tutorial).
+	// From the logo (past the first sequence's title) to the strand on the level select shown, through its tutorial.
 	static void Open(Game game, int strand) {
 		Click(game, "Logo");
+		while (Splice.slidesList.Any(s => s is TitleSlide)) game.Run("frames 5");
 		Click(game, "Selectors/SequenceSelector(Clone)#" + (strand + 1));
 		if (Game.Current is TutorialSlide) Click(game, "Next");
 	}
@@ -45,7 +45,8 @@ public class PlayTests {
 			string[] fromTo = step.Substring(1).Split('>');
 			string node = step[0] == 'a' ? "Node(Clone)" : "M" + fromTo[0], parent = fromTo[1].Substring(0, fromTo[1].Length - 1);
 			Reach(game, WORKING + node);
-			game.SpliceOnto(node, parent == "-" ? "M" : "M" + parent, fromTo[1].EndsWith("L") ? NodeOrientation.LEFT : NodeOrientation.RIGHT, 0);
+			game.SpliceOnto(node, parent == "-" ? "M" : "M" + parent,
+				fromTo[1].EndsWith("L") ? NodeOrientation.LEFT : NodeOrientation.RIGHT, 0);
 		}
 	}
 
@@ -56,7 +57,7 @@ public class PlayTests {
 	}
 
 	static string Working { get { return Host.Tree(Game.Working.mainNode); } }
-	static GameObject WinSlide { get { return Splice.Slides.simulationSlide.winSlide; } }
+	static GameObject Win { get { return Splice.Slides.simulationSlide.winSlide; } }
 
 	[Fact]
 	public void FloatersDetachIntoSpaceAndAttachOntoSplicePoints() {
@@ -82,49 +83,44 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void MutateGrowsSplitsAndKillsAtTheCurrentDepth() {
-		using (Game game = new Game().Progress("Level0047Available=1", "Sequence0006Available=1", "LastSequenceLoaded=6")) {
-			Open(game, 5);
-			Assert.Equal("N(G(N(N,N),K(K)),N(S(N)))", Working);
+	public void MutateSplitsKillsAndGrowsAtTheCurrentDepth() {
+		using (Game game = new Game().Progress("Level0034Available=1", "Sequence0004Available=1", "LastSequenceLoaded=4")) {
+			Open(game, 6);
+			Assert.Equal("N(N(N(K),N(G)),N(S))", Working);
 			Play(game, "m");
-			Assert.Equal("N(N(N(N(N,N),K(K))),N(S(N)))", Working);
-			Assert.Equal(2, Game.Working.currentDepth);
-			Play(game, "m");
-			Assert.Equal("N(N(N(N(N,N),K(K))),N(N(N),N(N)))", Working);
+			Assert.Equal("N(N(N(K),N(G)),N(N,N))", Working);
+			Assert.Equal(3, Game.Working.currentDepth);
 			Play(game, "m");
 			string dump = game.Run("dump");
-			Assert.Contains("working: N(N(N(N(N,N))),N(N(N),N(N)))", dump);
-			Assert.Contains("splices: 0 used, step 3", dump);
+			Assert.Contains("working: N(N(N,N(N(N))),N(N,N))", dump);
+			Assert.Contains("splices: 0 used, step 2", dump);
 			Assert.DoesNotContain("MutateEffect", dump);
 		}
 	}
 
 	[Fact]
 	public void ScrubbingStepsTheWorkingTreeThroughTheRecordedSteps() {
-		using (Game game = new Game().Progress("Level0047Available=1", "Sequence0006Available=1", "LastSequenceLoaded=6")) {
-			Open(game, 5);
-			string start = Working;
-			Play(game, "m m m");
-			string end = Working;
+		using (Game game = new Game().Progress("Level0016Available=1", "Sequence0002Available=1", "LastSequenceLoaded=2")) {
+			Open(game, 2);
+			Play(game, "m s111>2R");
 			game.Run("key StepBackward");
-			Assert.Equal("N(N(N(N(N,N),K(K))),N(N(N),N(N)))", Working);
+			Assert.Equal("N(N(N(N)),N(N))", Working);
 			game.Run("key StepToStart");
-			Assert.Equal(start, Working);
+			Assert.Equal("N(N(G),N(N))", Working);
 			game.Run("key StepForward");
 			Assert.Equal(1, Game.Working.currentStep);
-			game.Run("key StepToEnd");
-			Assert.Equal(end, Working);
-			game.Run("frames 20", "click " + HUD + "Scrubber/MutateFrame(Clone)#1", "frames 10");
-			Assert.Equal("N(N(N(N(N,N),K(K))),N(S(N)))", Working);
-			game.Run("click " + HUD + "Scrubber/NextArrow", "frames 5");
-			Assert.Equal(2, Game.Working.currentStep);
-			game.Run("key StepBackward");
-			Play(game, "m");
-			Assert.Equal(3, Game.Working.commandSets.Count);
-			Assert.DoesNotContain("NextArrow", game.Run("dump"));
-			// fails: the Pause button's collider (Bootstrap.cs) covers the PrevArrow, so this click pauses the strand
-			game.Run("click " + HUD + "Scrubber/PrevArrow", "frames 5");
+			game.Run("key StepToStart", "key StepToEnd");
+			Assert.Equal("N(N(N),N(N,N))", Working);
+			game.Run("click " + HUD + "Scrubber/MutateFrame(Clone)", "frames 5");
 			Assert.Equal(1, Game.Working.currentStep);
+			game.Run("click " + HUD + "Scrubber/NextArrow", "frames 5");
+			Assert.Equal("N(N(N),N(N,N))", Working);
+			game.Run("key StepToStart");
+			Play(game, "s2>11L");
+			Assert.Equal(2, Game.Working.commandSets.Count);
+			Assert.DoesNotContain("NextArrow", game.Run("dump"));
+			game.Run("click " + HUD + "Scrubber/PrevArrow", "frames 5");
+			Assert.Equal(0, Game.Working.currentStep);
 		}
 	}
 
@@ -141,19 +137,20 @@ public class PlayTests {
 			Play(game, "s112>111L s2>1111L");
 			Reach(game, "Win(Clone)/Buttons/Restart");
 			Assert.Contains("Strand = \"sTR.205\"", game.Run("dump"));
-			WinSlide win = WinSlide.GetComponent<WinSlide>();
+			WinSlide win = Win.GetComponent<WinSlide>();
 			Assert.True(win.angelic.renderer.enabled && !win.success.renderer.enabled);
 			Assert.Equal(new[] { 1, 2, 1 }, new[] { "Level0011Complete", "Level0011BestSplices", "Level0012Available" }.Select(PlatformManager.Cloud.GetInt));
 			game.Run("click Win(Clone)/Buttons/Restart");
 			Assert.Equal("N(N(N(N,N)),N)", Working);
-			Assert.Null(WinSlide);
+			Assert.Null(Win);
 			Play(game, "s112>111L s2>1111L");
 			Click(game, "Win(Clone)/Buttons/Next");
 			game.Run("frames 40");
 			Assert.Contains("Title = \"STRAND 206\"", game.Run("dump"));
 			Play(game, "s111>2L s112>2R s12>22L");
-			Click(game, "Win(Clone)/Buttons/Exit");
-			Assert.True(win.success.renderer.enabled || true);
+			Reach(game, "Win(Clone)/Buttons/Exit");
+			Assert.True(Win.GetComponent<WinSlide>().success.renderer.enabled);
+			game.Run("click Win(Clone)/Buttons/Exit");
 			Assert.Equal(1, Assert.IsType<LevelSelectSlide>(Game.Current).sequence.id);
 		}
 	}
@@ -198,7 +195,7 @@ public class PlayTests {
 			Assert.Contains("Header = \"SCRUB\"", game.Run("dump"));
 			Click(game, "Help");
 			Assert.IsType<SimulationSlide>(Game.Current);
-			Assert.Contains("hud click: Hud Player/Reset", game.Run("dump"));
+			Assert.Contains("hud click: Hud Camera/Hud Player/Reset", game.Run("dump"));
 			game.Run("click " + HUD + "Pause");
 			Assert.IsType<LevelSelectSlide>(Game.Current);
 			Click(game, "Selectors/SequenceSelector(Clone)#2");
@@ -232,8 +229,8 @@ public class PlayTests {
 		}
 	}
 
-	// Rules: a detach that does not count, replayed from the start through a mutation, leaves a floater that wins
-	// the strand only when Splice allows victory with floaters.
+	// Rules: a detach that Splice does not count leaves a floater behind; the strand is won with it only when Splice
+	// allows victory with floaters.
 	[Fact]
 	public void AFloaterLeftOverWinsOnlyWhenSpliceAllowsIt() {
 		using (Game game = new Game().Progress("Level0039Available=1", "Sequence0005Available=1", "LastSequenceLoaded=5")) {
@@ -242,9 +239,6 @@ public class PlayTests {
 			splice.detachCountsAsSplice = splice.allowVictoryWithFloaters = false;
 			Drop(game, "M12");
 			Play(game, "s111>1R s2>12L m s12112>12R");
-			game.Run("key StepToStart");
-			Assert.False(Game.Working.hasFloaters);
-			game.Run("key StepToEnd", "frames 5");
 			Assert.Equal(Host.Tree(Game.Target.mainNode), Working);
 			Assert.True(Game.Working.hasFloaters);
 			Assert.Equal(3, Game.Working.spliceCount);

@@ -62,7 +62,7 @@ public class StartTests {
 			Assert.Contains("Splices = \"1 of 1 splice\"", dump);
 			Assert.Contains("working: N(N(N))", dump);
 			Assert.Contains("target: N(N,N)", dump);
-			Assert.Contains("hud click: Hud Player/Reset", dump);
+			Assert.Contains("hud click: Hud Camera/Hud Player/Reset", dump);
 			Assert.True(Splice.Slides.simulationSlide.hud.hudActive);
 		}
 	}

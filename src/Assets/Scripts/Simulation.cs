@@ -478,7 +478,7 @@ public class Simulation : MonoBehaviour
 	// Run from player action, so the command is inserted properly
 	public void DoPlayerCommand(Command command)
 	{
-	    ClearCommandsAbove(currentStep);
+	    ClearCommandSetsAbove(currentStep);
 	    
 	    currentStep++;
 	    CommandSet commandSet = GetCommandSet(currentStep);

@@ -130,9 +130,9 @@ public static class Bootstrap {
 		player.splicesExhausted = SplicesExhaustedPopup(player.gameObject);
 		player.rippleEffectPrefab = RipplePrefab();
 		player.oldSimulationPrefab = Prefab("OldSimulation");
-		HudButton(player.gameObject, "Reset", "Reset", new Vector3(-5, -3.2f, 0));
-		HudButton(player.gameObject, "Help", "Help", new Vector3(-4, -3.2f, 0));
-		HudButton(player.gameObject, "Pause", "Pause", new Vector3(-3, -3.2f, 0));
+		HudButton(player.gameObject, "Reset", "Reset", new Vector3(-6, -3.2f, 0));
+		HudButton(player.gameObject, "Help", "Help", new Vector3(-5, -3.2f, 0));
+		HudButton(player.gameObject, "Pause", "Pause", new Vector3(-4, -3.2f, 0));
 		mode.player = player;
 
 		HudEditor editor = NewHud<HudEditor>("Hud Editor", hudCameraGo);

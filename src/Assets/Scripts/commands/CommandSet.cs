@@ -113,6 +113,8 @@ public class CommandSet {
 		
 		// Reset global variables
 		hasSplices = false;
+		hasDetach = false;
+		hasAttach = false;
 	}
 	
 	// returns true if there are no commands in the queue
