@@ -121,6 +121,11 @@ public class EditorTests {
 		using (Game game = new Game("--build", "Debug")) {
 			Assert.False(PlatformManager.Stats.isInitialized);
 		}
+		using (Game game = new Game("--distribution", "MobileAppStore")) {
+			PlatformManager.Stats.UnlockAchievement("ACH_FIRST_SPLICE");
+			Assert.True(PlatformManager.Stats.AchievementUnlocked("ACH_FIRST_SPLICE"));
+			Assert.False(PlatformManager.Cloud.isInitialized);
+		}
 	}
 
 	[Fact]
