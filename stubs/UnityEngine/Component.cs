@@ -85,7 +85,7 @@ namespace UnityEngine {
 		}
 
 		// Calls a message method by name; IEnumerator results run as coroutines. True when the method exists.
-		internal bool Call(string name, object arg = null, bool withArg = false) {
+		internal bool Call(string name, object arg = null) {
 			MethodInfo m = Method(GetType(), name, arg);
 			if (m == null) return false;
 			ParameterInfo[] ps = m.GetParameters();

@@ -112,7 +112,7 @@ namespace UnityEngine {
 		internal bool Receive(string methodName, object value) {
 			if (!activeSelf || isAsset || destroyed) return false;
 			bool received = false;
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray()) received |= b.Call(methodName, value, true);
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray()) received |= b.Call(methodName, value);
 			return received;
 		}
 
