@@ -37,8 +37,7 @@ public class Host {
 	public string Run(string line) {
 		string[] parts = line.Trim().Split(new[] { ' ' }, 2);
 		string arg = parts.Length > 1 ? parts[1].Trim() : "";
-		string output = "";
-		GameObject target = null;
+		GameObject target, follow = null;
 		switch (parts[0]) {
 			case "": return "";
 			case "frames": Engine.Frames(int.Parse(arg)); return "";
@@ -48,8 +47,8 @@ public class Host {
 				Aim(target); Input.SetMouseButton(0, true); Engine.Step();
 				Aim(target); Input.SetMouseButton(0, false); Engine.Step();
 				break;
-			case "press": target = Target(arg); Aim(target); Engine.Step(); Aim(target); Input.SetMouseButton(0, true); Engine.Step(); break;
-			case "move": target = Target(arg); Aim(target); Engine.Step(); Aim(target); break;
+			case "press": follow = Target(arg); Aim(follow); Engine.Step(); Aim(follow); Input.SetMouseButton(0, true); Engine.Step(); break;
+			case "move": follow = Target(arg); Aim(follow); Engine.Step(); Aim(follow); break;
 			case "release": Input.SetMouseButton(0, false); break;
 			case "key":
 				string[] keys = arg.Split('+');
@@ -65,20 +64,20 @@ public class Host {
 		}
 		// the mouse stays on a pressed or moved-to object while the command's frames run
 		for (int i = 0; i < FRAMES_PER_COMMAND && !Engine.quit; i++) {
-			if (parts[0] == "press" || parts[0] == "move") Aim(target);
+			Aim(follow);
 			Engine.Step();
 		}
-		if (parts[0] == "press" || parts[0] == "move") Aim(target);
-		return output;
+		Aim(follow);
+		return "";
 	}
 
-	// Puts the mouse where the object is on screen, through the camera that draws its layer.
 	static GameObject Target(string path) {
 		GameObject go = Find(path);
 		if (!go) throw new ArgumentException("nothing at " + path);
 		return go;
 	}
 
+	// Puts the mouse where the object is on screen, through the camera that draws its layer.
 	static void Aim(GameObject go) {
 		Camera camera = go ? CameraFor(go) : null;
 		if (!camera) return;

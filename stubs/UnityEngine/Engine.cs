@@ -71,18 +71,16 @@ namespace UnityEngine {
 		internal static void Wake(GameObject go, bool recurse = true) {
 			if (!Live(go)) return;
 			if (go.activeSelf)
-				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray()) {
-					if (!b.awoken) { b.awoken = true; b.Call("Awake"); }
-					if (b.enabledField && go.activeSelf && !b.destroyed) b.Call("OnEnable");
-				}
+				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray()) Awaken(b);
 			if (recurse) foreach (Transform child in go.transform.children.ToArray()) Wake(child.gameObject);
 		}
 		internal static void WakeComponent(Component c) {
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b == null || !Live(c.gameObject) || !c.gameObject.activeSelf) return;
-			b.awoken = true;
-			b.Call("Awake");
-			if (b.enabledField && !b.destroyed) b.Call("OnEnable");
+			if (b != null && Live(c.gameObject) && c.gameObject.activeSelf) Awaken(b);
+		}
+		static void Awaken(MonoBehaviour b) {
+			if (!b.awoken) { b.awoken = true; b.Call("Awake"); }
+			if (b.enabledField && b.gameObject.activeSelf && !b.destroyed) b.Call("OnEnable");
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName) {

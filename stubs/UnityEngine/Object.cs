@@ -33,12 +33,6 @@ namespace UnityEngine {
 		}
 
 		public static Object Instantiate(Object original) {
-			if (!(original is GameObject) && !(original is Component)) {
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, copy, new Dictionary<Object, Object>());
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
 			GameObject root = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			GameObject rootClone = CloneHierarchy(root, null, map);

@@ -267,8 +267,13 @@ public static class Bootstrap {
 
 	static T Prim<T>(string name, GameObject parent, Vector3 localPosition) where T : GeometricPrimitive {
 		GameObject go = Go(name, parent, localPosition);
-		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		Rendered(go);
 		return go.AddComponent<T>();
+	}
+
+	// A renderer with a blank material of its own, as art would give it.
+	static void Rendered(GameObject go) {
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
 	}
 
 	static Material NamedMaterial(string name) {
@@ -279,7 +284,7 @@ public static class Bootstrap {
 
 	static TextMesh Text(string name, GameObject parent, string text, Vector3 localPosition) {
 		GameObject go = Go(name, parent, localPosition);
-		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		Rendered(go);
 		TextMesh textMesh = go.AddComponent<TextMesh>();
 		textMesh.text = text;
 		return textMesh;
@@ -351,7 +356,7 @@ public static class Bootstrap {
 	static ScrubberFrame ScrubberFramePrefab(string name) {
 		GameObject go = Prefab(name);
 		go.layer = hud;
-		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		Rendered(go);
 		go.AddComponent<Quad>().size = new Vector2(0.3f, 0.3f);
 		Box(go, new Vector3(0.3f, 0.3f, 0.2f));
 		ScrubberFrame frame = go.AddComponent<ScrubberFrame>();
@@ -444,7 +449,7 @@ public static class Bootstrap {
 		connectorPrefab = Prim<Quad>("Connector", null).gameObject.AddComponent<NodeConnector>();
 		connectorPrefab.gameObject.isPrefab = true;
 		MutateShimmer shimmerPrefab = Prefab("MutateEffect").AddComponent<MutateShimmer>();
-		shimmerPrefab.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		Rendered(shimmerPrefab.gameObject);
 		shimmerPrefab.gameObject.AddComponent<SphereCollider>().radius = 0.8f;
 		shimmerPrefab.amplitude = 0.5f;
 		shimmerPrefab.@base = 0.5f;
@@ -456,8 +461,8 @@ public static class Bootstrap {
 		floaterTooltipPrefab.swapTime = 0.5f;
 		floaterTooltipPrefab.iOSMaterial = new Material((Material)null);
 		// Only the target's segments have connectors, which leaves them unselectable (Simulation.GetNewNode).
-		slide.workingSimulationPrefab = SimulationPrefab("Working Simulation", new Vector3(-2.5f, 0, 0), 1, nodePrefab, spliceNodePrefab, null, shimmerPrefab, floaterTooltipPrefab);
-		slide.targetSimulationPrefab = SimulationPrefab("Target Simulation", new Vector3(4, 1, 0), 0.5f, nodePrefab, spliceNodePrefab, connectorPrefab, null, floaterTooltipPrefab);
+		slide.workingSimulationPrefab = SimulationPrefab("Working Simulation", new Vector3(-2.5f, 0, 0), 1, null, shimmerPrefab, floaterTooltipPrefab);
+		slide.targetSimulationPrefab = SimulationPrefab("Target Simulation", new Vector3(4, 1, 0), 0.5f, connectorPrefab, null, floaterTooltipPrefab);
 		slide.tooltipPrefab = NewTooltip("Tooltip", Prefab("TooltipPrefab"));
 		colors.materials.Add(Colorizable(nodePrefab.renderer.sharedMaterial, PaletteColorType.GAME_PRIMARY));
 		colors.materials.Add(Colorizable(connectorPrefab.renderer.sharedMaterial, PaletteColorType.GAME_SECONDARY));
@@ -477,39 +482,32 @@ public static class Bootstrap {
 		GameObject go = Prefab(name);
 		go.layer = layer;
 		go.tag = "Node";
-		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		Rendered(go);
 		go.AddComponent<SphereCollider>().radius = 0.5f;
 		go.AddComponent<CursorHoverCallback>().CursorType = CursorHoverType.SpliceNode;
 		return go.AddComponent<Node>();
 	}
 
-	static GameObject SimulationPrefab(string name, Vector3 offset, float scale, Node nodePrefab, Node spliceNodePrefab,
-			NodeConnector connectorPrefab, MutateShimmer shimmerPrefab, FloaterTooltip floaterTooltipPrefab) {
-		GameObject go = Prefab(name);
+	// A simulation on the game object, its segments and connectors under "Nodes" and "Connectors".
+	static Simulation NewSimulation(GameObject go, Vector3 offset, float scale, NodeConnector connector) {
 		Simulation simulation = go.AddComponent<Simulation>();
 		simulation.nodeContainer = Go("Nodes", go, offset);
 		simulation.nodeContainer.transform.localScale = Vector3.one * scale;
 		simulation.connectorContainer = Go("Connectors", go, offset);
 		simulation.nodePrefab = nodePrefab;
 		simulation.spliceNodePrefab = spliceNodePrefab;
-		simulation.connectorPrefab = connectorPrefab;
+		simulation.connectorPrefab = connector;
+		return simulation;
+	}
+
+	static GameObject SimulationPrefab(string name, Vector3 offset, float scale, NodeConnector connector, MutateShimmer shimmerPrefab,
+			FloaterTooltip floaterTooltipPrefab) {
+		Simulation simulation = NewSimulation(Prefab(name), offset, scale, connector);
 		simulation.shimmerPrefab = shimmerPrefab;
 		simulation.floaterTooltipPrefab = floaterTooltipPrefab;
 		simulation.acceptInput = shimmerPrefab != null;
 		simulation.editorMode = false;
-		return go;
-	}
-
-	static Simulation PreviewSimulation(GameObject parent) {
-		GameObject go = Go("Simulation", parent);
-		Simulation simulation = go.AddComponent<Simulation>();
-		simulation.nodeContainer = Go("Nodes", go);
-		simulation.nodeContainer.transform.localScale = Vector3.one * 0.5f;
-		simulation.connectorContainer = Go("Connectors", go);
-		simulation.nodePrefab = nodePrefab;
-		simulation.spliceNodePrefab = spliceNodePrefab;
-		simulation.connectorPrefab = connectorPrefab;
-		return simulation;
+		return simulation.gameObject;
 	}
 
 	static GameObject LevelSelectPrefab() {
@@ -541,7 +539,7 @@ public static class Bootstrap {
 
 	static GameObject SequenceSelectorPrefab() {
 		GameObject go = Prefab("SequenceSelector");
-		go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		Rendered(go);
 		Box(go, new Vector3(1, 1, 0.2f));
 		SequenceSelector selector = go.AddComponent<SequenceSelector>();
 		selector.display = Text("Display", go, "", Vector3.zero);
@@ -730,7 +728,7 @@ public static class Bootstrap {
 		list.items = Go("Items", list.gameObject);
 		list.size = new Vector3(5, -5, 0);
 		GameObject item = Prefab("FileListItem");
-		item.AddComponent<MeshRenderer>().sharedMaterial = new Material((Material)null);
+		Rendered(item);
 		item.AddComponent<TextMesh>();
 		Box(item, new Vector3(4, 1, 0.2f));
 		item.AddComponent<FileListItem>().highlight = Prim<Quad>("Highlight", item);
@@ -739,7 +737,7 @@ public static class Bootstrap {
 		GameObject preview = Go("Preview", go, new Vector3(3, 0, 0));
 		Box(preview, new Vector3(5, 5, 0.2f)).enabled = false;
 		slide.preview = preview.AddComponent<FileBrowserPreview>();
-		slide.preview.simulation = PreviewSimulation(preview);
+		slide.preview.simulation = NewSimulation(Go("Simulation", preview), Vector3.zero, 0.5f, connectorPrefab);
 		slide.preview.displayCube = preview;
 		slide.loadButton = HudButton(go, "Load", "Load", new Vector3(2, -2.8f, 0));
 		slide.cancelButton = HudButton(go, "Cancel", "Cancel", new Vector3(4, -2.8f, 0));
