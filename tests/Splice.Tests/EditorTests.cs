@@ -15,14 +15,6 @@ public class EditorTests {
 		return output.ToString();
 	}
 
-	// Drags a new segment from an editor tool onto the splice point beside the segment at that coordinate.
-	static void Drop(Game game, string tool, string parent, NodeOrientation side) {
-		game.Run("press Hud Camera/Hud Editor/Buttons/" + tool, "frames 10");
-		Node point = Game.Working.GetComponentsInChildren<Node>()
-			.First(n => n.nodeType == NodeType.SPLICE && n.parentNode && n.parentNode.coordinate.value == parent && n.orientation == side);
-		game.Run("move " + Host.PathOf(Game.Current.transform, point.transform), "release", "frames 30");
-	}
-
 	[Fact]
 	public void TheEditorBuildsAStrandAndSavesItToTheCloudToPlay() {
 		using (Game game = new Game("--editor")) {
@@ -30,8 +22,8 @@ public class EditorTests {
 			game.OpenStrand(0);
 			game.Run("key F1", "frames 30", "click Hud Camera/Hud Editor/NewLevel", "frames 10");
 			Assert.Equal(GameMode.EDITOR, Splice.Mode.GetMode());
-			Drop(game, "MakeNormal", "", NodeOrientation.LEFT);
-			Drop(game, "MakeGrow", "1", NodeOrientation.LEFT);
+			game.Drag("Hud Camera/Hud Editor/Buttons/MakeNormal", "", NodeOrientation.LEFT);
+			game.Drag("Hud Camera/Hud Editor/Buttons/MakeGrow", "1", NodeOrientation.LEFT);
 			Assert.Equal("N(N(G))", Host.Tree(Game.Working.mainNode));
 			game.Run("click Working Simulation(Clone)/Nodes/MutateEffect(Clone)", "frames 10");
 			Assert.Equal("N(N(N(N)))", Host.Tree(Game.Working.mainNode));
@@ -92,7 +84,7 @@ public class EditorTests {
 		using (Game game = new Game()) {
 			game.OpenSequences();
 			game.OpenStrand(0);
-			game.SpliceOnto("M11", "M", NodeOrientation.RIGHT);
+			game.SpliceOnto("M11", "", NodeOrientation.RIGHT);
 			game.Run("frames 200");
 			game.Restart();
 			Assert.True(Splice.Levels.GetLevel(0).GetComplete());
@@ -114,7 +106,7 @@ public class EditorTests {
 			Assert.Contains("Steam overlay: http://game.example", Captured(() => game.Run("click Hud Camera/Hud Player/Copyright/Button")));
 			game.OpenSequences();
 			game.OpenStrand(0);
-			string output = Captured(() => { game.SpliceOnto("M11", "M", NodeOrientation.RIGHT); game.Run("frames 100"); });
+			string output = Captured(() => { game.SpliceOnto("M11", "", NodeOrientation.RIGHT); game.Run("frames 100"); });
 			Assert.Contains("Analytics event: Splice, Levels, Level 001, Complete", output);
 			Assert.Contains("ACH_FIRST_SPLICE", File.ReadAllText(Path.Combine(game.data, "steam-stats.txt")));
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -53,17 +54,31 @@ public class Game : IDisposable {
 
 	// Drags the segment at a working tree path onto the splice point beside its new parent, then runs some frames.
 	public void SpliceOnto(string node, string parent, NodeOrientation side, int frames = 30) {
-		Run("press Working Simulation(Clone)/Nodes/" + node, "frames 10");
+		Drag("Working Simulation(Clone)/Nodes/" + node, parent, side, frames);
+	}
+
+	// Presses an object that hands a segment to the cursor and releases it on the splice point beside the segment at
+	// the parent coordinate ("" the root).
+	public void Drag(string press, string parent, NodeOrientation side, int frames = 30) {
+		Run("press " + press, "frames 10");
 		Node point = Working.GetComponentsInChildren<Node>()
-			.First(n => n.nodeType == NodeType.SPLICE && n.parentNode && n.parentNode.name == parent && n.orientation == side);
+			.First(n => n.nodeType == NodeType.SPLICE && n.parentNode && n.parentNode.coordinate.value == parent && n.orientation == side);
 		Run("move " + Host.PathOf(Current.transform, point.transform), "release", "frames " + frames);
 	}
 
-	// Plays the current strand's winning steps from Solutions.txt through its simulation, as a player's moves do.
+	// Each strand's winning steps (Solutions.txt): "s<node>><parent><L|R>" splice, "a<n>>..." attach the n-th floater,
+	// "m" mutate; nodes are side digits from the root, "-" the root.
+	public static string[] Solutions { get { return File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Solutions.txt")); } }
+
+	// Plays the current strand's winning steps through its simulation, as a player's moves do.
 	public void Solve() {
-		Simulation sim = Working;
 		string id = "_" + Splice.Levels.currentLevel.id.ToString("00") + " ";
-		foreach (string step in File.ReadLines(Path.Combine(AppContext.BaseDirectory, "Solutions.txt")).First(l => l.Contains(id)).Split(' ').Skip(1)) {
+		Play(Working, Solutions.First(l => l.Contains(id)).Split(' ').Skip(1));
+		Working.RenderSequence();
+	}
+
+	public static void Play(Simulation sim, IEnumerable<string> steps) {
+		foreach (string step in steps) {
 			string[] nodes = step.Substring(1).Split('>');
 			Node parent = sim.mainNode.GetNodeByCoordinate(new NodeCoordinate(nodes.Last().TrimEnd('L', 'R').Trim('-')));
 			NodeOrientation side = step.EndsWith("L") ? NodeOrientation.LEFT : NodeOrientation.RIGHT;
@@ -72,7 +87,6 @@ public class Game : IDisposable {
 			else sim.SpliceAction(sim.mainNode.GetNodeByCoordinate(new NodeCoordinate(nodes[0])), parent, side);
 			sim.HighlightCurrentDepth();
 		}
-		sim.RenderSequence();
 	}
 
 	public void Dispose() {

@@ -45,7 +45,7 @@ public class PlayTests {
 			string[] fromTo = step.Substring(1).Split('>');
 			string node = step[0] == 'a' ? "Node(Clone)" : "M" + fromTo[0], parent = fromTo[1].Substring(0, fromTo[1].Length - 1);
 			Reach(game, WORKING + node);
-			game.SpliceOnto(node, parent == "-" ? "M" : "M" + parent,
+			game.SpliceOnto(node, parent == "-" ? "" : parent,
 				fromTo[1].EndsWith("L") ? NodeOrientation.LEFT : NodeOrientation.RIGHT, 0);
 		}
 	}

@@ -79,7 +79,7 @@ public class StartTests {
 			game.Run("move Working Simulation(Clone)/Nodes/M", "release", "frames 30");
 			Assert.Equal("N(N(N))", Host.Tree(Game.Working.mainNode));
 			Assert.Equal(0, Game.Working.spliceCount);
-			game.SpliceOnto("M11", "M", NodeOrientation.RIGHT);
+			game.SpliceOnto("M11", "", NodeOrientation.RIGHT);
 			Assert.Equal(1, Game.Working.spliceCount);
 			Assert.IsType<SpliceCommand>(Game.Working.commandSets[1].commands.Single());
 			Assert.Equal(2, Splice.Slides.simulationSlide.hud.scrubber.GetComponentsInChildren<ScrubberFrame>().Length);
