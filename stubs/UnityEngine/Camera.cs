@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public enum CameraClearFlags { Skybox = 1, Depth = 3 }
 
-	public enum ScreenOrientation { Unknown, LandscapeRight = 4 }
+	public enum ScreenOrientation { LandscapeRight = 4 }
 
 	public static class Screen
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public enum KeyCode { Backspace, Alpha1, Alpha2, Alpha3, Alpha4, C, D, G, L, N, S, F1, LeftShift, LeftControl }
+	public enum KeyCode { Backspace, Alpha1, Alpha2, Alpha3, Alpha4, L, F1, LeftShift, LeftControl }
 	public enum TouchPhase { Began, Ended }
 	public struct Touch { public Vector2 position; public TouchPhase phase; }
 
@@ -21,7 +21,6 @@ namespace UnityEngine {
 		public static void Hold(string nameOrKey) { held.Add(Key(nameOrKey)); }
 		public static void Release(string nameOrKey) { held.Remove(Key(nameOrKey)); }
 		public static void SetMouseButton(int button, bool down) { if (down) Hold("mouse " + button); else Release("mouse " + button); }
-		public static void SetAxis(string name, float value) { axes[name] = value; }
 		internal static void EndFrame() { prev = new HashSet<string>(held); }
 		internal static void Reset() { held.Clear(); prev.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
 

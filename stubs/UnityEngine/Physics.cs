@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's colliders and ray casts (Unity 3.x semantics): rays against the world bounds of box and sphere colliders.
+// Stand-in for UnityEngine's colliders and ray casts (Unity 3.x semantics): rays against box colliders in their own rotation and sphere colliders.
 namespace UnityEngine
 {
 	public struct RaycastHit
@@ -22,23 +22,8 @@ namespace UnityEngine
 			hit.distance = t;
 			return true;
 		}
-		// Distance along the ray at which a sphere of the radius first touches the world bounds; rays starting inside miss, as Unity.
-		internal virtual bool Hit(Ray ray, float radius, out float t)
-		{
-			Bounds w = bounds;
-			Vector3 lo = w.min, hi = w.max;
-			float near = float.NegativeInfinity, far = float.PositiveInfinity;
-			t = 0;
-			for (int i = 0; i < 3; i++)
-			{
-				float o = ray.origin[i], d = ray.direction[i], a = lo[i] - radius, b = hi[i] + radius, t1 = (a - o) / d, t2 = (b - o) / d;
-				if (d == 0) { if (o < a || o > b) return false; continue; }
-				near = Mathf.Max(near, Mathf.Min(t1, t2));
-				far = Mathf.Min(far, Mathf.Max(t1, t2));
-			}
-			t = near;
-			return near <= far && near >= 0;
-		}
+		// Distance along the ray at which a sphere of the radius first touches the collider; rays starting inside miss, as Unity.
+		internal abstract bool Hit(Ray ray, float radius, out float t);
 	}
 
 	public class BoxCollider : Collider
@@ -54,6 +39,23 @@ namespace UnityEngine
 					b.Encapsulate(m.MultiplyPoint3x4(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) * 2 - 1, (i >> 1 & 1) * 2 - 1, (i >> 2 & 1) * 2 - 1))));
 				return b;
 			}
+		}
+		// Tested in the box's own rotation and scale, as Unity does: the ray taken into local space keeps its distances.
+		internal override bool Hit(Ray ray, float radius, out float t)
+		{
+			Matrix4x4 toLocal = transform.worldToLocalMatrix;
+			Vector3 o = toLocal.MultiplyPoint3x4(ray.origin), d = toLocal.MultiplyPoint3x4(ray.origin + ray.direction) - o, s = transform.lossyScale;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			t = 0;
+			for (int i = 0; i < 3; i++)
+			{
+				float r = size[i] * 0.5f + radius / Mathf.Abs(s[i]), a = center[i] - r, b = center[i] + r, t1 = (a - o[i]) / d[i], t2 = (b - o[i]) / d[i];
+				if (d[i] == 0) { if (o[i] < a || o[i] > b) return false; continue; }
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
+			}
+			t = near;
+			return near <= far && near >= 0;
 		}
 	}
 

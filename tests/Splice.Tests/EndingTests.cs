@@ -28,6 +28,7 @@ public class EndingTests {
 			Assert.DoesNotContain("click: Credits", dump);
 			game.Run("click Bottom/Button/Next", "frames 60");
 			Assert.IsType<LogoSlide>(Game.Current);
+			Assert.DoesNotContain("Buttons/Epilogue", game.Run("dump"));
 		}
 		using (Game game = FinishTheGame(new Game().Progress(LastStrand("Level0049Complete=1", "Level0050Complete=1")))) {
 			Assert.Contains("click: Credits", game.Run("dump"));
@@ -68,6 +69,9 @@ public class EndingTests {
 			Assert.Equal(1, PlatformManager.Cloud.GetInt("EpilogueFinished"));
 			game.Run("click Bottom/Button/Next", "frames 30", "click Buttons/Epilogue", "frames 30");
 			Assert.True(Splice.isNormal);
+			game.Restart();
+			Assert.Equal("Epilogue Logo Slide", Game.Current.name);
+			Assert.Contains("Title = \"EPILOGUE 01\"", game.Run("click Logo", "frames 150", "dump"));
 		}
 	}
 

@@ -91,6 +91,7 @@ public class PlayTests {
 			Assert.Equal("N(N(N(K),N(G)),N(N,N))", Working);
 			Assert.Equal(3, Game.Working.currentDepth);
 			Play(game, "m");
+			Assert.NotNull(GameObject.Find("DisposeEffect(Clone)"));
 			string dump = game.Run("dump");
 			Assert.Contains("working: N(N(N,N(N(N))),N(N,N))", dump);
 			Assert.Contains("splices: 0 used, step 2", dump);
@@ -166,6 +167,8 @@ public class PlayTests {
 			game.Run("frames 130");
 			Assert.Equal(1, Assert.IsType<LevelSelectSlide>(Game.Current).sequence.id);
 			Assert.Equal(new[] { 1, 1, 1 }, new[] { "Sequence0000Complete", "Sequence0001Available", "LastSequenceLoaded" }.Select(PlatformManager.Cloud.GetInt));
+			Click(game, "Selectors/SequenceSelector(Clone)#1");
+			Assert.Contains("Title = \"STRAND 201\"", game.Run("dump"));
 			Open(game.Progress("Level0048Available=1", "Sequence0006Available=1", "LastSequenceLoaded=6"), 6);
 			Play(game, "m m s2>122L s12>112L s11212>1R s1121>1211L a0>11L");
 			Click(game, "Win(Clone)/Buttons/Next");
@@ -199,6 +202,7 @@ public class PlayTests {
 			game.Run("click " + HUD + "Pause");
 			Assert.IsType<LevelSelectSlide>(Game.Current);
 			Click(game, "Selectors/SequenceSelector(Clone)#2");
+			Click(game, "Next");
 			game.Run("key Quit");
 			Assert.IsType<LevelSelectSlide>(Game.Current);
 			Click(game, "Devolve");
@@ -217,15 +221,16 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void ATutorialStrandOpensThroughItsTutorial() {
+	public void NextIntoATutorialStrandOpensItsTutorialFirst() {
 		using (Game game = new Game()) {
-			Click(game, "Logo");
-			Click(game, "Selectors/SequenceSelector(Clone)#1");
+			Open(game, 0);
+			Play(game, "s11>-R");
+			Click(game, "Win(Clone)/Buttons/Next");
 			Assert.IsType<TutorialSlide>(Game.Current);
-			Assert.Contains("Text = \"Drag a segment onto a splice point to match the target strand.\"", game.Run("dump"));
+			Assert.Contains("Header = \"SCRUB\"", game.Run("dump"));
 			Click(game, "Next");
 			Assert.IsType<SimulationSlide>(Game.Current);
-			Assert.Equal("N(N(N))", Working);
+			Assert.Contains("Title = \"STRAND 102\"", game.Run("frames 40", "dump"));
 		}
 	}
 

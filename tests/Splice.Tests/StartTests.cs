@@ -43,8 +43,8 @@ public class StartTests {
 	[Fact]
 	public void TheFirstSequenceOpensThroughItsTitle() {
 		using (Game game = new Game()) {
-			game.Run("click Logo", "frames 20");
-			Assert.Contains(Splice.slidesList, s => s is TitleSlide);
+			game.Run("click Logo", "frames 30");
+			Assert.Equal("GENESIS", Splice.slidesList.OfType<TitleSlide>().Single().title.text);
 			game.Run("frames 130");
 			Assert.Equal(0, Assert.IsType<LevelSelectSlide>(Game.Current).sequence.id);
 			Assert.DoesNotContain(Splice.slidesList, s => s is TitleSlide);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 // Builds in code the scene that Unity loaded for the game: cameras, managers, slides, huds and prefabs, with the
@@ -14,7 +15,9 @@ public static class Bootstrap {
 		"Cancel", "Heartbeat", "LevelStart", "Mutate", "NodeHover", "Pickup", "Place", "PotentialAngelic", "Static",
 		"TextClose", "TextOpen", "UIDevolve", "UIHover", "UIMutate", "UISelect", "UISpliceLogo", "WhooshIn"
 	};
-	static readonly string[] SEQUENCE_TITLES = { "", "GROWTH", "DIVISION", "DECAY", "DRIFT", "SYMMETRY", "ASCENSION", "EPILOGUE" };
+	static readonly string[] SEQUENCE_TITLES = { "GENESIS", "GROWTH", "DIVISION", "DECAY", "DRIFT", "SYMMETRY", "ASCENSION", "EPILOGUE" };
+
+	const string SCRUB_TIP = "Step back and forth through your steps with the scrubber; a new step drops the ones after it.";
 
 	static int hud = LayerMask.NameToLayer("Hud");
 	static Node nodePrefab, spliceNodePrefab;
@@ -49,6 +52,7 @@ public static class Bootstrap {
 			QuitAfterDate quitAfterDate = helperGo.AddComponent<QuitAfterDate>();
 			quitAfterDate.startDate = "2013-04-01";
 			quitAfterDate.quitDate = "2013-05-01";
+			if (helper.distribution == Distribution.SteamDesktop) Go("Steamworks", null).AddComponent<Steamworks>(); // a Steam build's scene holds it
 		}
 
 		// Sounds, music, palettes
@@ -90,7 +94,8 @@ public static class Bootstrap {
 		levels.epilogueStart = SEQUENCES * STRANDS;
 		levels.epilogueStartSequence = SEQUENCES;
 		levels.epilogueSequences.Add(NewSequence(SEQUENCES, levels.epilogueStart, EPILOGUE_STRANDS, "Epilogue"));
-		levels.sequences[0].levels[0].tutorial = TutorialPrefab();
+		levels.sequences[0].levels[0].tutorial = TutorialPrefab("SpliceTutorial", "SPLICE", "Drag a segment onto a splice point to match the target strand.");
+		levels.sequences[0].levels[1].tutorial = TutorialPrefab("ScrubTutorial", "SCRUB", SCRUB_TIP);
 
 		// Cameras
 		GameObject mainCameraGo = Go("Main Camera", null);
@@ -167,9 +172,12 @@ public static class Bootstrap {
 		slides.showEditor = true;
 		SimulationSlide simulationSlide = NewSimulationSlide(slides.slideParent, player, colors);
 		slides.simulationSlide = simulationSlide;
-		slides.slides.Add(NewLogoSlide("Logo Slide", slides.slideParent, player, 0));
+		bool full = platform.defaultBuildType == BuildType.Full;
+		slides.slides.Add(NewLogoSlide("Logo Slide", slides.slideParent, player, 0, full));
+		// the slide the scene was saved on: a start on the epilogue reads it before the slides are loaded
+		typeof(SlideManager).GetField("_currentSlide", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(slides, slides.slides[0]);
 		slides.slides.Add(simulationSlide);
-		slides.epilogueSlides.Add(NewLogoSlide("Epilogue Logo Slide", slides.slideParent, player, SEQUENCES));
+		slides.epilogueSlides.Add(NewLogoSlide("Epilogue Logo Slide", slides.slideParent, player, SEQUENCES, full));
 		slides.epilogueSlides.Add(simulationSlide);
 		slides.slideTypes.Add(SlideType("LevelSelect", LevelSelectPrefab()));
 		slides.slideTypes.Add(SlideType("Title", TitlePrefab()));
@@ -410,7 +418,9 @@ public static class Bootstrap {
 
 	// Slides
 
-	static LogoSlide NewLogoSlide(string name, GameObject parent, Hud hudPlayer, int paletteId) {
+	// Only a Full build's logo shows its Epilogue and Editor buttons (LogoSlide switches them); another build's scene
+	// holds them inactive off the slide, where showing the logo does not switch them on.
+	static LogoSlide NewLogoSlide(string name, GameObject parent, Hud hudPlayer, int paletteId, bool full) {
 		GameObject go = Go(name, parent);
 		LogoSlide logo = go.AddComponent<LogoSlide>();
 		logo.destroyable = false;
@@ -422,7 +432,8 @@ public static class Bootstrap {
 		rumble.greenObject = Prim<Quad>("Green", logo.button.gameObject).gameObject;
 		rumble.magentaObject = Prim<Quad>("Magenta", logo.button.gameObject).gameObject;
 		rumble.shadowObject = Prim<Quad>("Shadow", logo.button.gameObject).gameObject;
-		GameObject buttons = Go("Buttons", go);
+		GameObject buttons = Go("Buttons", full ? go : null);
+		buttons.active = full;
 		logo.epilogueButton = Button<EpiloguEditorMenuButton>(buttons, "Epilogue", "MainLogoShadow", new Vector3(-2, -3.5f, 0)).gameObject;
 		logo.epilogueButton.AddComponent<TextMesh>().text = "ePIL0Gue";
 		logo.editorButton = Button<EpiloguEditorMenuButton>(buttons, "Editor", "Editor", new Vector3(0.55f, -3.5f, 0)).gameObject;
@@ -485,7 +496,22 @@ public static class Bootstrap {
 		Rendered(go);
 		go.AddComponent<SphereCollider>().radius = 0.5f;
 		go.AddComponent<CursorHoverCallback>().CursorType = CursorHoverType.SpliceNode;
-		return go.AddComponent<Node>();
+		Node node = go.AddComponent<Node>();
+		node.icon = Go("Icon", go).AddComponent<NodeIcon>();
+		node.icon.split = Prim<Quad>("Split", node.icon.gameObject);
+		node.icon.grow = Prim<Quad>("Grow", node.icon.gameObject);
+		node.icon.cut = Prim<Quad>("Cut", node.icon.gameObject);
+		node.disposeEffect = DisposeEffectPrefab();
+		return node;
+	}
+
+	// Played where a segment dies; gone when its animation ends.
+	static GameObject DisposeEffectPrefab() {
+		GameObject go = Prefab("DisposeEffect");
+		Rendered(go);
+		go.AddComponent<DestroyAfterAnimation>().animation.clip = new AnimationClip();
+		go.animation.clip.length = 1;
+		return go;
 	}
 
 	// A simulation on the game object, its segments and connectors under "Nodes" and "Connectors".
@@ -573,15 +599,10 @@ public static class Bootstrap {
 		return slide.gameObject;
 	}
 
-	static GameObject TutorialPrefab() {
-		Tutorial tutorial = Prefab("SpliceTutorial").AddComponent<Tutorial>();
-		tutorial.header = "SPLICE";
-		tutorial.text = "Drag a segment onto a splice point to match the target strand.";
-		tutorial.highlightColorQuad = Prim<Quad>("Highlight", tutorial.gameObject);
-		tutorial.backgroundColorQuad = Prim<Quad>("Background", tutorial.gameObject);
-		tutorial.whiteColorQuad = Prim<Quad>("White", tutorial.gameObject);
-		Text("Header", tutorial.gameObject, tutorial.header, new Vector3(0, 1, 0));
-		Text("Text", tutorial.gameObject, tutorial.text, Vector3.zero);
+	static GameObject TutorialPrefab(string name, string header, string text) {
+		Tutorial tutorial = NewTutorial(name, null, header, text);
+		Text("Header", tutorial.gameObject, header, new Vector3(0, 1, 0));
+		Text("Text", tutorial.gameObject, text, Vector3.zero);
 		return tutorial.gameObject;
 	}
 
@@ -635,7 +656,7 @@ public static class Bootstrap {
 		help.helpPrefabs = new Tutorial[] {
 			NewTutorial("HelpSplice", help.center.gameObject, "SPLICE", "Drag a segment onto a splice point. Each splice counts against the strand's splices."),
 			NewTutorial("HelpMutate", help.center.gameObject, "MUTATE", "Click the shimmer on the root to mutate the highlighted depth: GROW adds a segment, SPLIT doubles, KILL removes."),
-			NewTutorial("HelpScrub", help.center.gameObject, "SCRUB", "Step back and forth through your steps with the scrubber; a new step drops the ones after it.")
+			NewTutorial("HelpScrub", help.center.gameObject, "SCRUB", SCRUB_TIP)
 		};
 		help.scrollSpeed = 0.2f;
 		help.slidesRadius = 2;
