@@ -143,7 +143,7 @@ public class Host {
 	static IEnumerable<string> Clickables(Transform root) {
 		foreach (Collider collider in root.GetComponentsInChildren<Collider>()) {
 			var handlers = collider.GetComponentsInChildren<MonoBehaviour>()
-				.Where(b => b.gameObject == collider.gameObject && b.GetType().GetMethod("OnMouseDown") != null).ToList();
+				.Where(b => b.gameObject == collider.gameObject && (b.GetType().GetMethod("OnMouseDown") != null || b.GetType().GetMethod("OnMouseDrag") != null)).ToList();
 			if (!collider.enabled || handlers.Count == 0) continue;
 			var materials = collider.GetComponentsInChildren<Renderer>()
 				.Where(r => r.enabled && r.sharedMaterial != null && r.sharedMaterial.name != "").Select(r => r.sharedMaterial.name).ToList();

@@ -34,7 +34,13 @@ namespace ManagedSteam
 		// Remote file names may hold folders ("published/name"), kept as folders here.
 		static string[] Files() { var f = Directory.GetFiles(Dir, "*", SearchOption.AllDirectories); System.Array.Sort(f, StringComparer.Ordinal); return f; }
 
-		public bool FileWrite(string name, byte[] data) { string p = Path.Combine(Dir, name); Directory.CreateDirectory(Path.GetDirectoryName(p)); File.WriteAllBytes(p, data); return true; }
+		// False where it cannot write, as Steam answers (a name that is a folder, say).
+		public bool FileWrite(string name, byte[] data)
+		{
+			string p = Path.Combine(Dir, name);
+			try { Directory.CreateDirectory(Path.GetDirectoryName(p)); File.WriteAllBytes(p, data); return true; }
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { return false; }
+		}
 
 
 		public byte[] FileRead(string name) { return FileExists(name) ? File.ReadAllBytes(Path.Combine(Dir, name)) : null; }

@@ -21,6 +21,8 @@ public class EditorTests {
 			game.OpenSequences();
 			game.OpenStrand(0);
 			game.Run("key F1", "frames 30", "click Hud Camera/Hud Editor/NewLevel", "frames 10");
+			Assert.Contains("Didn't Save", Captured(() => game.Run("click Hud Camera/Hud Editor/SaveLevel", "frames 5", "gui Save", "frames 30")));
+			game.Run("key F1", "frames 30", "click Hud Camera/Hud Editor/NewLevel", "frames 10");
 			Assert.Equal(GameMode.EDITOR, Splice.Mode.GetMode());
 			game.Drag("Hud Camera/Hud Editor/Buttons/MakeNormal", "", NodeOrientation.LEFT);
 			game.Drag("Hud Camera/Hud Editor/Buttons/MakeGrow", "1", NodeOrientation.LEFT);
@@ -42,14 +44,20 @@ public class EditorTests {
 	[Fact]
 	public void TheFileBrowserListsPublishedStrandsAndLoadsOneToEdit() {
 		using (Game game = new Game()) {
-			PlatformManager.Cloud.SaveFile("published/pair", "<simulation id=\"0\" splices=\"1\" allow_floaters=\"False\"><start><node type=\"NORMAL\"><node type=\"NORMAL\"><node type=\"NORMAL\"/></node></node></start>"
-				+ "<solution><node type=\"NORMAL\"><node type=\"NORMAL\"/><node type=\"NORMAL\"/></node></solution></simulation>");
+			string strand = "<simulation id=\"0\" splices=\"1\" allow_floaters=\"False\"><start><node type=\"NORMAL\"><node type=\"NORMAL\"><node type=\"NORMAL\"/></node></node></start>"
+				+ "<solution><node type=\"NORMAL\"><node type=\"NORMAL\"/><node type=\"NORMAL\"/></node></solution></simulation>";
+			PlatformManager.Cloud.SaveFile("published/pair", strand);
+			for (int i = 2; i <= 6; i++) PlatformManager.Cloud.SaveFile("published/pair" + i, i < 6 ? strand : strand.Replace("<node type=\"NORMAL\"/></node></node></start>", "</node></node></start>"));
 			game.Progress("GameFinished=1", "Level0048Complete=1");
 			game.Run("click Buttons/Editor", "frames 150");
 			Assert.IsType<FileBrowserSlide>(Game.Current);
 			string dump = game.Run("dump");
 			Assert.Contains("= \"pair\"", dump);
 			Assert.DoesNotContain("splice.sav", dump);
+			Assert.DoesNotContain("pair6", dump);
+			game.Run("press FileList/Scrollbar", "move FileList/Scrollbar/Bottom", "release");
+			game.Run("click FileList/Items/FileListItem(Clone)#5", "frames 10");
+			Assert.Equal("N(N)", Host.Tree(((FileBrowserSlide)Game.Current).preview.simulation.mainNode));
 			game.Run("click FileList/Items/FileListItem(Clone)", "frames 10");
 			Assert.Equal("N(N(N))", Host.Tree(((FileBrowserSlide)Game.Current).preview.simulation.mainNode));
 			game.Run("click Load", "frames 150");

@@ -66,7 +66,7 @@ public class FileList : MonoBehaviour
 			offset += spacing;
 
 			// test bounds
-			item.Show(offset <= 0 && offset > size.y);
+			item.Show(offset <= 0 && offset >= size.y);
 		}
 	}
 

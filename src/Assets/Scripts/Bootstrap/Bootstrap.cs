@@ -745,7 +745,10 @@ public static class Bootstrap {
 		GameObject go = slide.gameObject;
 		slide.title = Text("Title", go, "PUBLISHED STRANDS", new Vector3(0, 2.8f, 0));
 		FileList list = Go("FileList", go, new Vector3(-3, 2, 0)).AddComponent<FileList>();
-		list.scrollbar = Go("Scrollbar", list.gameObject, new Vector3(2.5f, 0, 0)).AddComponent<Scrollbar>();
+		list.scrollbar = Prim<Quad>("Scrollbar", list.gameObject, new Vector3(2.5f, 0, 0)).gameObject.AddComponent<Scrollbar>();
+		Box(list.scrollbar.gameObject, new Vector3(0.3f, 5, 0.2f)).center = new Vector3(0, -2.5f, 0);
+		Prim<Quad>("Top", list.scrollbar.gameObject);
+		Prim<Quad>("Bottom", list.scrollbar.gameObject, new Vector3(0, -5, 0));
 		list.items = Go("Items", list.gameObject);
 		list.size = new Vector3(5, -5, 0);
 		GameObject item = Prefab("FileListItem");
