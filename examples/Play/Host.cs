@@ -129,14 +129,20 @@ public class Host {
 			output.AppendLine("hud text: " + PathOf(null, text.transform) + " = \"" + text.text + "\"");
 		foreach (string path in Clickables(hudCamera.transform)) output.AppendLine("hud click: Hud Camera/" + path);
 		SimulationSlide simulationSlide = slide as SimulationSlide;
-		if (simulationSlide && simulationSlide.workingSimulation) {
-			output.AppendLine("working: " + Tree(simulationSlide.workingSimulation.mainNode));
-			output.AppendLine("target: " + Tree(simulationSlide.targetSimulation.mainNode));
-			output.AppendLine("splices: " + simulationSlide.workingSimulation.spliceCount + " used, step " + simulationSlide.workingSimulation.currentStep);
-			foreach (Node point in slide.GetComponentsInChildren<Node>().Where(n => n.nodeType == NodeType.SPLICE && n.parentNode))
-				output.AppendLine("splice point: " + PathOf(slide.transform, point.transform) + " = " + point.parentNode.name + " " + point.orientation);
-		}
+		if (simulationSlide && simulationSlide.workingSimulation)
+			Trees(output, "", slide.transform, simulationSlide.workingSimulation, simulationSlide.targetSimulation);
+		HudOldEditor oldEditor = (HudOldEditor)UnityEngine.Object.FindObjectOfType(typeof(HudOldEditor));
+		if (oldEditor) Trees(output, "old editor ", null, oldEditor.simulation, oldEditor.targetSimulation);
 		return output.ToString();
+	}
+
+	// The working and target trees, the splices used and, while a segment is held, the splice points it can go to.
+	static void Trees(StringBuilder output, string prefix, Transform root, Simulation working, Simulation target) {
+		output.AppendLine(prefix + "working: " + Tree(working.mainNode));
+		output.AppendLine(prefix + "target: " + Tree(target.mainNode));
+		output.AppendLine(prefix + "splices: " + working.spliceCount + " used, step " + working.currentStep);
+		foreach (Node point in working.GetComponentsInChildren<Node>().Where(n => n.nodeType == NodeType.SPLICE && n.parentNode))
+			output.AppendLine(prefix + "splice point: " + PathOf(root, point.transform) + " = " + point.parentNode.name + " " + point.orientation);
 	}
 
 	// Colliders with a mouse handler; "(off)" where the handlers are disabled; the names of the materials shown on them.

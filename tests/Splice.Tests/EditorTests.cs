@@ -72,18 +72,28 @@ public class EditorTests {
 	public void TheOldEditorSpawnsSavesAndLoadsSequenceFiles() {
 		using (Game game = new Game("--editor")) {
 			HudOldEditor editor = (HudOldEditor)UnityEngine.Object.FindObjectOfType(typeof(HudOldEditor));
-			game.Run("key N", "key S", "key G");
-			Assert.Equal(4, editor.simulation.GetComponentsInChildren<Node>().Length);
 			game.Run("gui Load Sequence", "gui Splice_sequence_03");
 			Assert.Equal("N(N(N),N(N))", Host.Tree(editor.simulation.mainNode));
 			Assert.Equal(1, editor.currentPar);
+			const string NODES = "Old Editor Slide/Working Simulation(Clone)/Nodes/";
+			game.Run("key G");
+			game.Drag(NODES + "Node(Clone)", "11", NodeOrientation.LEFT, 30, editor.simulation);
+			Assert.Equal("N(N(N(G)),N(N))", Host.Tree(editor.simulation.mainNode));
+			game.Drag(NODES + "M2", "1", NodeOrientation.RIGHT, 30, editor.simulation);
+			Assert.Equal("N(N(N(G),N(N)))", Host.Tree(editor.simulation.mainNode));
+			Assert.Equal(1, editor.simulation.spliceCount);
 			game.Run("type Test", "gui Set File Prefix", "gui Save Sequence", "frames 90");
 			Assert.Equal("Test", PlatformManager.Cloud.GetString("LevelFilePrefix"));
+			Level saved = new Level();
+			saved.fileData = File.ReadAllText(Path.Combine(Application.dataPath, "Resources/Sequences/Test_sequence_03.xml"));
+			saved.LoadFromData();
+			Assert.Equal(1, saved.par);
+			Assert.NotEqual(saved.start.OuterXml, saved.solution.OuterXml);
 			game.Run("key C", "gui New Sequence");
 			Assert.Equal("N", Host.Tree(editor.simulation.mainNode));
 			editor.LoadSequence("Test_sequence_03.xml");
 			File.Delete(Path.Combine(Application.dataPath, "Resources/Sequences/Test_sequence_03.xml"));
-			Assert.Equal("N(N(N),N(N))", Host.Tree(editor.simulation.mainNode));
+			Assert.Equal("N(N(N(G)),N(N))", Host.Tree(editor.simulation.mainNode));
 		}
 	}
 

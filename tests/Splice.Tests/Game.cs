@@ -58,12 +58,12 @@ public class Game : IDisposable {
 	}
 
 	// Presses an object that hands a segment to the cursor and releases it on the splice point beside the segment at
-	// the parent coordinate ("" the root).
-	public void Drag(string press, string parent, NodeOrientation side, int frames = 30) {
+	// the parent coordinate ("" the root) of the simulation (the strand's working one unless given).
+	public void Drag(string press, string parent, NodeOrientation side, int frames = 30, Simulation simulation = null) {
 		Run("press " + press, "frames 10");
-		Node point = Working.GetComponentsInChildren<Node>()
+		Node point = (simulation ?? Working).GetComponentsInChildren<Node>()
 			.First(n => n.nodeType == NodeType.SPLICE && n.parentNode && n.parentNode.coordinate.value == parent && n.orientation == side);
-		Run("move " + Host.PathOf(Current.transform, point.transform), "release", "frames " + frames);
+		Run("move " + Host.PathOf(null, point.transform), "release", "frames " + frames);
 	}
 
 	// Each strand's winning steps (Solutions.txt): "s<node>><parent><L|R>" splice, "a<n>>..." attach the n-th floater,

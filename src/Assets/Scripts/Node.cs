@@ -239,6 +239,7 @@ public class Node : MonoBehaviour, IEnumerable
 	
 	public virtual void Dispose ()
 	{
+		isCursor = false;
 		if (_parentNode) _parentNode.Unlink(this);
 		if (connector) Destroy(connector.gameObject);
 		Destroy(gameObject);
@@ -270,6 +271,17 @@ public class Node : MonoBehaviour, IEnumerable
 	{
 		if (selectable && !isCursor && nodeType != NodeType.SPLICE)
 			SendMessageUpwards("OnNodeClicked", this, SendMessageOptions.DontRequireReceiver);
+	}
+	
+	public virtual void OnMouseDrag ()
+	{
+		if (isCursor) SendMessageUpwards("OnNodeDragged", this, SendMessageOptions.DontRequireReceiver);
+	}
+	
+	// Let go after the frame's coroutines: a handler that releases it through its own (PlayInputHandler) has by then
+	public virtual void LateUpdate ()
+	{
+		if (isCursor && Input.GetMouseButtonUp(0)) SendMessageUpwards("OnNodeReleased", this, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public virtual void SetChildrenSelectable (bool value)

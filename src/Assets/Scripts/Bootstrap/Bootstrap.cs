@@ -204,8 +204,9 @@ public static class Bootstrap {
 			oldEditorSlide.tooltipPrefab = simulationSlide.tooltipPrefab;
 			oldEditorSlide.hud = editor;
 			oldEditorSlide.autoCreateSimulations = true;
+			oldEditorSlide.gameObject.AddComponent<EditorInputHandler>().simulationSlide = oldEditorSlide;
 			oldEditor = Go("Hud Old Editor", null).AddComponent<HudOldEditor>();
-			oldEditor.spawnPosition = new Vector3(0, 3, 0);
+			oldEditor.spawnPosition = oldEditorSlide.transform.position + new Vector3(0, 3, 0);
 		}
 
 		Engine.EndLoad();
