@@ -68,7 +68,7 @@ public class Attractor : MonoBehaviour
 				Vector3 away = other.transform.position - target.transform.position;
 				float distance = away.magnitude;
 				away.Normalize();
-				away *= -repelStrength / distance;
+				if (distance > 0) away *= -repelStrength / distance;
 				repel += away;
 			}
 		}

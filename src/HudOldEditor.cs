@@ -179,8 +179,8 @@ public class HudOldEditor : MonoBehaviour
         simulation.GetXml(solution, document);
         document.DocumentElement.AppendChild(start);
         document.DocumentElement.AppendChild(solution);
-        document.Save(string.Format("{0}/Resources/Sequences/{1}_sequence_{2:00}.xml", Application.dataPath, _levelFilePrefix, simulation.currentSequenceId));
-        _enabled = true;
+        try { document.Save(string.Format("{0}/Resources/Sequences/{1}_sequence_{2:00}.xml", Application.dataPath, _levelFilePrefix, simulation.currentSequenceId)); }
+        finally { _enabled = true; }
     }
     
     public void LoadSequence(string file)

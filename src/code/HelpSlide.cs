@@ -131,7 +131,7 @@ public class HelpSlide : Slide, IColorizable
 	}
 	public virtual IEnumerator Rotate(float degrees)
 	{
-		Vector3 target = new Vector3(center.localEulerAngles.x, center.localEulerAngles.y - degrees, center.localEulerAngles.z);
+		Vector3 target = new Vector3(center.localEulerAngles.x, Mathf.Repeat(center.localEulerAngles.y - degrees, 360), center.localEulerAngles.z);
 		while (true)
 		{
 			yield return null;

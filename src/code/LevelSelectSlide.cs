@@ -36,10 +36,10 @@ public class LevelSelectSlide : Slide
 		base.SetActive(value);
 		if (value)
 		{
-			Splice.Colors.FadeToPalette(sequence.paletteId);
-			StartCoroutine("MusicTimeout");
 			if (sequence != null)
 			{
+				Splice.Colors.FadeToPalette(sequence.paletteId);
+				StartCoroutine("MusicTimeout");
 				Sequence nextSequence = Splice.Levels.GetSequence(sequence.id + 1);
 				NextSequenceTest(nextSequence, !Splice.isNormal);
 			}

@@ -34,8 +34,12 @@ public class CommandTests {
 			Node segment = floaters.mainNode.GetNodeByCoordinate(new NodeCoordinate("2"));
 			floaters.DoPlayerCommand(new DetachCommand(floaters, segment));
 			Assert.True(floaters.IsFloater(segment));
-			floaters.DoPlayerCommand(new AttachCommand(floaters, segment, floaters.mainNode.GetNodeByCoordinate(new NodeCoordinate("11")), NodeOrientation.LEFT));
+			AttachCommand attach = new AttachCommand(floaters, segment, floaters.mainNode.GetNodeByCoordinate(new NodeCoordinate("11")), NodeOrientation.LEFT);
+			floaters.DoPlayerCommand(attach);
 			Assert.False(floaters.IsFloater(segment));
+			new AttachCommand(floaters, attach.GetXml(new System.Xml.XmlDocument())).Undo(floaters.mainNode);
+			Assert.True(floaters.IsFloater(segment));
+			attach.Do(floaters.mainNode);
 			floaters.StepBackward();
 			Assert.True(floaters.IsFloater(segment));
 			floaters.StepBackward();

@@ -38,6 +38,13 @@ public class EditorTests {
 			Assert.Equal(GameMode.PLAYER, Splice.Mode.GetMode());
 			Assert.Equal("N(N(G))", Host.Tree(Game.Working.mainNode));
 			Assert.Equal("N(N(N(N)))", Host.Tree(Game.Target.mainNode));
+			game.Run("key F1", "frames 30", "click Hud Camera/Hud Editor/SaveLevelCopy", "frames 5", "type copy", "gui Save", "frames 30");
+			Assert.NotNull(PlatformManager.Cloud.LoadFileForEditor("published/copy"));
+			Assert.NotNull(PlatformManager.Cloud.LoadFileForEditor("published/mine"));
+			game.Run("key F1", "frames 30");
+			Splice.Mode.editor.Activate();
+			Splice.Mode.editor.Deactivate();
+			Assert.DoesNotContain("super.UpdateHud()", Captured(() => game.Run("frames 10")));
 		}
 	}
 
@@ -82,6 +89,7 @@ public class EditorTests {
 			game.Drag(NODES + "M2", "1", NodeOrientation.RIGHT, 30, editor.simulation);
 			Assert.Equal("N(N(N(G),N(N)))", Host.Tree(editor.simulation.mainNode));
 			Assert.Equal(1, editor.simulation.spliceCount);
+			game.Run("type missing/Test", "gui Set File Prefix", "gui Save Sequence", "frames 90");
 			game.Run("type Test", "gui Set File Prefix", "gui Save Sequence", "frames 90");
 			Assert.Equal("Test", PlatformManager.Cloud.GetString("LevelFilePrefix"));
 			Level saved = new Level();
@@ -115,6 +123,9 @@ public class EditorTests {
 			Assert.True(Splice.Levels.GetLevel(48).GetAvailable());
 			Assert.Equal(1, PlayerPrefs.GetInt("Level0048Available"));
 		}
+		using (Game game = new Game("--build", "Release").Progress("Level0000Complete=1")) {
+			Assert.True(Splice.Levels.GetLevel(0).GetComplete());
+		}
 	}
 
 	[Fact]
@@ -127,6 +138,9 @@ public class EditorTests {
 			string output = Captured(() => { game.SpliceOnto("M11", "", NodeOrientation.RIGHT); game.Run("frames 100"); });
 			Assert.Contains("Analytics event: Splice, Levels, Level 001, Complete", output);
 			Assert.Contains("ACH_FIRST_SPLICE", File.ReadAllText(Path.Combine(game.data, "steam-stats.txt")));
+		}
+		using (Game game = new Game().Progress(Enumerable.Range(1, 6).Select(i => "Level000" + i + "Complete=1").ToArray())) {
+			Assert.DoesNotContain("ACH_SEQ1_COMPLETE", File.ReadAllText(Path.Combine(game.data, "steam-stats.txt")));
 		}
 		using (Game game = new Game("--build", "Debug")) {
 			Assert.False(PlatformManager.Stats.isInitialized);

@@ -139,6 +139,11 @@ public class EndingTests {
 			Splice.Music.SelectTrack(0);
 			game.Run("frames 90");
 			Assert.Same(bgm, Splice.Music.GetBgm());
+			Splice.Music.SelectTrack(1);
+			game.Run("frames 10");
+			Splice.Music.SelectTrack(0);
+			game.Run("frames 250");
+			Assert.Equal("Track0", Splice.Music.GetBgm().source.clip.name);
 		}
 	}
 }

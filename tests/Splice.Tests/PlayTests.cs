@@ -79,6 +79,13 @@ public class PlayTests {
 			Assert.Equal(1, Game.Working.spliceCount);
 			splice.detachCountsAsSplice = false;
 			Assert.Equal(0, Game.Working.spliceCount);
+			Attractor attractor = Splice.Slides.simulationSlide.attractor;
+			attractor.repelRadius = attractor.repelStrength = 1;
+			GameObject first = new GameObject("A"), second = new GameObject("B");
+			attractor.AddObject(first);
+			attractor.AddObject(second);
+			game.Run("frames 1");
+			Assert.False(float.IsNaN(first.transform.position.x));
 		}
 	}
 
@@ -122,6 +129,9 @@ public class PlayTests {
 			Assert.DoesNotContain("NextArrow", game.Run("dump"));
 			game.Run("click " + HUD + "Scrubber/PrevArrow", "frames 5");
 			Assert.Equal(0, Game.Working.currentStep);
+			Assert.True(Game.Working.HasActions());
+			Assert.True(System.Threading.Tasks.Task.Run(() => Game.Working.StepToStep(5)).Wait(5000));
+			Assert.Equal(1, Game.Working.currentStep);
 		}
 	}
 
@@ -196,6 +206,10 @@ public class PlayTests {
 			Click(game, "PrevTip");
 			Click(game, "PrevTip");
 			Assert.Contains("Header = \"SCRUB\"", game.Run("dump"));
+			HelpSlide help = (HelpSlide)Game.Current;
+			help.StartCoroutine(help.Rotate(30));
+			game.Run("frames 200");
+			Assert.Equal(330, help.center.localEulerAngles.y, 3);
 			Click(game, "Help");
 			Assert.IsType<SimulationSlide>(Game.Current);
 			Assert.Contains("hud click: Hud Camera/Hud Player/Reset", game.Run("dump"));

@@ -37,6 +37,7 @@ public class StartTests {
 			Assert.Equal(0, ((LevelSelectSlide)Game.Current).sequence.id);
 			game.Run("click Mutate/MutateButton", "frames 100");
 			Assert.Equal(1, ((LevelSelectSlide)Game.Current).sequence.id);
+			Splice.Slides.NewSlide("LevelSelect").SetActive(true);
 		}
 	}
 

@@ -134,9 +134,7 @@ public class HudEditor : Hud {
             tooltip.SetEditSplices(simulation.spliceCount, simulation.spliceCount);
         }
         
-        StartCoroutine(base.UpdateHud());
-        
-        return new object[0].GetEnumerator();
+        return base.UpdateHud();
     }
     public override bool Validate(Node node) { 
         Ray ray = hudCamera.ScreenPointToRay(Input.mousePosition);
@@ -305,7 +303,7 @@ public class HudEditor : Hud {
             case "SaveLevelCopy":
                 string oldName = currentFilename;
                 currentFilename = null;
-              
+                _showSave = true;
                 StartCoroutine(SaveSequence());
                 currentFilename = oldName;
                 break;

@@ -186,7 +186,7 @@ public class DisplayManager : Manager {
 		else
 		{
 			if (bgm != null)
-				bgm.SetPitch(Mathf.MoveTowards(bgm.pitch, 1.0f, seekResetAccel));
+				bgm.SetPitch(Mathf.MoveTowards(bgm.pitch, 1.0f, Mathf.Abs(seekResetAccel)));
 			
 			_noiseEffect.grainIntensityMin = 0.1f;
 		}

@@ -184,7 +184,7 @@ public class Hud : MonoBehaviour
     {
         Debug.Log("super.UpdateHud()");
         yield return new WaitForSeconds(0.1f);
-        StartCoroutine(UpdateHud());
+        StartCoroutine("UpdateHud");
     }
 
     public virtual void ShowCopyright (bool value)

@@ -23,7 +23,7 @@ public class LevelManager : Manager {
 	
 	public virtual void LoadLevels (List<Sequence> sequences, bool setAllTrue)
 	{
-		if (!Application.isEditor && Splice.Platform.buildType == BuildType.Release)
+		if (isTestingMode && !Application.isEditor && Splice.Platform.buildType == BuildType.Release)
 			PlatformManager.Cloud.DeleteAll();
 		foreach (Sequence sequence in sequences)
 		{

@@ -235,7 +235,7 @@ public class Simulation : MonoBehaviour
 	    }
 	    while ((currentStep < step) && (step < commandSets.Count || HasActions()))
 	    {
-		    StepForward();
+		    if (!StepForward()) yield break;
 		    if (showSteps)
 		    	yield return new WaitForSeconds(0.1f);
 	    }

@@ -123,7 +123,6 @@ public static class Bootstrap {
 
 		display.mainCamera = mainCamera;
 		display.hudCamera = hudCamera;
-		display.seekResetAccel = 0.05f;
 		display.iOSVignette = Go("Vignette", hudCameraGo);
 		GameObject noiseGo = Go("Noise", hudCameraGo, new Vector3(0, 0, 1));
 		display.iOSNoise = noiseGo.AddComponent<IOSNoise>();

@@ -67,6 +67,7 @@ public class AttachCommand : Command {
 		element.SetAttribute("type", name);
 		element.SetAttribute("newParentNodeCoordinate", newParentNodeCoordinate.value);  
 		element.SetAttribute("newOrientation", newOrientation.ToString());
+		element.SetAttribute("resultNodeCoordinate", resultNodeCoordinate.value);
 		element.SetAttribute("floaterHash", floaterHash);
 		
 		return element;

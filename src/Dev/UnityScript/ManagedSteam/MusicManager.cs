@@ -24,13 +24,14 @@ public class MusicManager : Manager
     public virtual void SelectTrack(int track)
     {
         _currentTrackId = Mathf.Clamp(track, 0, (((List<BgmInfo>)tracks).Count - 1));
-        if ((bgm != null) && (bgm.source.clip.name == currentTrack.track)) return;
+        if (_isCrossfadeAvailable && (bgm != null) && (bgm.source.clip.name == currentTrack.track)) return;
         StartCoroutine( CrossfadeTo(currentTrack));
     }
 
     public virtual IEnumerator CrossfadeTo(BgmInfo nextBgmInfo)
     {
-        if (!_isCrossfadeAvailable) yield break;
+        while (!_isCrossfadeAvailable) yield return null;
+        if ((bgm != null) && (bgm.source.clip.name == nextBgmInfo.track)) yield break;
         
         _isCrossfadeAvailable = false;
         if (bgm != null)

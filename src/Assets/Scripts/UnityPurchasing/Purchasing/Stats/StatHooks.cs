@@ -66,6 +66,7 @@ public class StatHooks : MonoBehaviour
 	// to check this manually.
 	public virtual void  CheckLockedAchievements (){
 		Debug.Log("Running CheckLockedAchievements Function.");
+		_currentLevel = null; // at launch no level has just been completed
 		List<Sequence> sequences = Splice.Levels.sequences;
 		List<Sequence> epilogueSequences = Splice.Levels.epilogueSequences;
 		
