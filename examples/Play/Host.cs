@@ -40,7 +40,10 @@ public class Host {
 		GameObject target, follow = null;
 		switch (parts[0]) {
 			case "": return "";
-			case "frames": Engine.Frames(int.Parse(arg)); return "";
+			case "frames":
+				int count;
+				if (!int.TryParse(arg, out count)) throw new ArgumentException("frames takes a count, not \"" + arg + "\"");
+				Engine.Frames(count); return "";
 			case "click":
 				target = Target(arg);
 				Aim(target); Engine.Step();
@@ -109,7 +112,8 @@ public class Host {
 	static GameObject FindUnder(Transform t, string path) {
 		foreach (string part in path.Split('/')) {
 			string[] nameAndIndex = part.Split('#');
-			int index = nameAndIndex.Length > 1 ? int.Parse(nameAndIndex[1]) : 1;
+			int index = 1;
+			if (nameAndIndex.Length > 1 && !int.TryParse(nameAndIndex[1], out index)) return null;
 			t = t.Cast<Transform>().Where(c => c.name == nameAndIndex[0] && c.gameObject.active).Skip(index - 1).FirstOrDefault();
 			if (t == null) return null;
 		}

@@ -18,6 +18,8 @@ public class StartTests {
 			Assert.Equal(0, Splice.Colors.GetPaletteId());
 			Assert.Equal("Track0", Splice.Music.currentTrack.track);
 			Assert.Contains("click: Logo", game.Run("dump"));
+			Assert.Throws<System.ArgumentException>(() => game.Run("frames x"));
+			Assert.Throws<System.ArgumentException>(() => game.Run("click Logo#x"));
 		}
 	}
 
