@@ -130,7 +130,9 @@ public class PlayTests {
 			game.Run("click " + HUD + "Scrubber/PrevArrow", "frames 5");
 			Assert.Equal(0, Game.Working.currentStep);
 			Assert.True(Game.Working.HasActions());
-			Assert.True(System.Threading.Tasks.Task.Run(() => Game.Working.StepToStep(5)).Wait(5000));
+			System.Threading.Thread step = new System.Threading.Thread(() => Game.Working.StepToStep(5)) { IsBackground = true };
+			step.Start();
+			Assert.True(step.Join(5000));
 			Assert.Equal(1, Game.Working.currentStep);
 		}
 	}
