@@ -53,9 +53,9 @@ public class NodeCreator : MonoBehaviour
 	} //end update
 	
 	public virtual void SetLayers(Transform trans){
-		foreach(Transform traniquity in trans){
-			traniquity.gameObject.layer = LayerMask.NameToLayer("Hud");
-			SetLayers(traniquity);
+		foreach(Transform child in trans){
+			child.gameObject.layer = LayerMask.NameToLayer("Hud");
+			SetLayers(child);
 		}
 	} //end SetLayers
 }

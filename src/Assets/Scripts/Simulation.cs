@@ -269,10 +269,10 @@ public class Simulation : MonoBehaviour
 		_stepSfxOn = false;
         // Step up to the higher depth
         int i = 0;
-    	for (int count = 0; count >= 0 && i < 100; i++)
+    	for (int depth = 0; depth >= 0 && i < 100; i++)
     	{
         	StepForward();
-        	count = mainNode.GetShallowestUnactivatedDepth();
+        	depth = mainNode.GetShallowestUnactivatedDepth();
         }
         if (i == 100) Debug.LogWarning("Depth cap reached. Something's broken.");
         
@@ -500,9 +500,9 @@ public class Simulation : MonoBehaviour
 	    mainNode.SetNames();
     }
 
-    public void SpliceAction(Node node, Node parentNode, object orientation)
+    public void SpliceAction(Node node, Node parentNode, NodeOrientation orientation)
     {
-	    DoPlayerCommand( new SpliceCommand(this, node, parentNode, (NodeOrientation)orientation) );
+	    DoPlayerCommand( new SpliceCommand(this, node, parentNode, orientation) );
 	    
 	    ClearHighlights(mainNode);
 	    Highlight(currentDepth, true);
@@ -549,11 +549,11 @@ public class Simulation : MonoBehaviour
 	    int layerMask = 1 << LayerMask.NameToLayer("SpliceTarget");
 		if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask))
 		{
-			Node opt = hit.collider.gameObject.GetComponent(typeof(Node)) as Node;
-			if (opt)
+			Node spliceTargetNode = hit.collider.gameObject.GetComponent(typeof(Node)) as Node;
+			if (spliceTargetNode)
 			{
-				targetNode = opt.parentNode;
-				orientation = opt.orientation;
+				targetNode = spliceTargetNode.parentNode;
+				orientation = spliceTargetNode.orientation;
 			}
 		}
 		

@@ -41,11 +41,11 @@ public class SlideManager : Manager
 	
 	public virtual void ShowLogoSlide(bool value)
 	{
-		List<Slide> gameObjects = GetSlidesOfType(typeof(LogoSlide));
-		foreach (LogoSlide gameObject in gameObjects)
+		List<Slide> logoSlides = GetSlidesOfType(typeof(LogoSlide));
+		foreach (LogoSlide logoSlide in logoSlides)
 		{
-			gameObject.gameObject.SetActiveRecursively(value);
-			gameObject.OnSlideActivate();
+			logoSlide.gameObject.SetActiveRecursively(value);
+			logoSlide.OnSlideActivate();
 		}
 	}
 	
@@ -150,9 +150,9 @@ public class SlideManager : Manager
 		}
 	}
 	
-	public virtual Slide ViewSlide(int slide, bool playSound)
+	public virtual Slide ViewSlide(int id, bool playSound)
 	{
-		return ViewSlide(slide, playSound, Splice.slidesList);
+		return ViewSlide(id, playSound, Splice.slidesList);
 	}
 	
 	public virtual Slide ViewSlide(Slide slide, bool playSound)
@@ -225,12 +225,12 @@ public class SlideManager : Manager
 	
 	public virtual Slide NewSlide(string type)
 	{
-		return NewSlide(type, -1, Splice.slidesList);
+		return NewSlide(type, END_POSITION, Splice.slidesList);
 	}
 	
 	public virtual Slide NewSlide(string type, List<Slide> slides)
 	{
-		return NewSlide(type, -1, Splice.slidesList);
+		return NewSlide(type, END_POSITION, Splice.slidesList);
 	}
 	
 	public virtual Slide NewSlide(string type, int position)
@@ -238,7 +238,7 @@ public class SlideManager : Manager
 		return NewSlide(type, position, Splice.slidesList);
 	}
 	
-	public virtual Slide NewSlide(string type, int position, List<Slide> parentSlide)
+	public virtual Slide NewSlide(string type, int position, List<Slide> slides)
 	{
 		GameObject prefab = GetSlidePrefab(type);
 		if (prefab)
@@ -246,7 +246,7 @@ public class SlideManager : Manager
 			GameObject newSlide = (GameObject)GameObject.Instantiate(prefab);
 			newSlide.transform.parent = slideParent.transform;
 			Slide slideRef = newSlide.GetComponent<Slide>();
-			InsertSlide(slideRef, position, parentSlide);
+			InsertSlide(slideRef, position, slides);
 			PositionSlides();
 			return slideRef;
 		}
@@ -497,10 +497,10 @@ public class SlideManager : Manager
 		{
 			if (UnityRuntimeServices.GetTypeOf(slide).Equals(typeof(FileBrowserSlide)))
 			{
-				FileBrowserSlide levelSlide = slide as FileBrowserSlide;
-				if (levelSlide != null)
+				FileBrowserSlide fileBrowserSlide = slide as FileBrowserSlide;
+				if (fileBrowserSlide != null)
 				{
-					return levelSlide;
+					return fileBrowserSlide;
 				}
 			}
 		}

@@ -40,9 +40,9 @@ public class DetachCommand : Command {
 	// Subclasses can override if they have a particular "undo" mechanism to 
 	// implement -- or if they have additional commands that need to be run on undo
 	public override IEnumerator Undo(Node mainNode) {
-		Node undetachNode = mainNode.GetNodeByCoordinate(resultNodeCoordinate);
+		Node oldParentNode = mainNode.GetNodeByCoordinate(resultNodeCoordinate);
 		Node floaterNode = simulation.GetFloaterByHash(floaterHash);
-		UndetachAction(floaterNode, undetachNode, oldOrientation);
+		UndetachAction(floaterNode, oldParentNode, oldOrientation);
 		return UnityRuntimeServices.EmptyEnumerator;
 	}
 		

@@ -23,8 +23,8 @@ public class GrowCommand : Command {
 	
 	// Do method -- define what happens during the execution of this command.
 	public override IEnumerator Do(Node mainNode) {
-		Node growchildren = mainNode.GetNodeByCoordinate(targetNodeCoordinate);
-		resultNodeCoordinate = GrowAction(growchildren).coordinate;
+		Node growNode = mainNode.GetNodeByCoordinate(targetNodeCoordinate);
+		resultNodeCoordinate = GrowAction(growNode).coordinate;
 		return UnityRuntimeServices.EmptyEnumerator;
 	}
 	
