@@ -70,7 +70,7 @@ public class Splice : Managers {
 		
 		Sequence lastSequence = Levels.GetSequence(Levels.GetLastSequenceLoaded());
 		
-		if (lastSequence.id >= 7) {
+		if (lastSequence.id >= Levels.epilogueStartSequence) {
 			ToggleSlides();
 		}
 		
@@ -81,15 +81,15 @@ public class Splice : Managers {
 		if (Platform.defaultBuildType == BuildType.DEMO) {
 			Slides.showEpilogue = false;
 		} else {
-			Level lastLvlPlusOne = Levels.GetLevel(Levels.epilogueStart-1);
-			if (lastLvlPlusOne != null && lastLvlPlusOne.GetComplete()) {
+			Level lastMainLevel = Levels.GetLevel(Levels.epilogueStart-1);
+			if (lastMainLevel != null && lastMainLevel.GetComplete()) {
 				Slides.showEpilogue = true;
 			} else {
 				Slides.showEpilogue = false;
 			}
 		}
 
-		if (lastSequence.id >= 7) {
+		if (lastSequence.id >= Levels.epilogueStartSequence) {
 			Slides.ShowLogoSlide(true);
 			Slides.ViewSlide(0, true);
 			Slides.PositionSlides();
@@ -220,7 +220,7 @@ public class Splice : Managers {
 			
 		} else if (type == "LoadSequence") {
 			
-			SequenceSelector sequenceSelector = button.GetComponent<SequenceSelector>() as SequenceSelector;
+			SequenceSelector sequenceSelector = button.GetComponent<SequenceSelector>();
 			
 			Levels.currentSequenceId = sequenceSelector.level.sequenceId;
 			Levels.currentLevelId = sequenceSelector.level.id;
@@ -287,7 +287,7 @@ public class Splice : Managers {
 		
 		Slides.ClearSlidesAbove(0);
 		Sfx.IgnoreSounds();
-		for (i = 0; i < 49; i++) {
+		for (i = 0; i < Levels.epilogueStart; i++) {
 			level = Levels.GetLevel(i);
 			Slides.simulationSlide.LoadFinishedLevel(level);
 			Slides.StartCoroutine(Slides.DupeSlide());
@@ -309,14 +309,14 @@ public class Splice : Managers {
 		
 		Display.StartCoroutine(Display.SetCameraSpeed(0.01f, 56));
 		
-		int updownInc = 7;
+		int paletteId = 7;
 		int swoopLength = 8;
 		Display.StartCoroutine(Display.Aberrate(swoopLength*7));
 		creditRoll.SetScrollSpeed(swoopLength*6);
 		creditRoll.ScrollCredits();
 		creditRoll.alphaScreen.renderer.enabled = true;
 		for (i = slidesList.Count-9; i >= 0; i -= 7) {
-			Colors.FadeToPalette(updownInc--);
+			Colors.FadeToPalette(paletteId--);
 			Slides.mainCamera.MoveToSlide(slidesList[i]);
 			
 			

@@ -359,8 +359,8 @@ public class HudEditor : Hud {
         
         List<Node> spliceNodeList = new List<Node>();
         
-        foreach (Transform spliceNode in simulation.transform.Find("Nodes")) {
-            Node nodeScript = (Node)spliceNode.GetComponent(typeof(Node)); 
+        foreach (Transform child in simulation.transform.Find("Nodes")) {
+            Node nodeScript = (Node)child.GetComponent(typeof(Node)); 
             if(nodeScript && nodeScript.nodeType == NodeType.SPLICE)
                 spliceNodeList.Add(nodeScript);   
         }

@@ -29,7 +29,6 @@ public class Hud : MonoBehaviour
 
     public virtual void Update ()
     {
-        var tempBool = true;
         if (simulation)
         {
             UpdateDepthIndicator();
@@ -56,8 +55,8 @@ public class Hud : MonoBehaviour
                 }
                 else if (type == typeof(LevelSelectSlide))
                 {
-                    var mutate = ((Transform)(Splice.Slides.currentSlide.transform.Find("Mutate/MutateButton")));
-                    if (mutate.active == tempBool)
+                    var mutate = Splice.Slides.currentSlide.transform.Find("Mutate/MutateButton");
+                    if (mutate.active)
                     {
                         ((LevelSelectButton)(mutate.GetComponent(typeof(LevelSelectButton)))).OnMouseDown();
                     }
@@ -76,8 +75,7 @@ public class Hud : MonoBehaviour
 
     public virtual void ButtonClicked (HudButton button)
     {
-        var buttonType = button.type;
-        switch (buttonType)
+        switch (button.type)
         {
             case "Reset":
                 Splice.Slides.simulationSlide.Restart();
@@ -120,7 +118,7 @@ public class Hud : MonoBehaviour
         }
         if (copyrightText)
         {
-            copyrightText.gameObject.SetActiveRecursively(false);
+            copyrightText.SetActiveRecursively(false);
         }
         scrubber.simulation = simulation;
         StartCoroutine("UpdateHud");
@@ -156,8 +154,7 @@ public class Hud : MonoBehaviour
             targetOpacity = 1;
         }
         var color = depthIndicator.color;
-        var opacity = Mathf.MoveTowards(depthIndicator.color.a, targetOpacity, 0.1f);
-        color.a = opacity;
+        color.a = Mathf.MoveTowards(depthIndicator.color.a, targetOpacity, 0.1f);
         depthIndicator.color = color;
         if (!(depthIndicator.color.a >= 0.01f))
         {
@@ -191,7 +188,7 @@ public class Hud : MonoBehaviour
     {
         copyright.gameObject.SetActiveRecursively(value);
         copyright.transform.parent.gameObject.active = value;
-        copyrightText.gameObject.SetActiveRecursively(value);
+        copyrightText.SetActiveRecursively(value);
         if (Splice.Slides.currentSlide.GetType() == typeof(SimulationSlide) && !value)
         {
             return;
@@ -210,10 +207,10 @@ public class Hud : MonoBehaviour
 
     private void SetChildrenActiveRecursively (GameObject go, bool active)
     {
-        foreach (Transform transform in go.transform)
+        foreach (Transform child in go.transform)
         {
-            SetChildrenActiveRecursively(transform.gameObject, active);
-            transform.gameObject.active = active;
+            SetChildrenActiveRecursively(child.gameObject, active);
+            child.gameObject.active = active;
         }
     }
 

@@ -28,7 +28,7 @@ public class LevelManager : Manager {
 		foreach (Sequence sequence in sequences)
 		{
 			//add sequences to hash indexed by sequence id
-			if(sequence.id>=7)
+			if(sequence.id>=epilogueStartSequence)
 			{
 				sequence.SetAvailable(true);
 			}

@@ -245,9 +245,9 @@ public class StatHooks : MonoBehaviour
 	
 	private void UnlockSequenceCompleteAchievement() 
 	{
-		if (_currentLevel.sequenceId < 7)
+		if (_currentLevel.sequenceId < Splice.Levels.epilogueStartSequence)
 			PlatformManager.Stats.UnlockAchievement("ACH_SEQ"+(_currentLevel.sequenceId + 1)+"_COMPLETE");
-		else if (_currentLevel.sequenceId >= 7)
+		else if (_currentLevel.sequenceId >= Splice.Levels.epilogueStartSequence)
 			PlatformManager.Stats.UnlockAchievement("ACH_EPILOGUE_SEQ"+((_currentLevel.sequenceId+1)%7)+"_COMPLETE");
 	}
 	
