@@ -48,21 +48,21 @@ public class HelpSlide : Slide, IColorizable
 	}
 	public virtual void Update()
 	{
-		float deltaX = topStripes.uvOffset.x + scrollSpeed * UnityEngine.Time.deltaTime;
+		float offsetX = topStripes.uvOffset.x + scrollSpeed * UnityEngine.Time.deltaTime;
 		Vector2 offset = topStripes.uvOffset;
-		offset.x = deltaX;
+		offset.x = offsetX;
 		topStripes.uvOffset = offset;
-		deltaX = bottomStripes.uvOffset.x - scrollSpeed * UnityEngine.Time.deltaTime;
+		offsetX = bottomStripes.uvOffset.x - scrollSpeed * UnityEngine.Time.deltaTime;
 		offset = bottomStripes.uvOffset;
-		offset.x = deltaX;
+		offset.x = offsetX;
 		bottomStripes.uvOffset = offset;
-		deltaX = topStripes.uvOffset.x % 1;
+		offsetX = topStripes.uvOffset.x % 1;
 		offset = topStripes.uvOffset;
-		offset.x = deltaX;
+		offset.x = offsetX;
 		topStripes.uvOffset = offset;
-		deltaX = bottomStripes.uvOffset.x % 1;
+		offsetX = bottomStripes.uvOffset.x % 1;
 		offset = bottomStripes.uvOffset;
-		offset.x = deltaX;
+		offset.x = offsetX;
 		bottomStripes.uvOffset = offset;
 		if (Input.GetButtonDown("Quit") && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetTypeOf(Splice.Slides.currentSlide), typeof(HelpSlide)))
 		{

@@ -57,15 +57,15 @@ public class LevelSelectSlide : Slide
 	private void NextSequenceTest(Sequence nextSequence, bool isEpilogue)
 	{
 		MakeAvailable(true);
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(nextSequence, null))
+		if (nextSequence != null)
 		{
-			if (!((Completable)nextSequence).GetAvailable() || nextSequence.id == 7 || nextSequence.id == 0 || (Splice.Platform.buildType == BuildType.Demo && nextSequence.id == 2))
+			if (!nextSequence.GetAvailable() || nextSequence.id == Splice.Levels.epilogueStartSequence || nextSequence.id == 0 || (Splice.Platform.buildType == BuildType.Demo && nextSequence.id == 2))
 			{
 				MakeAvailable(false);
 				return;
 			}
 		}
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(nextSequence, null))
+		if (nextSequence == null)
 		{
 			if (!isEpilogue && PlatformManager.Cloud.GetInt("GameFinished") == 0)
 			{
@@ -122,8 +122,7 @@ public class LevelSelectSlide : Slide
 		yield return new WaitForSeconds(wait);
 		Splice.Sfx.PlaySound("Static");
 		Splice.Display.StartCoroutine_Auto(Splice.Display.GlitchScreen(0.4f));
-		var coroutine = StartCoroutine_Auto(GlitchText(sequenceString, glitchFrequency, glitchDuration));
-		yield return coroutine;
+		yield return StartCoroutine_Auto(GlitchText(sequenceString, glitchFrequency, glitchDuration));
 		sequence = nextSequence;
 		Init(sequence, true, !Splice.isNormal);
 		SetActive(true);
@@ -147,15 +146,15 @@ public class LevelSelectSlide : Slide
 		title.text = string.Format(destination + numberFormat, sequence.id % 7 + 1);
 		_glitching = false;
 	}
-	private string Scramble(string @string)
+	private string Scramble(string word)
 	{
 		string newString = string.Empty;
-		int index = @string.Length;
+		int index = word.Length;
 		while ((index = index - 1) >= 0)
 		{
-			int random = UnityBuiltins.parseInt(UnityEngine.Random.value * @string.Length);
-			newString = newString + @string.Substring(random, 1);
-			@string = @string.Remove(random, 1);
+			int random = UnityBuiltins.parseInt(UnityEngine.Random.value * word.Length);
+			newString = newString + word.Substring(random, 1);
+			word = word.Remove(random, 1);
 		}
 		return newString;
 	}

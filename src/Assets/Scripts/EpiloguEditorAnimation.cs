@@ -80,22 +80,20 @@ public class EpiloguEditorAnimation : MonoBehaviour
 	{
 		this.DrawRoute(currentButtonName);
 		{
-			UnityEngine.GameObject epilogueTarget = (UnityEngine.GameObject)this.epilogueButton;
 			Hash epilogueArgs = new Hash();
-			((Hashtable)epilogueArgs).Add( "path", (UnityEngine.Vector3[])this._epilogueRoute );
-			((Hashtable)epilogueArgs).Add( "movetopath", (bool)false );
-			((Hashtable)epilogueArgs).Add( "speed", (float)this.rotationSpeed );
-			((Hashtable)epilogueArgs).Add( "islocal", (bool)true );
-			iTween.MoveTo((UnityEngine.GameObject)epilogueTarget, (Hashtable)epilogueArgs);
+			epilogueArgs.Add( "path", this._epilogueRoute );
+			epilogueArgs.Add( "movetopath", false );
+			epilogueArgs.Add( "speed", this.rotationSpeed );
+			epilogueArgs.Add( "islocal", true );
+			iTween.MoveTo(this.epilogueButton, epilogueArgs);
 		}
 		{
-			UnityEngine.GameObject editorTarget = (UnityEngine.GameObject)this.editorButton;
 			Hash editorArgs = new Hash();
-			((Hashtable)editorArgs).Add( "path", (UnityEngine.Vector3[])this._editorRoute );
-			((Hashtable)editorArgs).Add( "movetopath", (bool)false );
-			((Hashtable)editorArgs).Add( "speed", (float)this.rotationSpeed );
-			((Hashtable)editorArgs).Add( "islocal", (bool)true );
-			iTween.MoveTo((UnityEngine.GameObject)editorTarget, (Hashtable)editorArgs);
+			editorArgs.Add( "path", this._editorRoute );
+			editorArgs.Add( "movetopath", false );
+			editorArgs.Add( "speed", this.rotationSpeed );
+			editorArgs.Add( "islocal", true );
+			iTween.MoveTo(this.editorButton, editorArgs);
 		}
 	}
 	private void  DrawRoute ( System.String currentButtonName  )
@@ -185,24 +183,22 @@ public class EpiloguEditorAnimation : MonoBehaviour
 		this._epilogueRoute = (UnityEngine.Vector3[])(new UnityScript.Lang.Array(new object[] { epilogueButton.transform.localPosition, this._epilogueDefaultPosition, this._epilogueDefaultPosition })).ToBuiltin(typeof(UnityEngine.Vector3));
 		this._editorRoute = (UnityEngine.Vector3[])(new UnityScript.Lang.Array(new object[] { editorButton.transform.localPosition, this._editorDefaultPosition, this._editorDefaultPosition })).ToBuiltin(typeof(UnityEngine.Vector3));
 		{
-			UnityEngine.GameObject epilogueTarget = (UnityEngine.GameObject)this.epilogueButton;
 			Hash epilogueArgs = new Hash();
-			((Hashtable)epilogueArgs).Add( "path", (UnityEngine.Vector3[])this._epilogueRoute );
-			((Hashtable)epilogueArgs).Add( "movetopath", (bool)false );
-			((Hashtable)epilogueArgs).Add( "time", (System.Single)this.defaultPathTime );
-			((Hashtable)epilogueArgs).Add( "easetype", "easeInOutSine" );
-			((Hashtable)epilogueArgs).Add( "islocal", (bool)true );
-			iTween.MoveTo((UnityEngine.GameObject)epilogueTarget, (Hashtable)epilogueArgs);
+			epilogueArgs.Add( "path", this._epilogueRoute );
+			epilogueArgs.Add( "movetopath", false );
+			epilogueArgs.Add( "time", this.defaultPathTime );
+			epilogueArgs.Add( "easetype", "easeInOutSine" );
+			epilogueArgs.Add( "islocal", true );
+			iTween.MoveTo(this.epilogueButton, epilogueArgs);
 		}
 		{
-			UnityEngine.GameObject editorTarget = (UnityEngine.GameObject)this.editorButton;
 			Hash editorArgs = new Hash();
-			((Hashtable)editorArgs).Add( "path", (UnityEngine.Vector3[])this._editorRoute );
-			((Hashtable)editorArgs).Add( "movetopath", (bool)false );
-			((Hashtable)editorArgs).Add( "time", (System.Single)this.defaultPathTime );
-			((Hashtable)editorArgs).Add( "easetype", "easeInOutSine" );
-			((Hashtable)editorArgs).Add( "islocal", (bool)true );
-			iTween.MoveTo((UnityEngine.GameObject)editorTarget, (Hashtable)editorArgs);
+			editorArgs.Add( "path", this._editorRoute );
+			editorArgs.Add( "movetopath", false );
+			editorArgs.Add( "time", this.defaultPathTime );
+			editorArgs.Add( "easetype", "easeInOutSine" );
+			editorArgs.Add( "islocal", true );
+			iTween.MoveTo(this.editorButton, editorArgs);
 		}
 	}
 	private void  OnDrawGizmos ( )
@@ -237,7 +233,7 @@ public class EpiloguEditorMenuButton : HudButton
 		{
 			if ( Splice.Slides.showEditor )
 			{
-				this.gameObject.SendMessageUpwards("ButtonHover", ((UnityEngine.Component)this));
+				this.gameObject.SendMessageUpwards("ButtonHover", this);
 				Splice.Sfx.PlaySound("UIHover").ApplyEffect(new RandomPitchEffect(0.7f, 1.3f));
 			}
 			else if ( Splice.Slides.showEpilogue )
@@ -250,7 +246,7 @@ public class EpiloguEditorMenuButton : HudButton
 	{
 		if ( this.enabled && Splice.Slides.showEditor && this.transform.parent.gameObject.active )
 		{
-			this.gameObject.SendMessageUpwards("ButtonExit", ((UnityEngine.Component)this));
+			this.gameObject.SendMessageUpwards("ButtonExit", this);
 		}
 	}
 	public virtual void UpdateCurrentPosition ( )
@@ -285,11 +281,11 @@ public class FPSCounter : MonoBehaviour
 	public FPSCounter()
 	{
 		this.updateInterval = 0.5f;
-		this.totalIntervals = ((System.Int32)(1));
+		this.totalIntervals = 1;
 	}
 	public virtual void Start ( )
 	{
-		if ( !((UnityEngine.GUIText)this.guiText) )
+		if ( !this.guiText )
 		{
 			print("FramesPerSecond needs a GUIText component!");
 			this.enabled = false;
@@ -329,15 +325,15 @@ public class FadeInMusic : MonoBehaviour
 	}
 	public virtual void Awake ( )
 	{
-		this._volume = ((UnityEngine.Component)this).audio.volume;
-		((UnityEngine.Component)this).audio.volume = (System.Single)0;
+		this._volume = this.audio.volume;
+		this.audio.volume = 0;
 		StartCoroutine(FadeIn());
 	}
 	public virtual IEnumerator FadeIn ( )
 	{
 		yield return null;
 		this._currentTime += Time.deltaTime;
-		((UnityEngine.Component)this).audio.volume = Mathf.Lerp((System.Single)0, this._volume, this._currentTime / this.fadeInTime);
+		this.audio.volume = Mathf.Lerp(0, this._volume, this._currentTime / this.fadeInTime);
 		if ( !( this._currentTime >= this.fadeInTime ) )
 		{
 			StartCoroutine(FadeIn());
@@ -390,7 +386,7 @@ public class LogoRumble : MonoBehaviour
 	}
 	private void  Shake ( UnityEngine.GameObject  logoObject  )
 	{
-		iTween.ShakePosition(logoObject, new UnityEngine.Vector3(this.shakeDistance, (System.Single)0, (System.Single)0), this.shakeDuration);
+		iTween.ShakePosition(logoObject, new UnityEngine.Vector3(this.shakeDistance, 0, 0), this.shakeDuration);
 	}
 }
 [System.Serializable]
@@ -406,7 +402,7 @@ public class LogoShadowColor : MonoBehaviour, IColorizable
 	}
 	public virtual void OnPaletteChanged ( Palette  palette  )
 	{
-		((GeometricPrimitive)quad).color = palette.bgTertiary;
+		quad.color = palette.bgTertiary;
 	}
 	public virtual void OnDestroy ( )
 	{
@@ -433,19 +429,19 @@ public class MutateShimmer : MonoBehaviour
 		System.Single sinNow = amplitude * Mathf.Cos(Time.realtimeSinceStartup * this.time) + this.@base;
 		UnityEngine.Color invisible = new UnityEngine.Color(1, 1, 1, 0);
 		this.color = UnityEngine.Color.Lerp(invisible, UnityEngine.Color.white, sinNow);
-		((UnityEngine.Component)this).renderer.sharedMaterial.SetColor("_TintColor", this.color);
+		this.renderer.sharedMaterial.SetColor("_TintColor", this.color);
 	}
 	public virtual void OnMouseDown ( )
 	{
-		this.SendMessageUpwards("OnMutateClicked", (System.Object)null, SendMessageOptions.DontRequireReceiver);
+		this.SendMessageUpwards("OnMutateClicked", null, SendMessageOptions.DontRequireReceiver);
 	}
 	public virtual void OnMouseEnter ( )
 	{
-		this.SendMessageUpwards("OnMutateMouseEnter", (System.Object)null, SendMessageOptions.DontRequireReceiver);
+		this.SendMessageUpwards("OnMutateMouseEnter", null, SendMessageOptions.DontRequireReceiver);
 	}
 	public virtual void OnMouseExit ( )
 	{
-		this.SendMessageUpwards("OnMutateMouseExit", (System.Object)null, SendMessageOptions.DontRequireReceiver);
+		this.SendMessageUpwards("OnMutateMouseExit", null, SendMessageOptions.DontRequireReceiver);
 	}
 }
 [System.Serializable]
@@ -462,7 +458,7 @@ public class NodeIcon : MonoBehaviour
 	public virtual void SetType ( NodeType  type  )
 	{
 		this._type = type;
-		if ( !((UnityEngine.Object)this.split) || !((UnityEngine.Object)this.grow) || !((UnityEngine.Object)this.cut) )
+		if ( !this.split || !this.grow || !this.cut )
 		{
 			return;
 		}
@@ -470,36 +466,36 @@ public class NodeIcon : MonoBehaviour
 		{
 			case NodeType.NORMAL:
 			case NodeType.SPLICE:
-				((UnityEngine.Component)split).renderer.enabled = false;
-				((UnityEngine.Component)grow).renderer.enabled = false;
-				((UnityEngine.Component)cut).renderer.enabled = false;
+				split.renderer.enabled = false;
+				grow.renderer.enabled = false;
+				cut.renderer.enabled = false;
 				break;
 			case NodeType.SPLIT:
-				((UnityEngine.Component)split).renderer.enabled = true;
-				((UnityEngine.Component)grow).renderer.enabled = false;
-				((UnityEngine.Component)cut).renderer.enabled = false;
+				split.renderer.enabled = true;
+				grow.renderer.enabled = false;
+				cut.renderer.enabled = false;
 				break;
 			case NodeType.GROW:
-				((UnityEngine.Component)split).renderer.enabled = false;
-				((UnityEngine.Component)grow).renderer.enabled = true;
-				((UnityEngine.Component)cut).renderer.enabled = false;
+				split.renderer.enabled = false;
+				grow.renderer.enabled = true;
+				cut.renderer.enabled = false;
 				break;
 			case NodeType.KILL:
-				((UnityEngine.Component)split).renderer.enabled = false;
-				((UnityEngine.Component)grow).renderer.enabled = false;
-				((UnityEngine.Component)cut).renderer.enabled = true;
+				split.renderer.enabled = false;
+				grow.renderer.enabled = false;
+				cut.renderer.enabled = true;
 				break;
 		}
 	}
 	public virtual System.Object color {
 		set{
-			if ( !((UnityEngine.Object)this.split) || !((UnityEngine.Object)this.grow) || !((UnityEngine.Object)this.cut) )
+			if ( !this.split || !this.grow || !this.cut )
 			{
 				return;
 			}
-			((GeometricPrimitive)split).color = ((UnityEngine.Color)value);
-			((GeometricPrimitive)grow).color = ((UnityEngine.Color)value);
-			((GeometricPrimitive)cut).color = ((UnityEngine.Color)value);
+			split.color = ((UnityEngine.Color)value);
+			grow.color = ((UnityEngine.Color)value);
+			cut.color = ((UnityEngine.Color)value);
 		}
 	}
 }

@@ -23,7 +23,7 @@ public class MusicManager : Manager
 
     public virtual void SelectTrack(int track)
     {
-        _currentTrackId = Mathf.Clamp(track, 0, (((List<BgmInfo>)tracks).Count - 1));
+        _currentTrackId = Mathf.Clamp(track, 0, (tracks.Count - 1));
         if (_isCrossfadeAvailable && (bgm != null) && (bgm.source.clip.name == currentTrack.track)) return;
         StartCoroutine( CrossfadeTo(currentTrack));
     }
@@ -40,7 +40,7 @@ public class MusicManager : Manager
             yield return new WaitForSeconds(0.8f * fadeTime);
         }
 
-        Bgm newBgm = (Bgm) new Bgm(trackLocation + nextBgmInfo.track);
+        Bgm newBgm = new Bgm(trackLocation + nextBgmInfo.track);
         newBgm.source.volume = 0f;
         newBgm.source.Play();
         newBgm.source.transform.parent = transform;
@@ -95,7 +95,7 @@ public class MusicManager : Manager
         }
         if (clip)
         {
-            Sfx sound = (Sfx) Splice.Sfx.CreateSound(clip);
+            Sfx sound = Splice.Sfx.CreateSound(clip);
             sound.autoDestroy = true;
             sound.StartCoroutine(sound.PlaySound());
         }

@@ -57,23 +57,20 @@ public class FileBrowserSlide : Slide
 
 	public virtual void FileSelected(FileListItem item)
 	{
-		FileBrowserSlide slide = this;
-		preview.LoadLevel(slide.GetLevelForItem(item));
+		preview.LoadLevel(GetLevelForItem(item));
 		fileList.SelectListItem(item);
 		loadButton.gameObject.active = true;
 	}
 
 	public virtual void ButtonClicked(HudButton button)
 	{
-		FileBrowserSlide slide = this;
-
 		switch (button.type)
 		{
 			case "Load":
 				Splice.Slides.ClearSlidesAbove(1);
 				Splice.Mode.editorLevelLoaded = true;
-				Splice.Slides.simulationSlide.LoadLevel(slide.GetLevelForItem(fileList.SelectedItem), true);
-				slide.ShowSimulation();
+				Splice.Slides.simulationSlide.LoadLevel(GetLevelForItem(fileList.SelectedItem), true);
+				ShowSimulation();
 				break;
 			case "New": break; //We don't have this button as yet.
 			case "Cancel":
