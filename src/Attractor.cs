@@ -4,21 +4,21 @@ public class Attractor : MonoBehaviour
 {
 	public Vector3 center = new Vector3();
 
-	public float radius = (float)0;
+	public float radius = 0;
 
-	public float strength = (float)0;
+	public float strength = 0;
 
 	public List<GameObject> objects = new List<GameObject>();
 
-	public float repelRadius = (float)0;
+	public float repelRadius = 0;
 
-	public float repelStrength = (float)0;
+	public float repelStrength = 0;
 
 	public Vector3 topRepelCenter = new Vector3();
 
-	public float topRepelRadius = (float)0;
+	public float topRepelRadius = 0;
 
-	public float topRepelStrength = (float)0;
+	public float topRepelStrength = 0;
 
 	public virtual void  Start()
 	{

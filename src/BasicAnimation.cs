@@ -4,13 +4,13 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 
 public class BasicAnimation : MonoBehaviour
 {
-	public float frameWidth = (float)0;
+	public float frameWidth = 0;
 
-	public float frameHeight = (float)0;
+	public float frameHeight = 0;
 
-	public int numFrames = (int)0;
+	public int numFrames = 0;
 
-	public int frameDelay = (int)0;
+	public int frameDelay = 0;
 
 	public Texture finalFrameOverride = null;
 
@@ -19,11 +19,11 @@ public class BasicAnimation : MonoBehaviour
 	private bool _isPlaying = true;
 
 	[SerializeField]
-	private int _currentFrame = (int)0;
+	private int _currentFrame = 0;
 	public virtual void  Start()
 	{
-		_quad = (Quad)GetComponent<Quad>();
-		((GeometricPrimitive)_quad).uvTiling = new Vector2(frameWidth, frameHeight);
+		_quad = GetComponent<Quad>();
+		_quad.uvTiling = new Vector2(frameWidth, frameHeight);
 		UpdateFrame();
 	}
 
@@ -63,19 +63,19 @@ public class BasicAnimation : MonoBehaviour
 		{
 			if ((_quad != null))
 			{
-				((GeometricPrimitive)_quad).uvOffset = Vector2.zero;
-				((GeometricPrimitive)_quad).uvTiling = Vector2.one;
+				_quad.uvOffset = Vector2.zero;
+				_quad.uvTiling = Vector2.one;
 				renderer.material.mainTexture = finalFrameOverride;
 			}
 			return;
 		}
-		int uvWidthOffset = (int)(1 / frameWidth);
-		int frameX = _currentFrame % uvWidthOffset;
-		int frameY = _currentFrame / uvWidthOffset + 1;
+		int framesPerRow = (int)(1 / frameWidth);
+		int frameX = _currentFrame % framesPerRow;
+		int frameY = _currentFrame / framesPerRow + 1;
 		if ((_quad != null))
 		{
-			((GeometricPrimitive)_quad).uvTiling = new Vector2(frameWidth, frameHeight);
-			((GeometricPrimitive)_quad).uvOffset = new Vector2(frameX * frameWidth, 1 - frameY * frameHeight);
+			_quad.uvTiling = new Vector2(frameWidth, frameHeight);
+			_quad.uvOffset = new Vector2(frameX * frameWidth, 1 - frameY * frameHeight);
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class CreditRoll : MonoBehaviour
 
 	public Material secondaryMat;
 
-	public float scrollSpeed = (float)0;
+	public float scrollSpeed = 0;
 
 	private Array _creditArray = new Array();
 
@@ -59,15 +59,15 @@ public class CreditRoll : MonoBehaviour
 
 	public virtual IEnumerator MoveLogo(Transform logo)
 	{
-		float t = (float)0;
+		float t = 0;
 		while (t < 2.5f)
 		{
-			logo.position = Vector3.MoveTowards(logo.position, ((Component)Camera.main).transform.position, 0.5f);
-			logo.LookAt(((Component)Camera.main).transform);
+			logo.position = Vector3.MoveTowards(logo.position, Camera.main.transform.position, 0.5f);
+			logo.LookAt(Camera.main.transform);
 			t += Time.deltaTime;
 			yield return null;
 		}
-		Destroy(((Component)logo).gameObject);
+		Destroy(logo.gameObject);
 
 	}
 
@@ -99,29 +99,29 @@ public class CreditRoll : MonoBehaviour
 	{
 		TextMesh textMesh = null;
 		float y = 0;
-		foreach (Array name in _creditArray)
+		foreach (Array entry in _creditArray)
 		{
 			y += - 1;
 			textMesh = ((TextMesh)(Instantiate(textPrefab, transform.position, Quaternion.identity)));
 			textMesh.transform.parent = textLines.transform;
 			textMesh.transform.localPosition = new Vector3(0, y, 0);
-			textMesh.text = (string)name[0];
+			textMesh.text = (string)entry[0];
 			textMesh.renderer.material = secondaryMat;
 			_textMeshArray.push(textMesh);
-			for (int i = 1; i < name.length; ++i)
+			for (int i = 1; i < entry.length; ++i)
 			{
 				y += - 1;
 				textMesh = ((TextMesh)(Instantiate(textPrefab, transform.position, Quaternion.identity)));
 				textMesh.transform.parent = textLines.transform;
 				textMesh.transform.localPosition = new Vector3(0, y, 0);
-				textMesh.text = (string)name[i];
+				textMesh.text = (string)entry[i];
 				_textMeshArray.push(textMesh);
 			}
 			y += -2;
 		}
-		float viewPortTop = hudCamera.ViewportToWorldPoint(new Vector3(0, 0, hudCamera.farClipPlane)).y;
+		float viewportBottom = hudCamera.ViewportToWorldPoint(new Vector3(0, 0, hudCamera.farClipPlane)).y;
 		Vector3 newLinesPosition = textLines.transform.localPosition;
-		newLinesPosition.y = viewPortTop;
+		newLinesPosition.y = viewportBottom;
 		textLines.transform.localPosition = newLinesPosition;
 		StartCoroutine("UpdateCreditsPositions");
 	}

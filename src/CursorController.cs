@@ -95,28 +95,27 @@ public class CursorController : MonoBehaviour
 
     public virtual void Update()
     {
-		CursorController rv = this;
         simulation = Splice.Slides.simulationSlide.workingSimulation ? Splice.Slides.simulationSlide.workingSimulation : null;
         cursorPosition = refCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 5));
-		RaycastHitInfo result = rv.GetHit();
-		RaycastHit temp = new RaycastHit();
+		RaycastHitInfo result = GetHit();
+		RaycastHit hit = new RaycastHit();
 		if(result.hasHit)
 		{
-			temp = result.hit;
+			hit = result.hit;
 			isHovering = true;
 		}
 		else isHovering = false;
 		if(isHovering && Input.touchCount > 0)
         {
-			CursorHoverCallback hoverObject = temp.collider.GetComponent<CursorHoverCallback>();
+			CursorHoverCallback hoverObject = hit.collider.GetComponent<CursorHoverCallback>();
 			if(hoverObject != null && hoverObject.enabled && hoverObject.CursorType != CursorHoverType.None)
 			{
 				Vector3 cursorPos = new Vector3();
 				
 				if(result.camType == RaycastHitInfo.CameraType.Hud)
-					cursorPos = refCamera.WorldToScreenPoint(temp.collider.bounds.center);
+					cursorPos = refCamera.WorldToScreenPoint(hit.collider.bounds.center);
 				else if(result.camType == RaycastHitInfo.CameraType.World)
-					cursorPos = gameCamera.WorldToScreenPoint(temp.collider.bounds.center);
+					cursorPos = gameCamera.WorldToScreenPoint(hit.collider.bounds.center);
 				
 				ringSnapPosition = refCamera.ScreenToWorldPoint(new Vector3(cursorPos.x, cursorPos.y, 5));
 				
@@ -145,12 +144,12 @@ public class CursorController : MonoBehaviour
                     Node formerHover = hoverNode;
 					bool firstHover = formerHover == null || !formerHover.isHovered;
 					simulation.HoverNode(hoverNode, false);
-					if(temp.transform.tag == "Node" && temp.transform.name != "M")
+					if(hit.transform.tag == "Node" && hit.transform.name != "M")
 					{
-						Node res = ((Node)temp.transform.GetComponent(typeof(Node)));
+						Node res = ((Node)hit.transform.GetComponent(typeof(Node)));
 						if(res.nodeType != NodeType.SPLICE)
 						{
-							hoverNode = ((Node)temp.transform.GetComponent(typeof(Node)));						
+							hoverNode = ((Node)hit.transform.GetComponent(typeof(Node)));						
 							if(hoverNode.selectable)
 							{
 								if(firstHover)
@@ -170,18 +169,18 @@ public class CursorController : MonoBehaviour
 				simulation.HoverNode(hoverNode, false);
 		}
 		
-		rv.UpdateCenter();
-        rv.UpdateRingsAndFill();
+		UpdateCenter();
+        UpdateRingsAndFill();
 
-        float d = 0.0f;
+        float targetAlpha = 0.0f;
         if (Input.touchCount > 0)
         {
-            d = 1.0f;
+            targetAlpha = 1.0f;
         }
-        else d = 0.0f;
-        if (Application.isEditor) d = 1.0f;
+        else targetAlpha = 0.0f;
+        if (Application.isEditor) targetAlpha = 1.0f;
         Color ringColor = ring.color;
-        ringColor.a = Mathf.Lerp(ringColor.a, d, 0.25f);
+        ringColor.a = Mathf.Lerp(ringColor.a, targetAlpha, 0.25f);
         ring.color = ringColor;
         if (!(ring.color.a >= 0.05f)) _ringRenderer.enabled = false; else _ringRenderer.enabled = true;
     }

@@ -7,8 +7,8 @@ public class DestroyAfterAnimation : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		yield return  new WaitForSeconds(((Component)this).animation.clip.length);
-		Destroy(((Component)this).gameObject);
+		yield return  new WaitForSeconds(animation.clip.length);
+		Destroy(gameObject);
 	}
 
 	public virtual void  Update()

@@ -6,7 +6,7 @@ public class DynamicCamera : MonoBehaviour
 {
 	public SlideManager slideManager = null;
 
-	public float minimumZoom = (float)8;
+	public float minimumZoom = 8;
 
 	public float horizontalZoomMultiplier = 1.2f;
 
@@ -24,9 +24,9 @@ public class DynamicCamera : MonoBehaviour
 
 	public Slide slideToFollow = null;
 
-	private float lerpPosition = (float)0;
+	private float lerpPosition = 0;
 
-	private float position = (float)0;
+	private float position = 0;
 
 	private Vector3 lookAt = new Vector3();
 
@@ -36,7 +36,7 @@ public class DynamicCamera : MonoBehaviour
 
 	private Vector3 mouseOffset = new Vector3();
 
-	private float currentZoom = (float)0;
+	private float currentZoom = 0;
 
 	private Transform _transform = null;
 
@@ -127,7 +127,7 @@ public class DynamicCamera : MonoBehaviour
 	public virtual void  MoveToSlide(Slide newSlide)
 	{
 		slideToFollow = newSlide;
-		_slideToFollowTransform = ((Component)slideToFollow).transform;
+		_slideToFollowTransform = slideToFollow.transform;
 	}
 
 	public virtual void  OnDrawGizmos()

@@ -69,9 +69,8 @@ public class WinBorder : MonoBehaviour, IColorizable {
 	}
 	
 	public virtual void Start() {
-		WinBorder self = this;
 		
-		self.DrawBorder ();
+		DrawBorder ();
 		Splice.Colors.Register(this);
 	}
 	
@@ -86,8 +85,7 @@ public class WinBorder : MonoBehaviour, IColorizable {
 	}
 	
 	public virtual void Update() {
-		WinBorder self = this;
-		if(!self.isActive)
+		if(!isActive)
 			return;
 	
 		Vector2 topOffset = top.uvOffset;
@@ -100,7 +98,7 @@ public class WinBorder : MonoBehaviour, IColorizable {
 		top.uvOffset = topOffset;
 		bottom.uvOffset = bottomOffset;
 	
-		self.DrawBorder ();
+		DrawBorder ();
 	}
 	
 	public virtual void OnSlideDeactivate()

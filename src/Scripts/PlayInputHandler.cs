@@ -125,7 +125,7 @@ public class PlayInputHandler : InputHandler
 		Ray ray = Camera.main.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
 		RaycastHit hit = new RaycastHit();
 		return Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << LayerMask.NameToLayer("SpliceTarget")) ?
-			(Node)hit.collider.gameObject.GetComponent(typeof(Node)) as Node : null;
+			(Node)hit.collider.gameObject.GetComponent(typeof(Node)) : null;
 	}
 	
 	virtual public void OnDisable() {

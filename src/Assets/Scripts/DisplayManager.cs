@@ -56,7 +56,7 @@ public class DisplayManager : Manager {
 		_aberrationStart = _vignette.chromaticAberrationIntensity;
 		_movementSmoothingStart = _cameraMovement.movementSmoothing;
 		
-		_slideManager = Splice.Slides as SlideManager;
+		_slideManager = Splice.Slides;
 		
 		DisableDesktopVignette();
 		InitIOSVignette();
@@ -77,8 +77,8 @@ public class DisplayManager : Manager {
     }
 	
 	public virtual void InitIOSNoise() {
-		NoiseEffect ned = mainCamera.GetComponent(typeof(NoiseEffect)) as NoiseEffect;
-        ned.enabled = false;
+		NoiseEffect noiseEffect = mainCamera.GetComponent(typeof(NoiseEffect)) as NoiseEffect;
+        noiseEffect.enabled = false;
 		
 		iOSNoise.enabled = true;
         iOSNoise.gameObject.SetActiveRecursively(true);
@@ -115,7 +115,7 @@ public class DisplayManager : Manager {
 	
 	public virtual void InitIOSVignette()
 	{
-		iOSVignette.gameObject.active = true;
+		iOSVignette.active = true;
     }
 	
 	public virtual void DisableIOSVignette()
@@ -146,12 +146,12 @@ public class DisplayManager : Manager {
 	
 	public virtual void InitDesktopNoise ()
 	{
-		NoiseEffect ned = mainCamera.GetComponent(typeof(NoiseEffect)) as NoiseEffect;
-		ned.enabled = true;
+		NoiseEffect noiseEffect = mainCamera.GetComponent(typeof(NoiseEffect)) as NoiseEffect;
+		noiseEffect.enabled = true;
 		
 		Destroy(iOSNoise.gameObject);
 		
-		_noiseEffect = new NoiseEffectHelper(ned);
+		_noiseEffect = new NoiseEffectHelper(noiseEffect);
 	}
 	
 	public virtual void DisableDesktopVignette ()

@@ -60,9 +60,9 @@ public class IOSCounter : MonoBehaviour, IColorizable
 				textAlphaTarget = 0;
 			}
 			
-		float _Lerpspeed = (textAlphaTarget != 1.0f) ? 0.05f : 0.1f;
+		float lerpSpeed = (textAlphaTarget != 1.0f) ? 0.05f : 0.1f;
 		Color textColor = counterText.renderer.material.color;
-		textColor.a = Mathf.Lerp(counterText.renderer.material.color.a, textAlphaTarget, _Lerpspeed);
+		textColor.a = Mathf.Lerp(counterText.renderer.material.color.a, textAlphaTarget, lerpSpeed);
 		counterText.renderer.material.color = textColor;
 		
 		if (counterText.renderer.material.color.a < 0.015f)
@@ -131,7 +131,7 @@ public class IOSCounter : MonoBehaviour, IColorizable
 		
 		_counterArray = new CounterPrefabFader[_splicesAvailable];
 
-		float tmpCount = (_splicesAvailable - 1) * _counterPrefabLength / 2;
+		float halfRowLength = (_splicesAvailable - 1) * _counterPrefabLength / 2;
 
 		// Instantiate objects from Splices Count
 		for (int i=0; i < _splicesAvailable; i++)
@@ -141,7 +141,7 @@ public class IOSCounter : MonoBehaviour, IColorizable
 			instanceHolder.transform.parent = this.transform;
 			
 			Vector3 instancePosition = instanceHolder.transform.position;
-			instancePosition.x = instanceHolder.transform.position.x - tmpCount;
+			instancePosition.x = instanceHolder.transform.position.x - halfRowLength;
 			instanceHolder.transform.position = instancePosition;
 			
 			_counterArray[i] = (CounterPrefabFader)instanceHolder.GetComponent(typeof(CounterPrefabFader));
@@ -155,26 +155,26 @@ public class IOSCounter : MonoBehaviour, IColorizable
 	{
 		Bounds newBounds = new Bounds(this.transform.position, this.transform.localScale);
         foreach (Transform childTransform in this.transform){
-            newBounds.Encapsulate(childTransform.transform.position);
+            newBounds.Encapsulate(childTransform.position);
         }
 
-        BoxCollider _boxCollider = (BoxCollider)this.GetComponent(typeof(BoxCollider));
-        _boxCollider.size = newBounds.size;
-		Vector3 center = _boxCollider.center;
+        BoxCollider boxCollider = (BoxCollider)this.GetComponent(typeof(BoxCollider));
+        boxCollider.size = newBounds.size;
+		Vector3 center = boxCollider.center;
 		center.y = 0.5f;
-		_boxCollider.center = center;
-        if (_boxCollider.size.x < 10) 
+		boxCollider.center = center;
+        if (boxCollider.size.x < 10) 
         	{
-    			Vector3 colliderSize = _boxCollider.size;
+    			Vector3 colliderSize = boxCollider.size;
     			colliderSize.x = 10;
-    			_boxCollider.size = colliderSize;
+    			boxCollider.size = colliderSize;
         	}
         	
-        if (_boxCollider.size.y < 1) 
+        if (boxCollider.size.y < 1) 
         	{
-    			Vector3 colliderSize = _boxCollider.size;
+    			Vector3 colliderSize = boxCollider.size;
     			colliderSize.y = 1;
-    			_boxCollider.size = colliderSize;
+    			boxCollider.size = colliderSize;
         	}
         
 	}

@@ -38,11 +38,11 @@ public class TouchColliderSupport : MonoBehaviour
 
 			if (touch.phase == TouchPhase.Began)
 			{
-				CheckTouchDown(_touchDownEvent);
+				CheckTouch(_touchDownEvent);
 			}
 			else if (touch.phase == TouchPhase.Ended)
 			{
-				CheckTouchDown(_touchUpEvent);
+				CheckTouch(_touchUpEvent);
 			}
 		}
 
@@ -61,13 +61,13 @@ public class TouchColliderSupport : MonoBehaviour
 	private bool IsScrollStart()
 	{
 		if (Input.touchCount != 2) return false;
-		bool allTouchesBegan = false;
+		bool anyTouchBegan = false;
 		foreach (Touch touch in Input.touches)
 		{
 			bool isThisTouchBegan = touch.phase == TouchPhase.Began;
-			allTouchesBegan = allTouchesBegan || isThisTouchBegan;
+			anyTouchBegan = anyTouchBegan || isThisTouchBegan;
 		}
-		return allTouchesBegan;
+		return anyTouchBegan;
 	}
 
 	// test if scrolling should stop
@@ -137,15 +137,14 @@ public class TouchColliderSupport : MonoBehaviour
 	}
 
 	// check 3D touch collisions
-	private void CheckTouchDown(string @event)
+	private void CheckTouch(string @event)
 	{
 	}
 	
 	// debug raytrace
 	public virtual void OnDrawGizmos()
 	{
-		bool isDebugMode = true;
-		if (debugPosition == isDebugMode)
+		if (debugPosition)
 		{
 			// draw ray line from camera
 			Gizmos.color = Color.red;
