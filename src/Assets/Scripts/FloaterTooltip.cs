@@ -31,8 +31,7 @@ public class FloaterTooltip : MonoBehaviour
         {
             transform.rotation = Quaternion.LookRotation(slide.normal, slide.transform.up);
             sign = Mathf.Sign(transform.parent.localPosition.x);
-            var hoverNode = _node;
-            if (allowHover = !(hoverNode && _node.isCursor))
+            if (allowHover = !(_node && _node.isCursor))
             {
                 if (allowHover != _lastAllow || (_swapTime < 0 && sign != _lastSign))
                 {
@@ -151,7 +150,7 @@ public class FloaterTooltip : MonoBehaviour
         while (true)
         {
             returnString = hashkey[number % hashkey.Length] + returnString;
-            number = (int)(number / hashkey.Length);
+            number = number / hashkey.Length;
             if (!(number > 0))
             {
                 break;

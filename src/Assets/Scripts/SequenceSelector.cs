@@ -51,9 +51,9 @@ public class SequenceSelector : MonoBehaviour
 		size.x = GAMESPACE;
 		completedQuad.size = size;
 		float DISPLAYPOS = -0.2647247f;
-		Vector3 display = completedBar.transform.localPosition;
-		display.x = DISPLAYPOS;
-		completedBar.transform.localPosition = display;
+		Vector3 position = completedBar.transform.localPosition;
+		position.x = DISPLAYPOS;
+		completedBar.transform.localPosition = position;
 	}
 	
 	public virtual void AlignFirstSelector(){
@@ -64,9 +64,9 @@ public class SequenceSelector : MonoBehaviour
 		size.x = GAMESPACE;
 		completedQuad.size = size;
 		float DISPLAYPOS = 0.02803421f;
-		Vector3 display = completedBar.transform.localPosition;
-		display.x = DISPLAYPOS;
-		completedBar.transform.localPosition = display;
+		Vector3 position = completedBar.transform.localPosition;
+		position.x = DISPLAYPOS;
+		completedBar.transform.localPosition = position;
 	}
 	
 	public virtual void UpdateDisplay(){

@@ -20,8 +20,8 @@ public class SequenceSelectorController : MonoBehaviour
 		this.sequence = sequence;
 		
 		//destroy existing children
-		foreach(Transform traniquity in transform)
-			Destroy(traniquity.gameObject);
+		foreach(Transform child in transform)
+			Destroy(child.gameObject);
 		//clear current list
 		selectors.Clear();
 		
@@ -40,7 +40,7 @@ public class SequenceSelectorController : MonoBehaviour
 		if(selectors.Count>0){
 			selectors[0].AlignFirstSelector();
 			//hide the last divider
-			(selectors[selectors.Count - 1] as SequenceSelector).ShowDivider(false);
+			selectors[selectors.Count - 1].ShowDivider(false);
 		}
 		AdjustSelectors();
 	}
@@ -52,9 +52,9 @@ public class SequenceSelectorController : MonoBehaviour
 		float offset = -(spacing*selectors.Count)/2;
 		//loop through all selectors
 		foreach(var selector in selectors){
-			Vector3 position = (selector as SequenceSelector).transform.localPosition;
+			Vector3 position = selector.transform.localPosition;
 			position.x = offset;
-			(selector as SequenceSelector).transform.localPosition = position;
+			selector.transform.localPosition = position;
 			offset += spacing;
 		}
 	}

@@ -91,12 +91,12 @@ public class SplicesExhausted : MonoBehaviour
 		set {
 			_percent = Mathf.Clamp(value, 0, 1);
 			//compute an interval according to the rest of the text length
-			var number = (int)(_percent * (float)text.Length);
+			var number = (int)(_percent * text.Length);
 			var interval = (text.Length-number) / 2;
 			//build a substring
-			var hrm = text.Substring(interval, (text.Length - 2 * interval));
+			var shownText = text.Substring(interval, (text.Length - 2 * interval));
 			//set it to the display
-			textMesh.text = hrm;
+			textMesh.text = shownText;
 			//scale the border
 			border.width = Mathf.Lerp(1, 20, _percent);
 		}

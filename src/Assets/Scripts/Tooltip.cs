@@ -46,12 +46,12 @@ public class Tooltip : MonoBehaviour
 	}
 
 	public virtual void OnEnable(){
-		foreach(Transform traniquity in transform)
-			traniquity.gameObject.active = true;
+		foreach(Transform child in transform)
+			child.gameObject.active = true;
 	}
 	
 	public virtual void OnDisable(){
-		foreach(Transform traniquity in transform)
-			traniquity.gameObject.active = false;
+		foreach(Transform child in transform)
+			child.gameObject.active = false;
 	}
 }

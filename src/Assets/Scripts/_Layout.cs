@@ -19,7 +19,7 @@ public class Layout : MonoBehaviour {
   public virtual IEnumerator UpdatePositions () {
     foreach (var anchor in anchors) {
       
-      (anchor as LayoutAnchor).UpdatePosition();
+      anchor.UpdatePosition();
     }
     yield return new WaitForSeconds(2);
     StartCoroutine(UpdatePositions());

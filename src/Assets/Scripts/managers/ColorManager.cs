@@ -39,17 +39,17 @@ public class ColorManager : Manager {
   }
   
   public virtual IEnumerator FadeColors () {
-    var color = levels[currentPalette];
+    var palette = levels[currentPalette];
     float t = 0;
     float fadeTime = 6;
     while (t <= fadeTime) {
       foreach (var cMaterial in materials) {
-        foreach (var cProperty in (cMaterial as ColorizableMaterial).properties) {
-          cMaterial.LerpColors(color, (t / fadeTime));
+        foreach (var cProperty in cMaterial.properties) {
+          cMaterial.LerpColors(palette, (t / fadeTime));
         }
       }
       foreach (var colorizable in colorizables) {
-        colorizable.OnPaletteChanged(color);
+        colorizable.OnPaletteChanged(palette);
       }
       t += Time.deltaTime;
       yield return null;

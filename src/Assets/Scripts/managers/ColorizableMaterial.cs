@@ -13,13 +13,13 @@ public class ColorizableMaterial {
   
   public virtual void SetColors (Palette colors ) {
     foreach (var property in properties) {
-      (material as Material).SetColor((property as ColorizableProperty).property, colors.GetColor((property as ColorizableProperty).type));
+      material.SetColor(property.property, colors.GetColor(property.type));
     }
   }
   
   public virtual void LerpColors (Palette colors, float t ) {
     foreach (var property in properties) {
-      (material as Material).SetColor((property as ColorizableProperty).property, Color.Lerp((material as Material).GetColor((property as ColorizableProperty).property), colors.GetColor((property as ColorizableProperty).type), t));
+      material.SetColor(property.property, Color.Lerp(material.GetColor(property.property), colors.GetColor(property.type), t));
     }
   }
 }

@@ -19,7 +19,7 @@ public class Sfx : MonoBehaviour
 		volume = 1.0f;
 	}
 
-	public virtual IEnumerator PlaySound(int delta)
+	public virtual IEnumerator PlaySound(int delay)
 	{
 		if (!sound)
 			yield break;
@@ -27,7 +27,7 @@ public class Sfx : MonoBehaviour
 		audio.clip = sound;
 		audio.loop = loop;
 		audio.volume = volume;
-		audio.Play((ulong)delta);
+		audio.Play((ulong)delay);
 
 		float length = sound.length;
 		yield return new WaitForSeconds(length);

@@ -16,7 +16,7 @@ public class StatsManager : MonoBehaviour
 	public virtual void Initialize(string scriptName)
 	{
 		Debug.Log("Attempting to initialize support for Stats");
-		_stats = (IPlatformStats)(object)GameObject.Find("PlatformManager").AddComponent(scriptName);
+		_stats = (IPlatformStats)GameObject.Find("PlatformManager").AddComponent(scriptName);
 
 		if (_stats != null)
 		{
