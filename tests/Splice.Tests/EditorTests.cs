@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12, 13, 15 and 16: the level editors, progress, achievements, tracking, URLs and the preview expiry.
+// The level editors, progress, achievements, tracking, URLs and the preview expiry.
 public class EditorTests {
 
 	static string Captured(Action action) {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14 and 17: credits, epilogue and end slides; sounds, music, palettes and display effects; driven as the example host drives them.
+// Credits, epilogue and end slides; sounds, music, palettes and display effects; driven as the example host drives them.
 public class EndingTests {
 
 	static Game FinishTheGame(Game game) {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5 to 11: floaters, mutations, scrubbing, winning, sequences, the HUD's buttons and tutorials, played as the
+// Floaters, mutations, scrubbing, winning, sequences, the HUD's buttons and tutorials, played as the
 // example host plays them; then the rules under them.
 public class PlayTests {
 

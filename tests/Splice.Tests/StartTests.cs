@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 4: start, sequences, playing a strand, splicing; driven as the example host drives them.
+// Start, sequences, playing a strand, splicing; driven as the example host drives them.
 public class StartTests {
 
 	[Fact]

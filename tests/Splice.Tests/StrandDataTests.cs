@@ -46,10 +46,10 @@ public class StrandDataTests {
 	public void CompletingAStrandOpensTheNextAndKeepsTheBestSplices() {
 		using (Game game = new Game()) {
 			LevelManager levels = Splice.Levels;
-			Level fifth = levels.GetLevel(5), last = levels.GetLevel(6);
+			Level sixth = levels.GetLevel(5), last = levels.GetLevel(6);
 			Assert.False(last.GetAvailable());
-			levels.CompleteLevel(fifth, 3);
-			levels.CompleteLevel(fifth, 4);
+			levels.CompleteLevel(sixth, 3);
+			levels.CompleteLevel(sixth, 4);
 			Assert.True(last.GetAvailable());
 			Assert.Equal(3, PlatformManager.Cloud.GetInt("Level0005BestSplices"));
 			Assert.False(levels.GetSequence(1).GetAvailable());

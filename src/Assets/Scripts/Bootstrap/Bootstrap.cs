@@ -19,7 +19,7 @@ public static class Bootstrap {
 
 	const string SCRUB_TIP = "Step back and forth through your steps with the scrubber; a new step drops the ones after it.";
 
-	static int hud = LayerMask.NameToLayer("Hud");
+	static int hudLayer = LayerMask.NameToLayer("Hud");
 	static Node nodePrefab, spliceNodePrefab;
 	static NodeConnector connectorPrefab;
 
@@ -101,7 +101,7 @@ public static class Bootstrap {
 		GameObject mainCameraGo = Go("Main Camera", null);
 		mainCameraGo.tag = "MainCamera";
 		Camera mainCamera = mainCameraGo.AddComponent<Camera>();
-		mainCamera.cullingMask = ~(1 << hud | 1 << LayerMask.NameToLayer("DepthOfField"));
+		mainCamera.cullingMask = ~(1 << hudLayer | 1 << LayerMask.NameToLayer("DepthOfField"));
 		DynamicCamera dynamicCamera = mainCameraGo.AddComponent<DynamicCamera>();
 		mainCameraGo.AddComponent<AudioListener>();
 		mainCameraGo.AddComponent<Vignetting>();
@@ -112,7 +112,7 @@ public static class Bootstrap {
 		Camera hudCamera = hudCameraGo.AddComponent<Camera>();
 		hudCamera.orthographic = true;
 		hudCamera.depth = 1;
-		hudCamera.cullingMask = 1 << hud;
+		hudCamera.cullingMask = 1 << hudLayer;
 		hudCameraGo.AddComponent<Vignetting>();
 		hudCameraGo.transform.position = new Vector3(0, 1000, 0);
 
@@ -342,7 +342,7 @@ public static class Bootstrap {
 
 	static T NewHud<T>(string name, GameObject hudCameraGo) where T : Hud {
 		GameObject go = Go(name, hudCameraGo, new Vector3(0, 0, 10));
-		go.layer = hud;
+		go.layer = hudLayer;
 		T hudComponent = go.AddComponent<T>();
 		hudComponent.depthIndicator = Prim<Ring>("DepthIndicator", go);
 		hudComponent.depthIndicator.gameObject.layer = 0;
@@ -363,7 +363,7 @@ public static class Bootstrap {
 
 	static ScrubberFrame ScrubberFramePrefab(string name) {
 		GameObject go = Prefab(name);
-		go.layer = hud;
+		go.layer = hudLayer;
 		Rendered(go);
 		go.AddComponent<Quad>().size = new Vector2(0.3f, 0.3f);
 		Box(go, new Vector3(0.3f, 0.3f, 0.2f));
